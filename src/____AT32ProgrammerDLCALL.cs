@@ -61,6 +61,30 @@ namespace MivoNia
         public List<QSPI_GPIO_CONFIG> listQSPI_GPIO;
     }
 
+    public struct ADDRESS_RANGE
+    {
+        public string name;
+        public uint startAddr;
+        public uint endAddr;
+    }
+
+    public class QSPI_CMD_STRUCT
+    {
+        public string name;
+        public string type;
+        public uint value;
+        public uint defaultValue;
+    }
+
+    public class QSPI_CMD_TYPE
+    {
+        public string discription;
+        public byte cmd_no;
+        public bool if_use;
+        public byte busyBit;
+        public List<QSPI_CMD_STRUCT> listCmdStruct;
+    }
+
     public struct QSPI_GPIO_CONFIG
     {
         public string GPIO_Name;
@@ -115,6 +139,27 @@ namespace MivoNia
     }
     #endregion
 
+
+    /// <summary>
+    /// One contiguous part of a loaded file: PartEndAddress is inclusive, and pData holds up to
+    /// one 64 KB package.
+    /// </summary>
+    public class HEXFILEPARTINFO
+    {
+        public UInt32 PartStartAddress;
+        public UInt32 PartEndAddress;
+        public Int32 PartSize;
+        public Int32 PartChecksum;
+        public byte[] pData = new byte[0x10000];
+    }
+
+    public class OTP_CONFIG_INFO
+    {
+        public UInt32 PartAddress;
+        public byte[] pData = new byte[32];
+        public byte LockFlag;
+        public byte WriteFlag;
+    }
 
     public struct FileInfo
     {

@@ -348,7 +348,7 @@ namespace MivoNia
             // Byte 3 of the reply is the hardware model code and selects both the image and its
             // layout.
             uCode = m_LinkInterface.GetATLINKVersion(ATLinkVer);
-            if (uCode != ATLinkRet.ATLINK_SUCCESS)
+            if (uCode != ATLINKLIB.SUCCESS)
             {
                 return false;
             }
@@ -447,7 +447,7 @@ namespace MivoNia
                     //LCD版本
                     Array.Copy(FlashBufDec, 8 + sizeboot, FlashBufferLcd, 0, sizeLcd);
                     uCode = m_LinkInterface.ATLINKGetLCDFWVersion(0x02, LcdVerBuff);
-                    if (uCode != ATLinkRet.ATLINK_SUCCESS)
+                    if (uCode != ATLINKLIB.SUCCESS)
                     {
                         return false;
                     }
@@ -484,13 +484,13 @@ namespace MivoNia
                         if (ulcdVersion != NewVersion || NewVersion == 0)
                         {
                             uCode = m_LinkInterface.ATLINKEnterLCDFWUpdateMode();
-                            if (uCode != ATLinkRet.ATLINK_SUCCESS)
+                            if (uCode != ATLINKLIB.SUCCESS)
                             {
                                 return false;
                             }
 
                             uCode = m_LinkInterface.ATLINKLCDFWUpdateBegin(false);
-                            if (uCode != ATLinkRet.ATLINK_SUCCESS)
+                            if (uCode != ATLINKLIB.SUCCESS)
                             {
                                 return false;
                             }
@@ -498,13 +498,13 @@ namespace MivoNia
                             // The total passed is main plus display size so the probe sees the
                             // full image length.
                             uCode = m_LinkInterface.ATLINKLCDFWUpdate(sizeLcd, FlashBufferLcd, sizeboot + sizeLcd, out returncode);
-                            if (uCode != ATLinkRet.ATLINK_SUCCESS)
+                            if (uCode != ATLINKLIB.SUCCESS)
                             {
                                 return false;
                             }
 
                             uCode = m_LinkInterface.ATLINKLCDFWUpdateEnd();
-                            if (uCode != ATLinkRet.ATLINK_SUCCESS)
+                            if (uCode != ATLINKLIB.SUCCESS)
                             {
                                 return false;
                             }
@@ -544,7 +544,7 @@ namespace MivoNia
             for (tempReconnectCnt = 0; tempReconnectCnt < 20; tempReconnectCnt++)
             {
                 uCode = m_LinkInterface.ATLINKEnterFWUpdateMode(out RetFlag);
-                if (uCode != ATLinkRet.ATLINK_SUCCESS)
+                if (uCode != ATLINKLIB.SUCCESS)
                 {
                     return false;
                 }
@@ -559,7 +559,7 @@ namespace MivoNia
 
                 // 尝试重新与ATLINK设备建立连接(设备是重启模式)
                 int returnRet = m_LinkInterface.ATLinkReConnect();
-                if (returnRet != ATLinkRet.ATLINK_SUCCESS)
+                if (returnRet != ATLINKLIB.SUCCESS)
                 {
                     // 无法继续执行固件更新过程，返回false
                     return false;
@@ -570,14 +570,14 @@ namespace MivoNia
                 return false ;
 
             uCode = m_LinkInterface.ATLINKFWUpdateBegin();
-            if (uCode != ATLinkRet.ATLINK_SUCCESS)
+            if (uCode != ATLINKLIB.SUCCESS)
             {
                 return false;
             }
 
             // Flashing starts at address 0.
             uCode = m_LinkInterface.ATLINKFWUpdate(flashaddr, sizeboot, FlashBufferApp, sizeboot + sizeLcd, returncode);
-            if (uCode != ATLinkRet.ATLINK_SUCCESS)
+            if (uCode != ATLINKLIB.SUCCESS)
             {
                 return false;
             }
@@ -586,7 +586,7 @@ namespace MivoNia
             // The verify step below sends a checksum over sizeboot bytes only, so it must match
             // exactly what was written.
             uCode = m_LinkInterface.ATLINKFWUpdateEnd(0);
-            if (uCode != ATLinkRet.ATLINK_SUCCESS)
+            if (uCode != ATLINKLIB.SUCCESS)
             {
                 return false;
             }
@@ -597,13 +597,13 @@ namespace MivoNia
                 sum += FlashBufferApp[i];
 
             uCode = m_LinkInterface.ATLINKFWUpdateVerify(sum);
-            if (uCode != ATLinkRet.ATLINK_SUCCESS)
+            if (uCode != ATLINKLIB.SUCCESS)
             {
                 return false;
             }
 
             uCode = m_LinkInterface.ATLINKFWRun();
-            if (uCode != ATLinkRet.ATLINK_SUCCESS)
+            if (uCode != ATLINKLIB.SUCCESS)
             {
                 return false;
             }

@@ -131,17 +131,17 @@ namespace MivoNia
                     HWVerstr = "AT-Link";
                 else if (bufVer[3] == 9)
                     HWVerstr = "AT-Link-EZ";
-                else if (bufVer[3] == (int)ATLinkHWVerison.ATLINK_PLUS)
+                else if (bufVer[3] == (int)ATLinkHWVerison.HW_VERSION_PLUS)
                     HWVerstr = "AT-Link Plus";
-                else if (bufVer[3] == (int)ATLinkHWVerison.ATLINK_EZBLE_X113)
+                else if (bufVer[3] == (int)ATLinkHWVerison.HW_VERSION_EZ_BLE)
                     HWVerstr = "AT-Link-EZ BLE";
-                else if (bufVer[3] == (int)ATLinkHWVerison.ATLINK_EZBLE_H312)
+                else if (bufVer[3] == (int)ATLinkHWVerison.HW_VERSION_EZ_BLE_E)
                     HWVerstr = "AT-Link-EZ BLE";
-                else if (bufVer[3] == (int)ATLinkHWVerison.ATSLT_WB415_X113)
+                else if (bufVer[3] == (int)ATLinkHWVerison.HW_VERSION_SLT_WB415_V10)
                     HWVerstr = "ATSLT_WB415";
-                else if (bufVer[3] == (int)ATLinkHWVerison.ATSLT_WB415_H312)
+                else if (bufVer[3] == (int)ATLinkHWVerison.HW_VERSION_SLT_WB415_V11)
                     HWVerstr = "ATSLT_WB415";
-                else if (bufVer[3] == (int)ATLinkHWVerison.ATLINK_ISO_PLUS)
+                else if (bufVer[3] == (int)ATLinkHWVerison.HW_VERSION_ISO_PLUS_V10)
                     HWVerstr = "AT-Link ISO Plus";
                 else
                     return;

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using System.Text;
 using System.Linq;
 using Microsoft.Win32;
-using MivoNia.ComboBoxEx;
 
 namespace MivoNia
 {

@@ -185,8 +185,8 @@ namespace MivoNia
                 return;
             }
 
-            ProjectParameter tempProjParaTest = new ProjectParameter();
-            ProjectParameterExtra tempProjParaExtra = new ProjectParameterExtra();
+            CODE_PARA tempProjParaTest = new CODE_PARA();
+            PROJECTEXTRAINFO tempProjParaExtra = new PROJECTEXTRAINFO();
 
             #region //原通过获取项目成员变量初始化读取次数控件显示方式，改成增加项目状态的获取接口
             int indexInList = 0;

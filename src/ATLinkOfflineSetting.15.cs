@@ -111,7 +111,7 @@ namespace MivoNia
                     break;
             }
             byte ret = m_CLinkInterface.ATLINKSetSWDSpeed(speedValue);
-            if (ret != (byte)OPERATION_RESULT.OPERATION_SUCCESS)
+            if (ret != ATLINKLIB.SUCCESS)
             {
                 OperationResultErrorInfo(ret, CInfoStringName.GetInfoString("Save_Data_Error_Info"), false);
                 comboBox_SWSpeed.SelectedIndex = m_SWSpeedSelectedIndex;
@@ -132,7 +132,7 @@ namespace MivoNia
             // must match the codes the probe expects.
             byte resetMode = (byte)comboBox_ResetMode.SelectedIndex;
             byte ret = m_CLinkInterface.ATLINKSetRsetMode(resetMode);
-            if (ret != (byte)OPERATION_RESULT.OPERATION_SUCCESS)
+            if (ret != ATLINKLIB.SUCCESS)
             {
                 OperationResultErrorInfo(ret, CInfoStringName.GetInfoString("Save_Data_Error_Info"), false);
                 comboBox_ResetMode.SelectedIndex = m_ResetModeSelectedIndex;
@@ -174,7 +174,7 @@ namespace MivoNia
                     break;
             }
             byte ret = m_CLinkInterface.ATLINKSetTargetStableTime(minConnectTime);
-            if (ret != (byte)OPERATION_RESULT.OPERATION_SUCCESS)
+            if (ret != ATLINKLIB.SUCCESS)
             {
                 OperationResultErrorInfo(ret, CInfoStringName.GetInfoString("Save_Data_Error_Info"), false);
                 comboBox_ButtomFreeWaitTime.SelectedIndex = m_ButtomFreeWaitTimeSelectedIndex;
@@ -216,7 +216,7 @@ namespace MivoNia
             // probe's codes.
             byte voltageState = (byte)comboBox_VoltageEnable.SelectedIndex;
             byte ret = m_CLinkInterface.ATLINKSetVoltageState(voltageState);
-            if (ret != (byte)OPERATION_RESULT.OPERATION_SUCCESS)
+            if (ret != ATLINKLIB.SUCCESS)
             {
                 OperationResultErrorInfo(ret, CInfoStringName.GetInfoString("Save_Data_Error_Info"), false);
                 comboBox_VoltageEnable.SelectedIndex = m_OutputVoltageState;
@@ -323,14 +323,14 @@ namespace MivoNia
             // The level value is written first and the level is selected second. Both must succeed
             // before the cached level changes.
             ret = m_CLinkInterface.ATLINKSetVoltageLevelValue(levelChoose, levelValue);
-            if (ret != (byte)OPERATION_RESULT.OPERATION_SUCCESS)
+            if (ret != ATLINKLIB.SUCCESS)
             {
                 OperationResultErrorInfo(ret, CInfoStringName.GetInfoString("Save_Data_Error_Info"), false);
                 RecoverLastVoltageLevelAndValue();
                 return;
             }
             ret = m_CLinkInterface.ATLINKSetVoltageCurrentLevel(levelChoose);
-            if (ret != (byte)OPERATION_RESULT.OPERATION_SUCCESS)
+            if (ret != ATLINKLIB.SUCCESS)
             {
                 OperationResultErrorInfo(ret, CInfoStringName.GetInfoString("Save_Data_Error_Info"), false);
                 RecoverLastVoltageLevelAndValue();
@@ -498,7 +498,7 @@ namespace MivoNia
             {
                 comboBox_SlibPosInMCU.SelectedIndex = 0;
                 uint flashSize = ShareParameter.FlashSizeList[GetMCUIndexFromSerialsName(comboBox_MCUType.Text)][comboBox_MCUDeviceType.SelectedIndex];
-                InitSlibSector_Mainflash_F435_F437(mcuIndex, (int)flashSize);
+                InitSlibSector_Mainflash_F435_F437(GetMCUIndexFromSerialsName(comboBox_MCUType.Text), (int)flashSize);
                 SlibParamDisplayControl(true, true);
                 SpecialParamDisplay_MCU_TypeEflash(false);
             }

@@ -2,8 +2,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 
-using MivoNia.API.CmdTransmitDLL; 
-
 namespace MivoNia
 {
     public partial class ATLinkOfflineSetting : Form

@@ -578,7 +578,7 @@ namespace MivoNia
              byte paraIndex = (byte)comboBox_BLE_SPI_Rate.SelectedIndex;
              byte OperationResult = m_CLinkInterface.ATLINKSetBLESPIRate(paraIndex);
              //处理错误
-             if (OperationResult != (byte)ATLINK_RETURN_TYPE.ATLINK_NO_ERROR)
+             if (OperationResult != ATLINKLIB.SUCCESS)
              {
                  OperationResultErrorInfo(OperationResult, CInfoStringName.GetInfoString("Save_Data_Error_Info"), false);
                  comboBox_BLE_SPI_Rate.SelectedIndex = m_BLESPIRateSelectedIndex;

@@ -90,9 +90,8 @@ namespace MivoNia
                     nIndexForConfigValue += 4;
             }
 
-            // This flag is a single byte even though it is stored in a 32-bit field. The 4-byte
-            // name length starts right after it.
-            fileHeader.opt_data_flag = ((UInt32)configValue[nIndexForConfigValue++]);;
+            // This flag is a single byte. The 4-byte name length starts right after it.
+            fileHeader.opt_data_flag = configValue[nIndexForConfigValue++];
             fileHeader.opt_name_length = ((UInt32)configValue[nIndexForConfigValue++]) << 24;
             fileHeader.opt_name_length += ((UInt32)configValue[nIndexForConfigValue++]) << 16;
             fileHeader.opt_name_length += ((UInt32)configValue[nIndexForConfigValue++]) << 8;
@@ -149,16 +148,15 @@ namespace MivoNia
             for (i = 0; i < 16; i++)
                 fileHeader.spim_descriptor_name[i] = (byte)configValue[nIndexForConfigValue++];
 
-            // This flag is a single byte widened to 32 bits. Its 4-byte password follows
-            // immediately.
-            fileHeader.slib_disable_flag = (UInt32)configValue[nIndexForConfigValue++];
+            // This flag is a single byte. Its 4-byte password follows immediately.
+            fileHeader.slib_disable_flag = configValue[nIndexForConfigValue++];
             fileHeader.slib_disable_password = ((UInt32)configValue[nIndexForConfigValue++]) << 24;
             fileHeader.slib_disable_password += ((UInt32)configValue[nIndexForConfigValue++]) << 16;
             fileHeader.slib_disable_password += ((UInt32)configValue[nIndexForConfigValue++]) << 8;
             fileHeader.slib_disable_password += ((UInt32)configValue[nIndexForConfigValue++]);
 
             // Same layout as the disable block: a 1-byte flag, then a 4-byte big-endian password.
-            fileHeader.slib_enable_flag = (UInt32)configValue[nIndexForConfigValue++];
+            fileHeader.slib_enable_flag = configValue[nIndexForConfigValue++];
             fileHeader.slib_enable_password = ((UInt32)configValue[nIndexForConfigValue++]) << 24;
             fileHeader.slib_enable_password += ((UInt32)configValue[nIndexForConfigValue++]) << 16;
             fileHeader.slib_enable_password += ((UInt32)configValue[nIndexForConfigValue++]) << 8;

@@ -78,13 +78,13 @@ namespace MivoNia
                 // once: areas already added stay in the lists, and the project grouping and
                 // display below are not refreshed.
                 result = m_CLinkInterface.ATLINKGetOfflineConfigApart((byte)i, 60, tempCode_my_para_1st); //读第1次60字节
-                if (result != ErrorSta.SUCCESS) return;
+                if (result != ATLINKLIB.SUCCESS) return;
                 result = m_CLinkInterface.ATLINKGetOfflineConfigBpart((byte)i, 60, tempCode_my_para_2nd); //读第2次60字节
-                if (result != ErrorSta.SUCCESS) return;
+                if (result != ATLINKLIB.SUCCESS) return;
                 result = m_CLinkInterface.ATLINKGetOfflineConfigCpart((byte)i, 60, tempCode_my_para_3rd); //读第3次60字节
-                if (result != ErrorSta.SUCCESS) return;
+                if (result != ATLINKLIB.SUCCESS) return;
                 result = m_CLinkInterface.ATLINKGetOfflineConfigDpart((byte)i, 20, tempCode_my_para_4th); //读第4次20字节
-                if (result != ErrorSta.SUCCESS) return;
+                if (result != ATLINKLIB.SUCCESS) return;
 
                 // The first byte of the first piece marks what the area holds. 0xA0 is a project
                 // parameter block, 0xB0–0xBF a code parameter block, and anything else means the
@@ -255,14 +255,14 @@ namespace MivoNia
             // of attempts. If either read fails, all count fields are cleared instead of showing
             // half the values.
             byte result = m_CLinkInterface.ATLINKGetDownloadTimes(binType, binPos, 0x00, out successTimes);
-            if (result != ErrorSta.SUCCESS)
+            if (result != ATLINKLIB.SUCCESS)
             {
                 SetDownloadTimeNull();
                 return;
             }
 
             result = m_CLinkInterface.ATLINKGetDownloadTimes(binType, binPos, 0x02, out downloadTimes);
-            if (result != ErrorSta.SUCCESS)
+            if (result != ATLINKLIB.SUCCESS)
             {
                 SetDownloadTimeNull();
                 return;
@@ -302,7 +302,7 @@ namespace MivoNia
 
             //获取要下载的项目信息
             result = m_CLinkInterface.ATLINKGetDownloadCodeIndex(out tempCodeType, out tempCodePos);
-            if (result != ErrorSta.SUCCESS)  return false; //读不到当前下载列表
+            if (result != ATLINKLIB.SUCCESS)  return false; //读不到当前下载列表
 
             // 0xff means no project is selected for standalone programming. The last combo item is
             // the "None" entry appended by UpdataProjectParamDisplay.

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Security.Cryptography;
 using System.Windows.Forms;
 using System.IO.Ports;
-using ES_CLINKLib;
 
 namespace MivoNia
 {

@@ -4,7 +4,6 @@ using System.Text;
 using System.IO;
 using System.Windows.Forms;
 using System.Drawing;
-using MivoNia.UsbClose;
 using System.Security;
 namespace MivoNia
 {

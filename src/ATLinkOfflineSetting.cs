@@ -451,9 +451,9 @@ namespace MivoNia
             }
             // ERROR_CMD, ERROR_USER and ERROR_PROTOCOL all share the same message, so errorInfo is
             // ignored for these codes.
-            if (cResult == (byte)CRESULT.ERROR_CMD
-                || cResult == (byte)CRESULT.ERROR_USER
-                || (cResult == (byte)CRESULT.ERROR_PROTOCOL))
+            if (cResult == ATLINKLIB.TRANS_INVALID_HANDLE_VALUE
+                || cResult == ATLINKLIB.TRANS_WRITE_ERROR
+                || (cResult == ATLINKLIB.TRANS_READ_ERROR))
             {
                 MessageBox.Show(CInfoStringName.GetInfoString("Device_Communication_failed_Info"),
                             CInfoStringName.GetInfoString("Messagebox_Error_Info"),

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Windows.Forms;
-using ES_CLINKLib;
 
 namespace MivoNia
 {

@@ -1,7 +1,3 @@
-using MivoNia.HelpForm;
-using MivoNia.Utils;
-using BusProtocol.DeviceIsp;
-using BusProtocol.IsppDeviceController;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -10,7 +6,6 @@ using System.IO.Ports;
 using System.Net.Sockets;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
-using Transportation.Discover;
 
 namespace MivoNia
 {

@@ -332,6 +332,7 @@ namespace MivoNia
             // 
             resources.ApplyResources(this.textBox_SNAddr, "textBox_SNAddr");
             this.textBox_SNAddr.Name = "textBox_SNAddr";
+            this.textBox_SNAddr.TextChanged += new System.EventHandler(this.textBox_SNAddr_TextChanged);
             // 
             // labelstep1
             // 

@@ -491,7 +491,7 @@ namespace MivoNia
                 }
                 XmlDocument doc = OperateXML.LoadXMLFile(ShareParameter.ConfigFilePath);
                 // The counter is stored as six hex digits, for example 0x00012A becomes "00012A".
-                OperateXML.SetXMLNodeInnerText(doc, "Configuration/DownloadMacLastNum", ShareParameter.DownloadMacLastValue.ToString("X6"));
+                OperateXML.SetXMLNodeInnerText(doc, "Configuration/DownloadMacLastValue", ShareParameter.DownloadMacLastValue.ToString("X6"));
                 OperateXML.SaveXMLDoc(doc, ShareParameter.ConfigFilePath);
             }
             else

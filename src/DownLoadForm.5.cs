@@ -128,7 +128,7 @@ namespace MivoNia
                 // outside the QSPI window. QSPI is read only when the address lies inside it. A
                 // part that fits neither case is not read: result stays 0 and the zero-filled
                 // buffer is checksummed.
-                if (((tempFileInfo.FileInMemoPos & (uint)FMEMORYPOS.ENFlash1) == (uint)FMEMORYPOS.ENFlash1 || (tempFileInfo.FileInMemoPos & (uint)FMEMORYPOS.ENFlashSPIM) == (uint)FMEMORYPOS.ENFlashSPIM || (tempFileInfo.FileInMemoPos & (uint)FMEMORYPOS.ENFlashSYS) == (uint)FMEMORYPOS.ENFlashSYS || (tempFileInfo.FileInMemoPos & (uint)FMEMORYPOS.ENBLEFlash) == (uint)FMEMORYPOS.ENBLEFlash)
+                if (((tempFileInfo.FileInMemoPos & ShareParameter.FILE_POS_IN_MAIN_FLASH) == ShareParameter.FILE_POS_IN_MAIN_FLASH || (tempFileInfo.FileInMemoPos & ShareParameter.FILE_POS_IN_SPIM_FLASH) == ShareParameter.FILE_POS_IN_SPIM_FLASH || (tempFileInfo.FileInMemoPos & ShareParameter.FILE_POS_IN_BOOT_FLASH) == ShareParameter.FILE_POS_IN_BOOT_FLASH || (tempFileInfo.FileInMemoPos & ShareParameter.FILE_POS_IN_BLE_FLASH) == ShareParameter.FILE_POS_IN_BLE_FLASH)
                     && (startAddress < ShareParameter.ATCHIP_QSPI_START_ADDRESS || startAddress >= ShareParameter.ATCHIP_QSPI_END_ADDRESS))
                 {
                     // alreadyReadSize and totalFileSize are passed so the read can report progress
@@ -136,7 +136,7 @@ namespace MivoNia
                     result = m_CLinkInterface.ReadMemory(startAddress, tempFileInfo.partInfo[fileIndex].PartSize, data, alreadyReadSize, totalFileSize, ShareParameter.AT32DeviceSerial);
                 }
 
-                else if ((tempFileInfo.FileInMemoPos & (uint)FMEMORYPOS.ENFlashQSPI) == (uint)FMEMORYPOS.ENFlashQSPI
+                else if ((tempFileInfo.FileInMemoPos & ShareParameter.FILE_POS_IN_QSPI_FLASH) == ShareParameter.FILE_POS_IN_QSPI_FLASH
                     && (startAddress >= ShareParameter.ATCHIP_QSPI_START_ADDRESS && startAddress < ShareParameter.ATCHIP_QSPI_END_ADDRESS) )
                 {
                     result = m_CLinkInterface.QSPI_ReadMemory(startAddress, tempFileInfo.partInfo[fileIndex].PartSize, data, alreadyReadSize, totalFileSize, ShareParameter.AT32DeviceSerial);

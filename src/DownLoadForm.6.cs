@@ -7,32 +7,6 @@ namespace MivoNia
 {
     public partial class DownLoadForm : Form
     {
-        public int m_EraseFlag;
-        public bool m_EnableBLEFAPFlag;
-        public bool m_DisableBLEFAPFlag;        
-        public bool m_WriteSNFlag;
-        public bool m_WriteOPTFlag;
-        public bool m_EnableFAPFlag;
-        public int m_EnableFAPLevel;
-        public bool m_BottomFreeFlag;
-        public bool m_DisableFAPFlag;
-        public bool m_ResetRun;
-        private bool m_DisableSlibFlag;
-        private bool m_EnableSlibFlag;
-        private CLinkInterface m_CLinkInterface;
-        private int m_SlibStaus;
-        private int m_SlibRemainTimes;
-        public bool m_CancelFlag;
-        private bool m_HaveSlibFlag;
-        
-        private bool inFlashFlag;
-        private bool inSPIMFlag;
-        private bool inSYSFlag;
-        private bool inBLEFlag;
-        private bool inQSPIFlag;
-
-        private byte[] m_UserSystemData;         //User System Data
-
         public void BeginDownload()
         {
 

@@ -9,41 +9,6 @@ namespace MivoNia
 {
     public partial class DownLoadForm : Form
     {
-        public bool m_WriteSNFlag = false;
-
-        private const int UserSystemData_PATH_MAXLEN = 58;
-        private CLinkInterface m_CLinkInterface = null;
-        private CheckBox cbox_verification;
-        private CheckBox cbox_writeUserSystemData;
-        private GroupBox groupBox4;
-        private TextBox txt_UserSystemDataFile;
-        private Button btn_OpenUserSystemDataFile;
-        private CheckBox cbox_EnableFAP;
-        private Label label_persent;
-        private ProgressBar progressBar_Opration;
-        private CheckBox checkBox_BottomFree;
-        private CheckBox checkBox_run;
-        private ComboBox comboBox_ButtomFreeWaitTime;
-        private Label label1_ButtoFfreeWaitTime;
-        private Button button_DisableSlib;
-        private Label label_OperationInfo;
-        private TextBox textBox_SlibPassword_Disable;
-        private Label label_SlibPassword_Disable1;
-        private TextBox textBox_SNNum;
-        private TextBox textBox_SNAddr;
-        private CheckBox cbox_writeSN;
-        private Label labelcurrentsn2;
-        private Label labeladdr1;
-        private Label labelcurrentsn1;
-        private Label labeladdr2;
-        private Label labelstep1;
-        private Label labelstep2;
-        private TextBox textBox_SNStep;
-        private int m_SlibStaus = 0;                      // 0:Disable;1:Enable;2:Unknown
-        private int m_SlibRemainTimes = 0;
-        public bool m_CancelFlag = false;
-        public bool m_DownloadFlag = false;
-        private byte[] m_UserSystemData = null;
         /// <summary>
         /// Writes the loaded system data with byte 0 set to 0xa5 and most bytes set to 0xff, then
         /// reads it back and compares it. Returns false if there is no interface, no data, a
@@ -400,7 +365,7 @@ namespace MivoNia
             {
                 try
                 {
-                    BeginInvoke(new dSetOprationInfo(SetOprationInfo), str);
+                    BeginInvoke(new ATLinkOfflineSetting.dSetOprationInfo(SetOprationInfo), str);
                 }
                 catch { }
             }
@@ -415,7 +380,7 @@ namespace MivoNia
             {
                 try
                 {
-                    BeginInvoke(new dSetInfoColor(SetOprationInfoColor), tc);
+                    BeginInvoke(new ATLinkOfflineSetting.dSetInfoColor(SetOprationInfoColor), tc);
                 }
                 catch { }
             }
@@ -436,7 +401,7 @@ namespace MivoNia
             {
                 try
                 {
-                    BeginInvoke(new dSetProgress(SetProgress), total, current);
+                    BeginInvoke(new ATLinkOfflineSetting.dSetProgress(SetProgress), total, current);
                 }
                 catch { }
             }
@@ -457,7 +422,7 @@ namespace MivoNia
             {
                 try
                 {
-                    BeginInvoke(new dSetControl(SetAllProgress));
+                    BeginInvoke(new ATLinkOfflineSetting.dSetControl(SetAllProgress));
                 }
                 catch { }
             }
@@ -473,7 +438,7 @@ namespace MivoNia
             {
                 try
                 {
-                    BeginInvoke(new dSetControl(SetPersentProgress));
+                    BeginInvoke(new ATLinkOfflineSetting.dSetControl(SetPersentProgress));
                 }
                 catch { }
             }
@@ -491,7 +456,7 @@ namespace MivoNia
             {
                 try
                 {
-                    BeginInvoke(new dSetControl(SetFinishedProgress));
+                    BeginInvoke(new ATLinkOfflineSetting.dSetControl(SetFinishedProgress));
                 }
                 catch { }
             }

@@ -290,7 +290,7 @@ namespace MivoNia
 
             SetFinishedProgress();
 
-            if (returnVal != (byte)ATLINK_RESULT.ATLINK_SUCCESS)
+            if (returnVal != ATLINKLIB.SUCCESS)
             {
                 SetOprationInfoColor(Color.Red);
                 SetOprationInfo(CInfoStringName.GetInfoString("Enable_Slib_failed_Info"));
@@ -336,7 +336,7 @@ namespace MivoNia
 
             SetFinishedProgress();
 
-            if (returnVal != (byte)ATLINK_RESULT.ATLINK_SUCCESS)
+            if (returnVal != ATLINKLIB.SUCCESS)
             {
                 SetOprationInfoColor(Color.Red);
                 SetOprationInfo(CInfoStringName.GetInfoString("Enable_Slib_failed_Info"));
@@ -526,7 +526,7 @@ namespace MivoNia
             {
                 // This is a bit test: a file counts if its position mask includes the SPIM bit,
                 // even if other bits are set too.
-                if ((ShareParameter.listFileInfo[i].FileInMemoPos & (uint)DOWNLOAD_MEMORY_POS.MCU_MEMORY_FLASH_SPIM) == (uint)DOWNLOAD_MEMORY_POS.MCU_MEMORY_FLASH_SPIM)
+                if ((ShareParameter.listFileInfo[i].FileInMemoPos & ShareParameter.FILE_POS_IN_SPIM_FLASH) == ShareParameter.FILE_POS_IN_SPIM_FLASH)
                 {
                     inSPIMFlag = true;
                     break;

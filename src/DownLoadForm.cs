@@ -1,5 +1,3 @@
-using AT32WLINK.Cores;
-using CLinkInterfaceNamespace;
 using System;
 using System.Diagnostics;
 using System.Drawing;
@@ -203,6 +201,12 @@ namespace MivoNia
         /// </summary>
         private byte[] m_UserSystemData = new byte[2048];
 
+        public delegate byte ShowResultDelegate3(int eraseFlag);
+        public delegate bool ShowResultDelegate4();
+        public delegate void ShowResultDelegate5(string str);
+        public delegate void ShowResultDelegate6(string str1, string str2, string str3);
+        public delegate void ShowResultDelegate7(int fileIndex);
+
         /// <summary>
         /// These events report results to the owner of the form.
         /// </summary>
@@ -215,6 +219,8 @@ namespace MivoNia
         public event ShowResultDelegate6 ShowResultEvent6;
 
         public event ShowResultDelegate7 ShowResultEvent7;
+
+        private ShowResultDelegate5 m_ShowResultEvent { get { return ShowResultEvent5; } }
 
         private bool m_HaveSlibFlag = false;
         private bool m_HaveWriteMac = false;

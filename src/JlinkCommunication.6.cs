@@ -1,4 +1,3 @@
-using MivoNia.Resources;
 using System;
 using System.IO;
 using System.Globalization;

@@ -34,21 +34,12 @@ namespace MivoNia
         public const int AT32F415_OTP2_LENGTH = 16;
         //AT32F4xx OTP2 数据长度
         public const int AT32F4xx_OTP2_LENGTH = 24;
-        //进程
-        private Process p = null;
-        //观察者
-        private Stopwatch watch;
-        /// <summary>
-        /// This flag is set through SetCancelFlag and is not read by any method shown here.
-        /// </summary>
-        public bool m_cancelFlag;
         //CUserSystemData属性
         public CUserSystemData m_obUserSystemData
         {
             get;
             private set;
         }
-        private object lockThis = null;
         //进度指示代理
         public event ShowInfoDelegate ShowInfoEvent;
         public event ShowPersentDelegate ShowPersentEvent;

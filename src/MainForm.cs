@@ -81,6 +81,8 @@ namespace MivoNia
             // current UI culture.
             if (m_obChildForm != null)
             {
+                // The new child reloads its file list and settings from config.xml.
+                SetShareParameter();
                 m_obChildForm.Close();
                 m_obChildForm = null;
             }

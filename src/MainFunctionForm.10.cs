@@ -485,7 +485,7 @@ namespace MivoNia
         /// For AT-Link result codes 1..3, a generic communication failure message replaces the
         /// caller's text. All other codes show errorInfo as given.
         /// </summary>
-        public void OperationResultErrorInfo(byte cResult, string errorInfo, bool ThreadDisplay)
+        public void OperationResultErrorInfo(byte cResult, string errorInfo, bool ThreadDisplay = false)
         {
             MessageBoxOptions messageOptions = 0;
             if (ThreadDisplay)

@@ -487,6 +487,62 @@ namespace MivoNia
                 ReadMemeoyInfoForCheck_ATLink(0, ref tempFileInfo);
         }
 
+        /// <summary>
+        /// Reads every part of the file back and compares it byte by byte. Encrypted files are
+        /// compared after the read data is encrypted with the verify key, as after a download.
+        /// </summary>
+        private void ReadMemeoyInfoForCheck_ATLink(int bitNum, ref FileInfo tempFileInfo)
+        {
+            ShowProgressBar(1);
+            SetProgressBarInfo(CInfoStringName.GetInfoString("Memory_Reading_Info"));
+            if ((tempFileInfo.FileInMemoPos & ShareParameter.FILE_POS_IN_SPIM_FLASH) != 0)
+                m_LinkInterface.EnableBank3Function((byte)ShareParameter.Bank3Remap, (byte)ShareParameter.Bank3Type, ShareParameter.GetExtFlashSize(), ShareParameter.StringToUInt32(ShareParameter.Bank3FLASHDA, 16));
+            string fileType = tempFileInfo.LoadFileType.ToUpper();
+            bool encrypted = fileType.EndsWith("HENC") || fileType.EndsWith("BENC") || fileType.EndsWith("SENC");
+            int readNum = 0;
+            foreach (HEXFILEPARTINFO part in tempFileInfo.partInfo)
+            {
+                byte[] data = new byte[part.PartSize];
+                byte result;
+                if (part.PartStartAddress >= ShareParameter.ATCHIP_QSPI_START_ADDRESS && part.PartStartAddress < ShareParameter.ATCHIP_QSPI_END_ADDRESS)
+                    result = m_LinkInterface.QSPI_ReadMemory(part.PartStartAddress, part.PartSize, data, readNum, tempFileInfo.FileSize, ShareParameter.AT32DeviceSerial);
+                else
+                    result = m_LinkInterface.ReadMemory(part.PartStartAddress, part.PartSize, data, readNum, tempFileInfo.FileSize, ShareParameter.AT32DeviceSerial);
+                if (result != 0)
+                {
+                    CloseProgressBar();
+                    OperationResultErrorInfo(result, CInfoStringName.GetInfoString("Memory_Read_Failed_Info"), true);
+                    return;
+                }
+                readNum += part.PartSize;
+                if (encrypted)
+                    Encryption.ByteDataEncryption(part.PartSize, ShareParameter.ATLinkEncKeyForVerify, data, ref data);
+                for (int i = 0; i < part.PartSize; i++)
+                {
+                    if (data == null || data[i] != part.pData[i])
+                    {
+                        CloseProgressBar();
+                        OprationInfoDisplay(tempFileInfo.FilePath + " " + CInfoStringName.GetInfoString("Memory_ReadCheck_Error_Info") + " 0x" + (part.PartStartAddress + (uint)i).ToString("X8"), true);
+                        MessageBox.Show(tempFileInfo.LoadFileType + " " + CInfoStringName.GetInfoString("Memory_ReadCheck_Error_Info"), CInfoStringName.GetInfoString("Messagebox_Error_Info"),
+                            MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1, MessageBoxOptions.ServiceNotification);
+                        return;
+                    }
+                }
+            }
+            CloseProgressBar();
+            OprationInfoDisplay(tempFileInfo.FilePath + " " + CInfoStringName.GetInfoString("Memory_ReadCheck_Success_Info"), true);
+            MessageBox.Show(tempFileInfo.LoadFileType + " " + CInfoStringName.GetInfoString("Memory_ReadCheck_Success_Info"), CInfoStringName.GetInfoString("Messagebox_Confirm_Info"),
+                MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1, MessageBoxOptions.ServiceNotification);
+        }
+
+        /// <summary>
+        /// J-Link reads through the same interface; it has no QSPI and takes no encrypted files.
+        /// </summary>
+        private void ReadMemeoyInfoForCheck_JLink(int bitNum, ref FileInfo tempFileInfo)
+        {
+            ReadMemeoyInfoForCheck_ATLink(bitNum, ref tempFileInfo);
+        }
+
         //===============================================================================
         private void listView_MultiFileList_MouseDown(object sender, MouseEventArgs e)
         {
@@ -582,7 +638,7 @@ namespace MivoNia
                         return;
                     }
                     //if current time and last-communication-time is big, we think the chip maybe disconnected with atlink;
-                    if ((Cur_Time - Last_Time) > 2)
+                    if ((Cur_Time - Last_Target_Time) > 2)
                     {
                         if (m_LinkInterface.GetLinkHandle() == (IntPtr)ShareParameter.ATLink_Open_Faild)
                         {
@@ -629,7 +685,7 @@ namespace MivoNia
                         return;
                     }
                     //if current time and last-communication-time is big, we think the chip maybe disconnected with atlink;
-                    if ((Cur_Time - Last_Time) > 2)
+                    if ((Cur_Time - Last_Target_Time) > 2)
                     {
                         if (m_LinkInterface.GetLinkHandle() == (IntPtr)ShareParameter.ATLink_Open_Faild)
                         {

@@ -223,6 +223,43 @@ namespace MivoNia
                 System.Threading.Thread.Sleep(5);
             }
         }
+        private void AddValueToTable(int bitnum, ref FileInfo tempFileinfo)
+        {
+            AddFileDataToTable(bitnum, 1, tempFileinfo, CInfoStringName.GetInfoString("Is_Openning_Info"));
+        }
+
+        /// <summary>
+        /// The instruction part of an active SLIB, sectors SlibSP up to the data start SlibSDP (or
+        /// to SlibEP when it has no data part), cannot be read. Status 0 gives an empty range.
+        /// </summary>
+        private void GetSlibInstructionArea(int sectorSize, int status, ushort SlibSP, ushort SlibSDP, ushort SlibEP, out uint startAddress, out uint endAddress)
+        {
+            startAddress = 0;
+            endAddress = 0;
+            if (status == 0)
+                return;
+            uint endSector = (SlibSDP > SlibSP && SlibSDP <= SlibEP) ? (uint)SlibSDP - 1 : SlibEP;
+            startAddress = ShareParameter.ATCHIP_FLASH_BASE_ADDRESS + (uint)SlibSP * (uint)sectorSize;
+            endAddress = ShareParameter.ATCHIP_FLASH_BASE_ADDRESS + (endSector + 1) * (uint)sectorSize - 1;
+        }
+
+        /// <summary>
+        /// Where the SLIB range lies in the read range: 0 apart, 1 over the read start, 2 over the
+        /// read end, 3 inside the read range, 4 over all of it.
+        /// </summary>
+        private int GetSlibAddressInReadAddressPositon(uint readStart, uint readEnd, uint slibStart, uint slibEnd)
+        {
+            if (slibEnd < readStart || slibStart > readEnd)
+                return 0;
+            if (slibStart <= readStart && slibEnd >= readEnd)
+                return 4;
+            if (slibStart <= readStart)
+                return 1;
+            if (slibEnd >= readEnd)
+                return 2;
+            return 3;
+        }
+
         /// <summary>
         /// FileOperation.OpenFile codes: 0 means OK, 1 means an empty path, and 2 or 3 mean a
         /// format error (both show the same message). ServiceNotification is used when called off

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Windows.Forms;
 using System.Resources;
@@ -506,6 +507,69 @@ namespace MivoNia
 
                 return true;
             }
+        }
+
+        /// <summary>
+        /// The memory an address falls in, by the same ranges that place a file's parts. Text that
+        /// is not hex gives NULL and an address in no memory gives ERROR.
+        /// </summary>
+        private AddressPosition GetAddressPos(string strAddr)
+        {
+            if (!ShareParameter.IsHexadecimal(strAddr))
+                return AddressPosition.NULL;
+            FileInfo addrInfo = new FileInfo();
+            addrInfo.LoadFileType = string.Empty;
+            addrInfo.partInfo = new List<HEXFILEPARTINFO>();
+            addrInfo.partInfo.Add(new HEXFILEPARTINFO());
+            addrInfo.partInfo[0].PartStartAddress = ShareParameter.StringToUInt32(strAddr, 16);
+            ShareParameter.CheckFileInMemoPos(ref addrInfo);
+            if ((addrInfo.FileInMemoPos & ShareParameter.FILE_POS_IN_QSPI_FLASH) != 0)
+                return AddressPosition.IN_QSPI;
+            if ((addrInfo.FileInMemoPos & ShareParameter.FILE_POS_IN_MAIN_FLASH) != 0)
+                return AddressPosition.IN_MAINFLASH;
+            if ((addrInfo.FileInMemoPos & ShareParameter.FILE_POS_IN_SPIM_FLASH) != 0)
+                return AddressPosition.IN_SPIM;
+            if ((addrInfo.FileInMemoPos & ShareParameter.FILE_POS_IN_BOOT_FLASH) != 0)
+                return AddressPosition.IN_BOOTMEMORY;
+            if ((addrInfo.FileInMemoPos & ShareParameter.FILE_POS_IN_BLE_FLASH) != 0)
+                return AddressPosition.IN_BLE;
+            return AddressPosition.ERROR;
+        }
+
+        /// <summary>
+        /// Reads the memory from the address and size boxes into the memory grid.
+        /// </summary>
+        private bool ShowMemeoyInfoForRefresh(ProgramDataWidth dataWidth, string strAddr, string strSize)
+        {
+            uint startAddr = ShareParameter.StringToUInt32(strAddr, 16);
+            int readSize = (int)ShareParameter.StringToUInt32(strSize, 16);
+            byte[] readMemeoryData = new byte[readSize];
+            AddressPosition addrPosition = GetAddressPos(strAddr);
+
+            ShowProgressBar(1);
+            SetProgressBarInfo(CInfoStringName.GetInfoString("Memory_Reading_Info"));
+            if (addrPosition == AddressPosition.IN_SPIM)
+                m_LinkInterface.EnableBank3Function((byte)ShareParameter.Bank3Remap, (byte)ShareParameter.Bank3Type, ShareParameter.GetExtFlashSize(), ShareParameter.StringToUInt32(ShareParameter.Bank3FLASHDA, 16));
+            byte result;
+            if (addrPosition == AddressPosition.IN_QSPI)
+                result = m_LinkInterface.QSPI_ReadMemory(startAddr, readSize, readMemeoryData, 0, readSize, ShareParameter.AT32DeviceSerial);
+            else
+                result = m_LinkInterface.ReadMemory(startAddr, readSize, readMemeoryData, 0, readSize, ShareParameter.AT32DeviceSerial);
+            if (result != 0)
+            {
+                CloseProgressBar();
+                OperationResultErrorInfo(result, CInfoStringName.GetInfoString("Memory_Read_Failed_Info"), true);
+                return false;
+            }
+
+            int checkSum = 0;
+            DataTable valuetable = m_LinkInterface.MemoryUpdateGridViewAndCheckSum(startAddr.ToString("X8"), readSize, (int)dataWidth, out checkSum, readMemeoryData);
+            ShareParameter.Memorychecksum = checkSum;
+            SetMemoryInfo1_table(valuetable);
+            SetMemoryInfo1_groupInfo(CInfoStringName.GetInfoString("Address_Range_Info") + "[0x" + startAddr.ToString("X8") + " 0x" + (startAddr + (uint)readSize - 1).ToString("X8") + "]    "
+                + CInfoStringName.GetInfoString("CheckSum_Info") + ": 0x" + checkSum.ToString("X8"));
+            CloseProgressBar();
+            return true;
         }
 
         /// <summary>

@@ -1,4 +1,3 @@
-using AlgorithmWrapper;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -17,28 +16,18 @@ namespace MivoNia
 {
     public partial class MainFunctionForm : Form
     {
-        const int ATLINKFWFILE_VERSION_LENGTH = 10;
 
-        private ComboBox cbox_datawidth;
-        private Button button_CRC;
-        private ToolStripMenuItem cRCVerifyToolStripMenuItem;
-        private Button button_FlashCRC;
-        private ToolStripMenuItem flashEraseToolStripMenuItem;
-        private ToolStripMenuItem extFlashEraseToolStripMenuItem;
-        private ToolStripMenuItem SysMemoEraseToolStripMenuItem;
-        private ToolStripMenuItem blockEraseToolStripMenuItem;
-        private ToolStripMenuItem accessProtectToolStripMenuItem;
-        private ToolStripMenuItem accessProtectToolStripMenuItem_415;
-        private ToolStripMenuItem DisableSlibToolStripMenuItem;
-        private ToolStripSeparator toolStripSeparator7;
-        private ToolStripMenuItem APModeToolStripMenuItem;
-        private ToolStripSeparator toolStripSeparator8;
-        private ToolStripMenuItem FlashCRCToolStripMenuItem;
-        private ToolStripSeparator toolStripSeparator9;
-        private Button btn_SPIM_Config;
-        private Button btn_QSPI_Config;
-        private int eraseBank3WaitTime = 0;
-        private ProgressBarForm frm_Progress = null;
+        /// <summary>
+        /// What MemorySaveFile hands to its writer thread.
+        /// </summary>
+        private class FileOpenParam
+        {
+            public string filename1;
+            public string filepath;
+            public int partNum;
+            public List<int> partBeginLine;
+            public DataTable ds;
+        }
 
         public void MemorySaveFile(DataGridView dataGridView)
         {
@@ -754,6 +743,19 @@ namespace MivoNia
         {
 
         }
+        /// <summary>
+        /// Shows the displayed file and the memory range again in the new data width.
+        /// </summary>
+        private bool RefreshGridView(int bits)
+        {
+            if (!string.IsNullOrEmpty(ShareParameter.CurrentDisplayFileInfo.FilePath) && File.Exists(ShareParameter.CurrentDisplayFileInfo.FilePath))
+            {
+                FileInfo tempFileInfo = ShareParameter.CurrentDisplayFileInfo;
+                AddValueToTable(bits, ref tempFileInfo);
+            }
+            return ShowMemeoyInfoForRefresh((ProgramDataWidth)bits, txt_address.Text, txt_Size.Text);
+        }
+
         private void ThreadRefreshGridView()
         {
             bool bSuccess = false;

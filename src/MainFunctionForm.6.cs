@@ -3,10 +3,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Threading;
 using System.IO;
-using MivoNia.MCUControl.A0EZ;
-using MivoNia.MCUControl.AT32EZ;
-using MivoNia.MCUControl.A0CS3050;
-using MivoNia.MCUControl.AT32WB415;
 using System.Linq;
 
 namespace MivoNia
@@ -209,35 +205,35 @@ namespace MivoNia
             // rejected and the method returns false.
             m_ATLinkVersion = ((ATLinkHWVerison)byATLinkVersion[3]);
 
-            if (byATLinkVersion[3] == (byte)ATLinkHWVerison.ATLink_V1)
+            if (byATLinkVersion[3] == (byte)ATLinkHWVerison.HW_VERSION_EZ)
                 atlinkTypeName = "AT-Link-EZ";
-            else if (byATLinkVersion[3] == (byte)ATLinkHWVerison.ATLink_V2)
+            else if (byATLinkVersion[3] == (byte)ATLinkHWVerison.HW_VERSION_BASIC)
                 atlinkTypeName = "AT-Link";
-            else if (byATLinkVersion[3] == (byte)ATLinkHWVerison.ATLink_V4)
+            else if (byATLinkVersion[3] == (byte)ATLinkHWVerison.HW_VERSION_V)
                 atlinkTypeName = "AT-Link-V";
-            else if (byATLinkVersion[3] == (byte)ATLinkHWVerison.ATLink_V5 || byATLinkVersion[3] == (byte)ATLinkHWVerison.ATLink_V6)
+            else if (byATLinkVersion[3] == (byte)ATLinkHWVerison.HW_VERSION_PRO || byATLinkVersion[3] == (byte)ATLinkHWVerison.HW_VERSION_PRO_E)
                 atlinkTypeName = "AT-Link-Pro";
-            else if (byATLinkVersion[3] == (byte)ATLinkHWVerison.ATLink_EZ)
+            else if (byATLinkVersion[3] == (byte)ATLinkHWVerison.HW_VERSION_EZ_E)
                 atlinkTypeName = "AT-Link-EZ";
-            else if (byATLinkVersion[3] == (byte)ATLinkHWVerison.ATLink_LIGHT)
+            else if (byATLinkVersion[3] == (byte)ATLinkHWVerison.HW_VERSION_BASIC_E)
                 atlinkTypeName = "AT-Link";
-            else if (byATLinkVersion[3] == (byte)ATLinkHWVerison.ATLink_ISO)
+            else if (byATLinkVersion[3] == (byte)ATLinkHWVerison.HW_VERSION_ISO)
                 atlinkTypeName = "AT-Link ISO";
-            else if (byATLinkVersion[3] == (byte)ATLinkHWVerison.ATLink_WIFI)
+            else if (byATLinkVersion[3] == (byte)ATLinkHWVerison.HW_VERSION_BASIC_E1)
                 atlinkTypeName = "AT-Link";
-            else if (byATLinkVersion[3] == (byte)ATLinkHWVerison.ATLink_PLUS)
+            else if (byATLinkVersion[3] == (byte)ATLinkHWVerison.HW_VERSION_EZ_E256)
                 atlinkTypeName = "AT-Link-EZ";
-            else if (byATLinkVersion[3] == (byte)ATLinkHWVerison.ATLink_WB415V1)
+            else if (byATLinkVersion[3] == (byte)ATLinkHWVerison.HW_VERSION_PLUS)
                 atlinkTypeName = "AT-Link Plus";
-            else if (byATLinkVersion[3] == (byte)ATLinkHWVerison.ATLink_BLE)
+            else if (byATLinkVersion[3] == (byte)ATLinkHWVerison.HW_VERSION_EZ_BLE)
                 atlinkTypeName = "AT-Link-EZ BLE";
-            else if (byATLinkVersion[3] == (byte)ATLinkHWVerison.ATLink_LCDV1)
+            else if (byATLinkVersion[3] == (byte)ATLinkHWVerison.HW_VERSION_EZ_BLE_E)
                 atlinkTypeName = "AT-Link-EZ BLE";
-            else if (byATLinkVersion[3] == (byte)ATLinkHWVerison.ATLink_SLT_WB415)
+            else if (byATLinkVersion[3] == (byte)ATLinkHWVerison.HW_VERSION_SLT_WB415_V10)
                 atlinkTypeName = "ATSLT_WB415";
-            else if (byATLinkVersion[3] == (byte)ATLinkHWVerison.ATLink_SLT_USB)
+            else if (byATLinkVersion[3] == (byte)ATLinkHWVerison.HW_VERSION_SLT_WB415_V11)
                 atlinkTypeName = "ATSLT_WB415";
-            else if (byATLinkVersion[3] == (byte)ATLinkHWVerison.ATLink_ISO_PLUS)
+            else if (byATLinkVersion[3] == (byte)ATLinkHWVerison.HW_VERSION_ISO_PLUS_V10)
                 atlinkTypeName = "AT-Link ISO Plus";
             else
             {
@@ -254,7 +250,7 @@ namespace MivoNia
             ShareParameter.ATLinkType = ((ATLinkHWVerison)byATLinkVersion[3]);
 
             // Only the two Pro hardware codes carry an LCD whose firmware is checked.
-            if (byATLinkVersion[3] == (byte)ATLinkHWVerison.ATLink_V5 || byATLinkVersion[3] == (byte)ATLinkHWVerison.ATLink_V6) //=========================AT-Link-PRO进行LCD固件校验
+            if (byATLinkVersion[3] == (byte)ATLinkHWVerison.HW_VERSION_PRO || byATLinkVersion[3] == (byte)ATLinkHWVerison.HW_VERSION_PRO_E) //=========================AT-Link-PRO进行LCD固件校验
             {
                 byte[] lcdVersion = new byte[2];
 
@@ -368,7 +364,7 @@ namespace MivoNia
 
             // The EZ-class codes listed here have no AIN query; for them ainNumber stays empty and
             // no AIN text is shown.
-            if (byATLinkVersion[3] != (byte)ATLinkHWVerison.ATLink_V1 && byATLinkVersion[3] != (byte)ATLinkHWVerison.ATLink_EZ && byATLinkVersion[3] != (byte)ATLinkHWVerison.ATLink_PLUS && byATLinkVersion[3] != (byte)ATLinkHWVerison.ATLink_BLE && byATLinkVersion[3] != (byte)ATLinkHWVerison.ATLink_LCDV1)
+            if (byATLinkVersion[3] != (byte)ATLinkHWVerison.HW_VERSION_EZ && byATLinkVersion[3] != (byte)ATLinkHWVerison.HW_VERSION_EZ_E && byATLinkVersion[3] != (byte)ATLinkHWVerison.HW_VERSION_EZ_E256 && byATLinkVersion[3] != (byte)ATLinkHWVerison.HW_VERSION_EZ_BLE && byATLinkVersion[3] != (byte)ATLinkHWVerison.HW_VERSION_EZ_BLE_E)
             {
                 ret = m_LinkInterface.GetATLINKAIN(out ainNumber);
 

@@ -12,7 +12,7 @@ namespace MivoNia
 		/// picks how far down it goes: 1 drops only the target MCU, 2 drops only the BLE side, and
 		/// any other value closes the probe link completely.
 		/// </summary>
-		private void DisConnectOperation(int displayinfo, bool threadRefeshFlag, int disFlag = 0)
+		private void DisConnectOperation(int displayinfo, bool threadRefeshFlag = false, int disFlag = 0)
 		{
 			// When threadRefeshFlag is set, the table and group caption are cleared through the
 			// SetMemoryInfo1 setters instead of touching the grid controls directly.
@@ -320,7 +320,7 @@ namespace MivoNia
 						else if (num == 1879245263u)
 						{
 							result = "AT32F415RBW";
-							ShareParameter.FlashSectorSize = 1024u;
+							ShareParameter.FlashSectorSize = 1024;
 						}
 						break;
 					}
@@ -356,13 +356,13 @@ namespace MivoNia
 				if (num == 4026728898u)
 				{
 					result = "KC9060";
-					ShareParameter.FlashSectorSize = 1024u;
+					ShareParameter.FlashSectorSize = 1024;
 				}
 			}
 			else
 			{
 				result = "AT32F415RCW";
-				ShareParameter.FlashSectorSize = 2048u;
+				ShareParameter.FlashSectorSize = 2048;
 			}
 			return result;
 		}
@@ -382,7 +382,7 @@ namespace MivoNia
 			else
 			{
 				result = "AT32WB415CCU7-7";
-				ShareParameter.FlashSectorSize = 2048u;
+				ShareParameter.FlashSectorSize = 2048;
 			}
 			return result;
 		}
@@ -637,14 +637,14 @@ namespace MivoNia
 				break;
 			case 1342308631u:
 				result = "AT32F421C8W";
-				ShareParameter.FlashSectorSize = 1024u;
+				ShareParameter.FlashSectorSize = 1024;
 				break;
 			case 1342308632u:
 				result = "AT32F4212C8T7";
 				break;
 			case 3489792256u:
 				result = "AT32F421C8W-YY";
-				ShareParameter.FlashSectorSize = 1024u;
+				ShareParameter.FlashSectorSize = 1024;
 				break;
 			}
 			return result;

@@ -292,7 +292,7 @@ namespace MivoNia
         #endregion
        
         #region ..........显示运行记录........................
-        private void OprationInfoDisplay(string strInfo, bool spaceFlag)
+        private void OprationInfoDisplay(string strInfo, bool spaceFlag = false)
         {
             
             // Each log line is prefixed with the local time. Passing spaceFlag adds a blank line
@@ -408,7 +408,7 @@ namespace MivoNia
             richTextBox_ATLINKInfo.Text = string.Empty;
             textBox_DeviceInfo.Text = string.Empty;
             // Any change of probe type drops an existing connection.
-            if(ShareParameter.m_ConnectFlag != DeviceConnectStatus.LINK_DISCONNECT)
+            if(ShareParameter.m_ConnectFlag != DeviceConnectStatus.DISCONNECTED)
                 this.DisConnectOperation(0, false, 0);
         }
         #endregion
@@ -565,7 +565,7 @@ namespace MivoNia
             }
             // The file is added only if it opens and does not clash with any file already listed.
             // A rejected file leaves the list unchanged.
-            if (this.OpenDownloadFile(ref fileinfo, true))
+            if (OpenDownloadFile(ref fileinfo, true))
             {
                 if (this.MultiFileDownloadAddrCheck(fileinfo))
                 {

@@ -129,7 +129,7 @@ namespace MivoNia
             this.ATLinkFWUpdateManualtoolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.ATLinkFWUpdateOnlinetoolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.ICPAutoDownload_toolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.GalteMex_toolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.WeldefenResouceDownload_toolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.versionToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.statusStrip1.SuspendLayout();
             this.groupBox3.SuspendLayout();
@@ -971,7 +971,7 @@ namespace MivoNia
             this.ATLinkFWUpdateManualtoolStripMenuItem,
             this.ATLinkFWUpdateOnlinetoolStripMenuItem,
             this.ICPAutoDownload_toolStripMenuItem,
-            this.GalteMex_toolStripMenuItem,
+            this.WeldefenResouceDownload_toolStripMenuItem,
             this.versionToolStripMenuItem});
             resources.ApplyResources(this.helpToolStripMenuItem, "helpToolStripMenuItem");
             this.helpToolStripMenuItem.Image = global::MivoNia.Properties.Resources._new;
@@ -1017,11 +1017,11 @@ namespace MivoNia
             this.ICPAutoDownload_toolStripMenuItem.Name = "ICPAutoDownload_toolStripMenuItem";
             this.ICPAutoDownload_toolStripMenuItem.Click += new System.EventHandler(this.ICPAutoDownload_toolStripMenuItem_Click);
             // 
-            // GalteMex_toolStripMenuItem
+            // WeldefenResouceDownload_toolStripMenuItem
             // 
-            resources.ApplyResources(this.GalteMex_toolStripMenuItem, "GalteMex_toolStripMenuItem");
-            this.GalteMex_toolStripMenuItem.Name = "GalteMex_toolStripMenuItem";
-            this.GalteMex_toolStripMenuItem.Click += new System.EventHandler(this.GalteMex_toolStripMenuItem_Click);
+            resources.ApplyResources(this.WeldefenResouceDownload_toolStripMenuItem, "WeldefenResouceDownload_toolStripMenuItem");
+            this.WeldefenResouceDownload_toolStripMenuItem.Name = "WeldefenResouceDownload_toolStripMenuItem";
+            this.WeldefenResouceDownload_toolStripMenuItem.Click += new System.EventHandler(this.WeldefenResouceDownload_toolStripMenuItem_Click);
             // 
             // versionToolStripMenuItem
             // 

@@ -2,8 +2,6 @@ using System;
 using System.Windows.Forms;
 using System.Threading;
 using Microsoft.Win32;
-using IniFiles;
-using ChinaPattern;
 using System.Media;
 using MivoNia;
 

@@ -65,6 +65,13 @@ namespace MivoNia
         ProgressBarForm frm_Progress = new ProgressBarForm();       //进度条窗口
         ProgressBarForm frm_Progress1 = new ProgressBarForm();      //进度条窗口1
 
+        private delegate void dShowForm();
+        private delegate void SetGradViewCallback(DataTable d);
+        private delegate void SetGradViewText(string text);
+
+        // Static, because a language switch rebuilds this form while the old one holds the event.
+        private static AutoResetEvent m_autoEvent = new AutoResetEvent(true);
+
         bool ThreadWorkFlag = false;//多线程在线烧录用来通讯的标志位
         bool m_updateFWFlag = false;//用来防止多个线程刷FW
         bool hasAddATMCU = false; //用来判断MCU是否已经添加成功
@@ -294,6 +301,22 @@ namespace MivoNia
             th.Start();
 
         }
+        private bool JlinkPathCheck(string pathStr)
+        {
+            return SPIMAutoDetect.JlinkPathCheck(pathStr);
+        }
+
+        private uint GetExtFlashSize()
+        {
+            return ShareParameter.GetExtFlashSize();
+        }
+
+        //状态栏时间
+        private void timer1_Tick(object sender, EventArgs e)
+        {
+            tsslbl.Text = DateTime.Now.ToString();
+        }
+
         /// <summary>
         /// Sets a control's Enabled from any thread. Off the UI thread it marshals the change
         /// through Invoke.
@@ -525,7 +548,7 @@ namespace MivoNia
         {
             // The string resources must be registered before any GetInfoString call gives
             // translated text.
-            CInfoStringName.SetResource("MivoNia.FormMain", typeof(FormMain));
+            CInfoStringName.SetResource("MivoNia.FormMain", typeof(MainForm));
 
             switch (m_obMainForm.GetLanguage())
             {

@@ -502,6 +502,7 @@ namespace MivoNia
             AppendXMLNode(xmlDoc, nodeConfiguration, "ATLinkDebugWriteBit", "");
             AppendXMLNode(xmlDoc, nodeConfiguration, "ShowFWUpgradeBox", "");
             AppendXMLNode(xmlDoc, nodeConfiguration, "ShowVersionUpgradeBox", "");
+            AppendXMLNode(xmlDoc, nodeConfiguration, "URLBaseAddress", ShareParameter.URL_BASE_ADDR);
 
 
             
@@ -883,7 +884,7 @@ namespace MivoNia
             }
             try
             {
-                ShareParameter.MCUSerialSelectIndex = ShareParameter.IntParse(OperateXML.GetXMLNodeInnerText(xmlDoc, "/MCUSerialSelectIndex"), System.Globalization.NumberStyles.HexNumber);
+                ShareParameter.MCUSerialSelectIndex = ShareParameter.IntParse(OperateXML.GetXMLNodeInnerText(xmlDoc, "/MCUSerialSelectIndex"));
             }
             catch
             {
@@ -1021,7 +1022,10 @@ namespace MivoNia
             {
                 ShareParameter.ShowVersionUpgradeBox = true;
             }
-            
+            // An older file without the setting downloads from the built-in address.
+            ShareParameter.URLBaseAddress = OperateXML.GetXMLNodeInnerText(xmlDoc, "/URLBaseAddress");
+            if (string.IsNullOrEmpty(ShareParameter.URLBaseAddress))
+                ShareParameter.URLBaseAddress = ShareParameter.URL_BASE_ADDR;
         }
 
         /// <summary>

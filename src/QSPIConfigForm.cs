@@ -1,4 +1,3 @@
-using AT_USB_ICP;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -440,7 +440,7 @@ namespace MivoNia
             return true;
         }
 
-        private bool JlinkPathCheck(string pathStr)
+        internal static bool JlinkPathCheck(string pathStr)
         {
             if (string.IsNullOrEmpty(pathStr))
             {

@@ -142,7 +142,7 @@ namespace MivoNia
 
         private void button_SPIMChoose_Click(object sender, EventArgs e)
         {
-            if (ShareParameter.m_ConnectFlag == CONNECT_FLAG.CONNECT_NULL)
+            if (ShareParameter.m_ConnectFlag == DeviceConnectStatus.DISCONNECTED)
             {
                 MessageBox.Show(CInfoStringName.GetInfoString("DisConnect_Info"),
                 CInfoStringName.GetInfoString("Messagebox_Warning_Info"), MessageBoxButtons.OK, MessageBoxIcon.Warning);

@@ -26,6 +26,8 @@ namespace MivoNia
         public const string URL_BASE_ADDR_SE_EN = @"https://www.vendor-global.example/download/";
         public const string URL_XMLVERSION_FILENAME = @"ResourceXmlVersion.xml";
         public const string URL_XMLRESOURCE_FILENAME = @"WeldefenDownloadResource.xml";
+        //下载地址，config.xml的URLBaseAddress，默认URL_BASE_ADDR
+        public static string URLBaseAddress = URL_BASE_ADDR;
 
 
         public static uint AT32MCU_DEBUGBASE_ADDR = 0; 
@@ -37,6 +39,48 @@ namespace MivoNia
         public const uint AT32MCU_REDAREGBASE_ADDR_OTHER = 0x40022000;
 
         public const int ICP_TOOL_VERSION = 0x0003_0020;
+
+        //连接操作结果(与CLinkInterface的返回值和GetLinkHandle比较)
+        public const byte RESULT_SUCCESS = 0;
+        public const byte RESULT_ERROR_OPERATE_FAIL = 1;
+        public const int ATLink_Open_Faild = -1;
+
+        /// <summary>
+        /// Offline MCU model indexes: members that have an ATLinkOfflineSetting.*_OFFLINE_INDEX
+        /// constant carry its value, the others follow after the last one (24).
+        /// </summary>
+        public enum MCUModleIndex
+        {
+            Index_AT32F403_OFFLINE = 0,
+            Index_AT32F413_OFFLINE = 1,
+            Index_AT32F415_OFFLINE = 2,
+            Index_AT32F403A_OFFLINE = 3,
+            Index_AT32F407_OFFLINE = 4,
+            Index_AT32F421_OFFLINE = 5,
+            Index_AT32F435_OFFLINE = 6,
+            Index_AT32F437_OFFLINE = 7,
+            Index_AT32F425_OFFLINE = 8,
+            Index_AT32WB415_OFFLINE = 10,
+            Index_AT32F423_OFFLINE = 11,
+            Index_AT32F405_OFFLINE = 12,
+            Index_AT32F402_OFFLINE = 13,
+            Index_AT32F490_OFFLINE = 14,
+            Index_AT32F455_OFFLINE = 15,
+            Index_AT32F456_OFFLINE = 16,
+            Index_AT32F457_OFFLINE = 17,
+            Index_AT32A423_OFFLINE = 19,
+            Index_AT32G412_OFFLINE = 22,
+            Index_AT32F422_OFFLINE = 23,
+            Index_AT32A403ARCL7_OFFLINE = 25,
+            Index_AT32A403CRCT7_OFFLINE,
+            Index_AT32A435_OFFLINE,
+            Index_AT32A437_OFFLINE,
+            Index_AT32F403ACRCT7_OFFLINE,
+            Index_AT32F403ARCT7_OFFLINE,
+            Index_AT32F421_NEW_OFFLINE,
+            Index_AT32F458_OFFLINE,
+            Index_AT32G413_OFFLINE
+        }
 
         public static int AT32_WB415_BLE_SECTOR_SIZE = 512;//蓝牙扇区大小
         public static uint AT32_WB415_BLE_FLASH_SIZE = 0x27FF8;//蓝牙flash存储区大小

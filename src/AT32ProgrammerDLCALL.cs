@@ -248,6 +248,93 @@ namespace MivoNia
     }
 
     /// <summary>
+    /// 离线工程的MCU系列，与ATLinkOfflineSetting的*_OFFLINE_INDEX相同
+    /// </summary>
+    public enum MCU_INDEX
+    {
+        AT32F403_INDEX = ATLinkOfflineSetting.AT32F403_OFFLINE_INDEX,
+        AT32F413_INDEX = ATLinkOfflineSetting.AT32F413_OFFLINE_INDEX,
+        AT32F415_INDEX = ATLinkOfflineSetting.AT32F415_OFFLINE_INDEX,
+        AT32F403A_INDEX = ATLinkOfflineSetting.AT32F403A_OFFLINE_INDEX,
+        AT32F407_INDEX = ATLinkOfflineSetting.AT32F407_OFFLINE_INDEX,
+        AT32F421_INDEX = ATLinkOfflineSetting.AT32F421_OFFLINE_INDEX,
+        AT32F435_INDEX = ATLinkOfflineSetting.AT32F435_OFFLINE_INDEX,
+        AT32F437_INDEX = ATLinkOfflineSetting.AT32F437_OFFLINE_INDEX,
+        AT32F425_INDEX = ATLinkOfflineSetting.AT32F425_OFFLINE_INDEX,
+        AT32L021_INDEX = ATLinkOfflineSetting.AT32L021_OFFLINE_INDEX,
+        AT32F423_INDEX = ATLinkOfflineSetting.AT32F423_OFFLINE_INDEX,
+        AT32F405_INDEX = ATLinkOfflineSetting.AT32F405_OFFLINE_INDEX,
+        AT32F402_INDEX = ATLinkOfflineSetting.AT32F402_OFFLINE_INDEX,
+        AT32F456_INDEX = ATLinkOfflineSetting.AT32F456_OFFLINE_INDEX,
+        AT32A423_INDEX = ATLinkOfflineSetting.AT32A423_OFFLINE_INDEX,
+        AT32M416_INDEX = ATLinkOfflineSetting.AT32M416_OFFLINE_INDEX,
+        AT32G412_INDEX = ATLinkOfflineSetting.AT32G412_OFFLINE_INDEX,
+        AT32F422_INDEX = ATLinkOfflineSetting.AT32F422_OFFLINE_INDEX,
+        AT32F426_INDEX = ATLinkOfflineSetting.AT32F426_OFFLINE_INDEX,
+        // No offline index names these series, so they sit after the last one.
+        AT32F429_INDEX = 25,
+        AT32F7002_INDEX,
+        AT32F7022_INDEX,
+        AT32F7029_INDEX
+    }
+
+    /// <summary>
+    /// 离线输出电压档位
+    /// </summary>
+    public enum VOLTAGE_LEVEL
+    {
+        LEVEL_33Vx = 0,
+        LEVEL_30V = 1,
+        LEVEL_CUSTOM = 2
+    }
+
+    /// <summary>
+    /// 内存显示的数据宽度（位数）
+    /// </summary>
+    public enum ProgramDataWidth
+    {
+        PROGRAM_WIDTH_8BITS = 8,
+        PROGRAM_WIDTH_16BITS = 16,
+        PROGRAM_WIDTH_32BITS = 32
+    }
+
+    /// <summary>
+    /// EraseFlash的擦除对象，与MainFunctionForm.dlf_ShowResultEvent3的eraseFlag相同
+    /// </summary>
+    public enum ERASE_TYPE
+    {
+        ERASE_BLE_ALLSPACE = 3,
+        ERASE_BLE_CODESPACE = 4
+    }
+
+    /// <summary>
+    /// BLE擦除选项，与comboBox_BLE_EraseOptions的序号相同
+    /// </summary>
+    public enum BLE_ERASE_TYPE
+    {
+        BLE_ERASE_CODESPACE = 0,
+        BLE_ERASE_ALLSPACE = 1,
+        BLE_ERASE_SECTORERASE = 2
+    }
+
+    /// <summary>
+    /// ATLINK按键免除（脱机）状态
+    /// </summary>
+    public enum ATLinkStep
+    {
+        STEP_TM_EN_0 = 0,
+        STEP_TM_DIS_1 = 1
+    }
+
+    /// <summary>
+    /// 离线工程配置写入ATLINK时的错误码
+    /// </summary>
+    public enum UsbOperationErrorCode
+    {
+        EC_ADD_FILEDATE_LENGTHERR = 0x24
+    }
+
+    /// <summary>
     /// sectorSize and blockSize are single bytes, so they cannot hold a raw byte count above 255.
     /// </summary>
     public struct QSPICurrentConfigInfo

@@ -217,6 +217,15 @@ namespace MivoNia
             return ret;
         }
 
+        public byte ATLINKGetProduct(out string product)
+        {
+            char[] buffer = new char[64];
+            m_mutex.WaitOne();
+            byte ret = Done(ATLINKLIB.ATLINK_GetProduct(m_LinkHandle, buffer, buffer.Length));
+            product = new string(buffer).Split('\0')[0];
+            return ret;
+        }
+
         public byte ATLINKGetAppState(out byte state)
         {
             m_mutex.WaitOne();
@@ -798,6 +807,38 @@ namespace MivoNia
             }
             uint sectorSize = IsSPIMAddress(address) ? ShareParameter.ATCHIP_SPIM_PAGE_SIZE : (uint)ShareParameter.FlashSectorSize;
             return Done(ATLINKLIB.ATLINK_SectorErase_Target(m_LinkHandle, address - address % sectorSize, 1));
+        }
+
+        /// <summary>
+        /// Erases the block that holds address.
+        /// </summary>
+        public byte ATLINKBlockErase(uint address)
+        {
+            m_mutex.WaitOne();
+            return Done(ATLINKLIB.ATLINK_BlockErase_Target(m_LinkHandle, address, 1));
+        }
+
+        /// <summary>
+        /// Reads the target's OTP: areaType 0 is the data area, 1 the lock bytes; address is
+        /// absolute.
+        /// </summary>
+        public byte ATLINKReadOTPData(uint address, int length, byte[] data, byte areaType)
+        {
+            m_mutex.WaitOne();
+            return Done(ATLINKLIB.ATLINK_ReadOTPData_Target(m_LinkHandle, address, length, data, areaType));
+        }
+
+        /// <summary>
+        /// Writes the target's OTP: areaType as above, offset from the start of that area.
+        /// </summary>
+        public byte ATLINKWriteOTPData(uint offset, int length, byte[] data, byte areaType)
+        {
+            m_mutex.WaitOne();
+            byte ret = ATLINKLIB.ATLINK_DownloadOTPDataBegin_Target(m_LinkHandle);
+            if (ret == ATLINKLIB.SUCCESS)
+                ret = ATLINKLIB.ATLINKDevice_DownloadOTPData_Target(m_LinkHandle, offset, length, data, areaType);
+            byte endRet = ATLINKLIB.ATLINK_DownloadOTPDataEnd_Target(m_LinkHandle);
+            return Done(ret != ATLINKLIB.SUCCESS ? ret : endRet);
         }
 
         /// <summary>
@@ -1538,6 +1579,22 @@ namespace MivoNia
                 return ATLINKLIB.FAILED;
             m_mutex.WaitOne();
             return Done(ATLINKLIB.ATLINK_QSPI_ChipErase(m_LinkHandle));
+        }
+
+        /// <summary>
+        /// Erases count QSPI sectors (or blocks) from the one holding address, a QSPI-mapped
+        /// address.
+        /// </summary>
+        public byte QSPI_SectorErase(uint address, ushort count)
+        {
+            m_mutex.WaitOne();
+            return Done(ATLINKLIB.ATLINK_QSPI_SectorErase(m_LinkHandle, address, count));
+        }
+
+        public byte QSPI_BlockErase(uint address, ushort count)
+        {
+            m_mutex.WaitOne();
+            return Done(ATLINKLIB.ATLINK_QSPI_BlockErase(m_LinkHandle, address, count));
         }
 
         public byte QSPI_ReadMemory(uint address, int length, byte[] buffer, int alreadyRead, int total, MCUSERIALS mcu)

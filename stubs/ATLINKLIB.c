@@ -6,7 +6,7 @@
  * Mono loads libATLINKLIB.so from the exe's folder for DllImport("ATLINKLIB.dll").
  *
  * Target series: environment variable ATLINK_STUB_SERIES, an MCUSERIALS name (AT32F403A, AT32F437, AT32F415,
- * AT32WB415, ..., see the table below), default AT32F403A. Probe hardware code: ATLINK_STUB_HW (default 10).
+ * AT32WB415, ..., see the table below), default AT32F403A, read at ATLINK_Init. Probe hardware code: ATLINK_STUB_HW (default 10).
  *
  * Target memory: main flash at 0x08000000 (size and sector size decoded from the PID the way the program
  * decodes it), SPIM at 0x08400000 on SPIM parts (16 MB, 4 KB pages), system memory of AP-mode parts, SRAM at
@@ -147,16 +147,25 @@ static void setup(void)
     const char *e = getenv("ATLINK_STUB_SERIES"), *h = getenv("ATLINK_STUB_HW");
     uint32_t fcode, scode, rcode, flash, i;
     uint8_t *uid;
-    if (S)
-        return;
+    const series_t *want = &series[0];
     if (e && !*e)
         e = NULL;
-    S = &series[0];
     for (i = 0; e && i < sizeof(series) / sizeof(series[0]); i++)
         if (!strcasecmp(e, series[i].name))
-            S = &series[i];
-    if (e && strcasecmp(e, S->name))
-        fprintf(stderr, "ATLINKLIB stand-in: unknown series %s, using %s\n", e, S->name);
+            want = &series[i];
+    if (want == S)
+        return;
+    if (e && strcasecmp(e, want->name))
+        fprintf(stderr, "ATLINKLIB stand-in: unknown series %s, using %s\n", e, want->name);
+    /* another series named at ATLINK_Init: a fresh target of that series is attached */
+    for (i = 0; i < NREG; i++)
+        free(rg[i].m);
+    memset(rg, 0, sizeof(rg));
+    nregs = 0;
+    tgt_state = id_set = ap_mode = lock_mask = 0;
+    sl.on = ssl.on = 0;
+    sl.cnt = 255;
+    S = want;
     if (h)
         hw = (uint8_t)atoi(h);
     fcode = (S->pid >> 6) & 0x1F;

@@ -28,7 +28,7 @@ namespace MivoNia
                 string text2 = string.Empty;
                 try
                 {
-                    text2 = m_UserSystemDataFilePath.Substring(m_UserSystemDataFilePath.LastIndexOf("\\"));
+                    text2 = m_UserSystemDataFilePath.Substring(m_UserSystemDataFilePath.LastIndexOfAny(new char[] { '\\', '/' }));
                     text = text2.Substring(1);
                 }
                 catch
@@ -53,7 +53,7 @@ namespace MivoNia
                 string text4 = string.Empty;
                 try
                 {
-                    text4 = m_OTPDataFilePath.Substring(m_OTPDataFilePath.LastIndexOf("\\"));
+                    text4 = m_OTPDataFilePath.Substring(m_OTPDataFilePath.LastIndexOfAny(new char[] { '\\', '/' }));
                     text3 = text4.Substring(1);
                 }
                 catch

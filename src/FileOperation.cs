@@ -498,7 +498,7 @@ namespace MivoNia
                     // LoadFileType is the file name after the last backslash, including its
                     // extension. A path without a backslash makes LastIndexOf return -1, which
                     // throws here.
-                    string fileType = tempFileinfo.FilePath.Substring(tempFileinfo.FilePath.LastIndexOf("\\"));
+                    string fileType = tempFileinfo.FilePath.Substring(tempFileinfo.FilePath.LastIndexOfAny(new char[] { '\\', '/' }));
                     tempFileinfo.LoadFileType = fileType.Substring(1);
                     for (int i = 0; i < tempFileinfo.partInfo.Count; i++)
                     {
@@ -599,7 +599,7 @@ namespace MivoNia
                     fs.Close();
                     br.Close();
 
-                    string fileType = tempFileinfo.FilePath.Substring(tempFileinfo.FilePath.LastIndexOf("\\"));
+                    string fileType = tempFileinfo.FilePath.Substring(tempFileinfo.FilePath.LastIndexOfAny(new char[] { '\\', '/' }));
                     string[] strarry = fileType.Substring(1).Split('.');
                     // The file name must contain a dot. A name without one throws here and is
                     // reported as a format error.

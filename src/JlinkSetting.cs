@@ -24,8 +24,9 @@ namespace MivoNia
         {
             OpenFileDialog dlg = new OpenFileDialog();
             dlg.Filter = "JLink.exe|JLink.exe";
+            // Kept as the program keeps it: the install folder, then "\JLink.exe".
             if (dlg.ShowDialog(this) == DialogResult.OK)
-                textBox_Path.Text = dlg.FileName;
+                textBox_Path.Text = Path.GetDirectoryName(dlg.FileName) + "\\" + Path.GetFileName(dlg.FileName);
         }
 
         private void button_OK_Click(object sender, EventArgs e)

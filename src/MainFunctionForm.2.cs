@@ -161,7 +161,7 @@ namespace MivoNia
                         tempList.Add(tempSubTable);
                 }
                 // 文件名
-                string tempstrFile = tempFileinfo.FilePath.Substring(tempFileinfo.FilePath.LastIndexOf("\\"));
+                string tempstrFile = tempFileinfo.FilePath.Substring(tempFileinfo.FilePath.LastIndexOfAny(new char[] { '\\', '/' }));
                 // groupbox 显示
                 string fileInfostrFile = CInfoStringName.GetInfoString("File_Info") + tempstrFile.Substring(1);
                 // 数据的起止地址

@@ -488,7 +488,7 @@ namespace MivoNia
                 string pathFileName = openfiledlg.FileName;
                 // Keeps only the name after the last backslash. The extension is then matched by
                 // suffix, case-insensitively.
-                string pathTmp = pathFileName.Substring(pathFileName.LastIndexOf("\\"));
+                string pathTmp = pathFileName.Substring(pathFileName.LastIndexOfAny(new char[] { '\\', '/' }));
                 string filenameExt = pathTmp.Substring(1);
                 string tail = filenameExt.ToUpper();
                 FileInfo tempFileInfo = new FileInfo();

@@ -722,7 +722,7 @@ namespace MivoNia
                 //从OperateXML类中获取文件信息
                 String tempPath = flieNamelist[i];
                 // Get the file name.
-                String temp1 = tempPath.Substring(tempPath.LastIndexOf("\\"));
+                String temp1 = tempPath.Substring(tempPath.LastIndexOfAny(new char[] { '\\', '/' }));
                 // Get the 1st char.
                 String temp2 = temp1.Substring(1);
                 // May distinguish lowercase and capital letters.

@@ -78,7 +78,7 @@ namespace MivoNia
             StreamWriter sw = new StreamWriter(writeFs);
 
             //打开文件
-            string FileName = filePath.Substring(filePath.LastIndexOf("\\"));
+            string FileName = filePath.Substring(filePath.LastIndexOfAny(new char[] { '\\', '/' }));
             // File name without its directory or the leading backslash.
             string s = FileName.Substring(1);
             string FilePath_BIG = s.ToUpper();
@@ -221,7 +221,7 @@ namespace MivoNia
             StreamWriter sw = new StreamWriter(writeFs);
 
             //打开文件
-            string FileName = filePath.Substring(filePath.LastIndexOf("\\"));
+            string FileName = filePath.Substring(filePath.LastIndexOfAny(new char[] { '\\', '/' }));
             string s = FileName.Substring(1);
             string FilePath_BIG = s.ToUpper();
 
@@ -428,7 +428,7 @@ namespace MivoNia
 
             // Uses the full path, not the box text, which may hold the shortened form.
             string FilePath = m_OriginalFilePath;
-            string FileName = FilePath.Substring(FilePath.LastIndexOf("\\"));
+            string FileName = FilePath.Substring(FilePath.LastIndexOfAny(new char[] { '\\', '/' }));
             string s = FileName.Substring(1);
             string FilePath_BIG = s.ToUpper();
             // Clears the previous result first so a failed or rejected run does not leave an old

@@ -24,8 +24,13 @@ namespace MivoNia
             Run(() => label_OperationInfo.Text = str);
         }
 
+        /// <summary>
+        /// A bar that reaches its total closes itself: several jobs end at full progress without
+        /// calling CloseBar.
+        /// </summary>
         public void SetProgress(int total, int current)
         {
+            bool finished = current >= total;
             lock (m_lock)
                 m_closePending = false;
             Run(() =>
@@ -37,6 +42,8 @@ namespace MivoNia
                 progressBar_Opration.Value = current;
                 label_persent.Text = ((long)current * 100 / total).ToString() + "%";
             });
+            if (finished)
+                CloseBar();
         }
 
         /// <summary>

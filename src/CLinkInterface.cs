@@ -547,6 +547,9 @@ namespace MivoNia
                 ShowProgress(total, alreadyRead + length);
                 return ATLINKLIB.SUCCESS;
             }
+            // With the BLE chip connected its flash takes the low addresses.
+            if (IsBLEAddress(address) && ShareParameter.BLEFlashSize != 0)
+                return TransferBlocks(ATLINKLIB.ATLINK_BLECHIP_ReadFlash, true, address, buffer, 0, length, alreadyRead, total);
             return TransferBlocks(ATLINKLIB.ATLINK_UPLoad_Target, true, address, buffer, 0, length, alreadyRead, total);
         }
 

@@ -639,7 +639,7 @@ namespace MivoNia
                 return;
             }
             m_showProgressBarFlag = true;
-            listView_MultiFileList.Items[itemIndex].Selected = true;
+            Invoke(new MethodInvoker(() => listView_MultiFileList.Items[itemIndex].Selected = true));
         }
 
     }

@@ -658,7 +658,7 @@ namespace MivoNia
             // debug form.
             errorCode = m_LinkInterface.ATLINK_BLECHIP_SelectFlashSpace((byte)0);
             // The completion message is shown once the all-space erase has returned success.
-            OprationInfoDisplay(CInfoStringName.GetInfoString("BLE_CodeSpace_Erase_Info"), true);
+            OprationInfoDisplay(CInfoStringName.GetInfoString("BLE_AllSpace_Erase_Info"), true);
             CloseProgressBar();
             return;
         }

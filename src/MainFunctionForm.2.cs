@@ -547,6 +547,11 @@ namespace MivoNia
         }
         private void dlf_ShowResultEvent5(string str)
         {
+            if (InvokeRequired)
+            {
+                Invoke(new MethodInvoker(() => dlf_ShowResultEvent5(str)));
+                return;
+            }
             txt_CheckSum.AppendText(str);
         }
 

@@ -65,9 +65,9 @@ namespace MivoNia
 
                 OprationInfoDisplay(CInfoStringName.GetInfoString("File_Save_Wait_Info"), false);
 
-                // A path with no drive colon stops the save here, so nothing is written. The
+                // A path that is not rooted stops the save here, so nothing is written. The
                 // status line still shows the wait message set just above.
-                if (strFileName.IndexOf(":") < 0) return;
+                if (!Path.IsPathRooted(strFileName)) return;
 
                 long bintxt_count = 0;
                 long readtxt_count = bintxt_count;

@@ -159,12 +159,22 @@ namespace MivoNia
 
         private void UpdateConnectButtonInfo(string errorInfo1, System.Drawing.Color tColor)
         {
+            if (InvokeRequired)
+            {
+                Invoke(new MethodInvoker(() => UpdateConnectButtonInfo(errorInfo1, tColor)));
+                return;
+            }
             this.button_connect.Text = errorInfo1;
             this.button_connect.ForeColor = tColor;
         }
 
         private void UpdateTextBoxDeviceInfo(string errorInfo1, System.Drawing.Color tColor)
         {
+            if (InvokeRequired)
+            {
+                Invoke(new MethodInvoker(() => UpdateTextBoxDeviceInfo(errorInfo1, tColor)));
+                return;
+            }
             this.textBox_DeviceInfo.Text = errorInfo1;
             this.textBox_DeviceInfo.ForeColor = tColor;
         }

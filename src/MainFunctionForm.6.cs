@@ -399,9 +399,12 @@ namespace MivoNia
             // The firmware version is shown as V<byte0>.<byte1>.<byte2>, for example {2,1,5,x}
             // shows V2.1.5.
             string atlinkFWinfo = CInfoStringName.GetInfoString("ATLink_FWVersion_Info") + ": V" + byATLinkVersion[0].ToString("") + "." + byATLinkVersion[1].ToString("") + "." + byATLinkVersion[2].ToString("");
-            richTextBox_ATLINKInfo.AppendText("  " + "\r\n");
-            richTextBox_ATLINKInfo.AppendText(atlinkTypeName + "     " + atlinkFWinfo + "    " + tmp + "\r\n");
-            richTextBox_ATLINKInfo.AppendText(CInfoStringName.GetInfoString("ATLink_SerialNumber_Info") + ":    " + tmpName + "      " + transtypeInfo);
+            Invoke(new MethodInvoker(() =>
+            {
+                richTextBox_ATLINKInfo.AppendText("  " + "\r\n");
+                richTextBox_ATLINKInfo.AppendText(atlinkTypeName + "     " + atlinkFWinfo + "    " + tmp + "\r\n");
+                richTextBox_ATLINKInfo.AppendText(CInfoStringName.GetInfoString("ATLink_SerialNumber_Info") + ":    " + tmpName + "      " + transtypeInfo);
+            }));
 
             OprationInfoDisplay(CInfoStringName.GetInfoString("ATLink_Connect_Success_Info"), true);
             return true;
@@ -577,6 +580,11 @@ namespace MivoNia
         /// </summary>
         private void dlf_ShowResultEvent6(string str1,string str2,string str3)
         {
+            if (InvokeRequired)
+            {
+                Invoke(new MethodInvoker(() => dlf_ShowResultEvent6(str1, str2, str3)));
+                return;
+            }
             label_BLE_Status.ForeColor = Color.Black;
             textBox_DeviceInfo.ForeColor = Color.Black;
             if (ShareParameter.m_ConnectFlag == DeviceConnectStatus.LINK_CONNECTED)

@@ -14,6 +14,11 @@ namespace MivoNia
 		/// </summary>
 		private void DisConnectOperation(int displayinfo, bool threadRefeshFlag = false, int disFlag = 0)
 		{
+			if (this.InvokeRequired)
+			{
+				this.Invoke(new MethodInvoker(() => this.DisConnectOperation(displayinfo, threadRefeshFlag, disFlag)));
+				return;
+			}
 			// When threadRefeshFlag is set, the table and group caption are cleared through the
 			// SetMemoryInfo1 setters instead of touching the grid controls directly.
 			if (threadRefeshFlag)

@@ -294,6 +294,13 @@ namespace MivoNia
         #region ..........显示运行记录........................
         private void OprationInfoDisplay(string strInfo, bool spaceFlag = false)
         {
+            // Text boxes are written on the window's thread: under Mono a worker thread's write
+            // that scrolls one can hang the window.
+            if (InvokeRequired)
+            {
+                Invoke(new MethodInvoker(() => OprationInfoDisplay(strInfo, spaceFlag)));
+                return;
+            }
             
             // Each log line is prefixed with the local time. Passing spaceFlag adds a blank line
             // after it.
@@ -415,6 +422,11 @@ namespace MivoNia
         #region ..........上方UI代码........................
         private void AddFileInfoToUIList(List<FileInfo> listFileInfo)
         {
+            if (InvokeRequired)
+            {
+                Invoke(new MethodInvoker(() => AddFileInfoToUIList(listFileInfo)));
+                return;
+            }
             listView_MultiFileList.Items.Clear();
             bool isShowAddr = false;
             for (int i = 0; i < listFileInfo.Count; i++)

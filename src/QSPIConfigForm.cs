@@ -562,9 +562,10 @@ namespace MivoNia
                 checkBox_EnQSPICmdType.Checked = bAdvancedQSPI;
 
                 string str_busy_offset = OperateXML.GetXMLNodeInnerText(configFileDoc, "/Busy_Offset_Bit");
-                // Selecting by text leaves the previous selection, such as the constructor
-                // default, in place when the saved text is not in the list.
-                comboBox_Busy.SelectedItem = str_busy_offset;
+                // Saved text that is not in the list leaves the previous selection, such as the
+                // constructor default, in place (Mono's SelectedItem would clear it).
+                if (comboBox_Busy.Items.Contains(str_busy_offset))
+                    comboBox_Busy.SelectedItem = str_busy_offset;
 
                 // sckout_mode is stored as an index, unlike the other boxes. Non-numeric text
                 // throws FormatException, and a number past the last item throws
@@ -573,10 +574,12 @@ namespace MivoNia
                 comboBox_sckout.SelectedIndex = intSckout;
 
                 string str_sectorsize = OperateXML.GetXMLNodeInnerText(configFileDoc, "/QSPI_Sector_Size");
-                comboBox_SectorSize.SelectedItem = str_sectorsize;
+                if (comboBox_SectorSize.Items.Contains(str_sectorsize))
+                    comboBox_SectorSize.SelectedItem = str_sectorsize;
 
                 string str_blocksize = OperateXML.GetXMLNodeInnerText(configFileDoc, "/QSPI_Block_Size");
-                comboBox_BlockSize.SelectedItem = str_blocksize;
+                if (comboBox_BlockSize.Items.Contains(str_blocksize))
+                    comboBox_BlockSize.SelectedItem = str_blocksize;
             }
             else
             {

@@ -772,7 +772,8 @@ uint8_t ATLINK_DebugReadMemory_Device(void *thandle, uint32_t address, int32_t l
     return tread(address, length, buffer);
 }
 
-/* debug writes reach SRAM and registers; flash needs the programming calls */
+/* debug writes reach SRAM and registers, and SPIM while bank 3 programming (PG, 0x40022090 bit 0) is on;
+   other flash needs the programming calls */
 uint8_t ATLINK_DebugWriteMemory_Target(void *thandle, uint32_t address, int32_t length, uint8_t *buffer, uint8_t format)
 {
     uint32_t off, i, a, v;
@@ -782,7 +783,7 @@ uint8_t ATLINK_DebugWriteMemory_Target(void *thandle, uint32_t address, int32_t 
     NEED(format < 3 && length % (1 << format) == 0);
     r = find(address, (uint32_t)length, &off);
     if (r >= 0)
-        return r == R_SRAM ? twrite(address, length, buffer) : FAIL;
+        return r == R_SRAM || (r == R_SPIM && (reg_get(0x40022090) & 1)) ? twrite(address, length, buffer) : FAIL;
     NEED(address >= 0x40000000u);
     for (i = 0; i < (uint32_t)length; i++) {
         a = address + i;
@@ -1806,14 +1807,18 @@ uint8_t ATLINK_BLECHIP_SetCRCValue(void *thandle, int32_t flag, uint32_t value)
     return OK;
 }
 
-/* CRC of the BLE image (first 0x27FF8 bytes of main space) with its bits reversed, compared with SetCRCValue;
-   register 0 bit 4 = CRC done, bit 5 = CRC pass */
+/* CRC of the BLE image (first 0x27FF8 bytes of main space, fed byte by byte, most significant bit first)
+   with its bits reversed, compared with SetCRCValue; register 0 bit 4 = CRC done, bit 5 = CRC pass */
 uint8_t ATLINK_BLECHIP_CheckCRC(void *thandle, uint8_t *value)
 {
-    uint32_t c, r = 0, i;
+    uint32_t c = 0xFFFFFFFFu, r = 0, i, b;
     B(thandle);
     NEED(value);
-    c = crc_words(0xFFFFFFFFu, ble_mem(0), BLE_CRC_LEN);
+    for (i = 0; i < BLE_CRC_LEN; i++) {
+        c ^= (uint32_t)ble_mem(0)[i] << 24;
+        for (b = 0; b < 8; b++)
+            c = (c & 0x80000000u) ? (c << 1) ^ 0x04C11DB7u : c << 1;
+    }
     for (i = 0; i < 32; i++)
         r |= (c >> i & 1) << (31 - i);
     *value = r == ble_crc;
@@ -1821,7 +1826,7 @@ uint8_t ATLINK_BLECHIP_CheckCRC(void *thandle, uint8_t *value)
     return OK;
 }
 
-/* ---- QSPI flash: 16 MB at address bits 27..0, 4 KB sectors, 64 KB blocks ---- */
+/* ---- QSPI flash: 16 MB at address bits 27..0, sectors and blocks as configured (default 4 KB, 64 KB) ---- */
 static uint8_t *qspi, qspi_state, qspi_cmd[2][1024];
 static uint32_t qspi_base;
 
@@ -1848,11 +1853,13 @@ uint8_t ATLINK_QSPI_Bit_Write(void *thandle, uint32_t registerAddr, uint32_t ope
     return reg_put(registerAddr, v | bitValue << operationBit);
 }
 
+/* a new configuration: the command parameters of the last one are dropped */
 uint8_t ATLINK_QSPI_Set_State(void *thandle, uint8_t state)
 {
     Q(thandle);
     NEED(state < 2);
     qspi_state = state;
+    memset(qspi_cmd, 0, sizeof(qspi_cmd));
     return OK;
 }
 
@@ -1892,16 +1899,22 @@ static uint8_t qspi_erase(uint32_t address, uint32_t count, uint32_t unit)
     return OK;
 }
 
+/* sector and block size in KB: bytes 0 and 1 of the configuration parameters, else 4 and 64 */
+static uint32_t qspi_unit(int block, uint32_t kb)
+{
+    return (qspi_cmd[0][block] ? qspi_cmd[0][block] : kb) * 1024u;
+}
+
 uint8_t ATLINK_QSPI_SectorErase(void *thandle, uint32_t address, uint16_t NbSectors)
 {
     Q(thandle);
-    return qspi_erase(address, NbSectors, 4096);
+    return qspi_erase(address, NbSectors, qspi_unit(0, 4));
 }
 
 uint8_t ATLINK_QSPI_BlockErase(void *thandle, uint32_t address, uint16_t NbBlocks)
 {
     Q(thandle);
-    return qspi_erase(address, NbBlocks, 65536);
+    return qspi_erase(address, NbBlocks, qspi_unit(1, 64));
 }
 
 uint8_t ATLINK_QSPI_ChipErase(void *thandle)

@@ -19,7 +19,8 @@ namespace MivoNia.Tests
     {
         private static MainForm m_MainForm;
         private static System.Threading.Timer m_Answerer;
-        private static readonly Type MessageBoxForm = typeof(MessageBox).GetNestedType("MessageBoxForm", BindingFlags.NonPublic);
+        private static readonly Type MessageBoxForm = typeof(System.Windows.Forms.MessageBox).GetNestedType("MessageBoxForm", BindingFlags.NonPublic);
+        private static readonly Dictionary<Form, DateTime> m_Answered = new Dictionary<Form, DateTime>();
 
         /// <summary>Texts of the message boxes answered so far.</summary>
         public static readonly List<string> Messages = new List<string>();
@@ -71,6 +72,12 @@ namespace MivoNia.Tests
 
         private static void AnswerDialogs(object state)
         {
+            lock (m_Answered)
+                AnswerOpenDialogs();
+        }
+
+        private static void AnswerOpenDialogs()
+        {
             Form[] forms;
             try
             {
@@ -104,9 +111,12 @@ namespace MivoNia.Tests
                     continue;
                 if (chosen.HasValue)
                     result = chosen.Value;
-                if (form.Tag as string == "answered")
+                // A dialog is answered once each time it is shown; forms the program reuses come
+                // up again later.
+                DateTime answeredAt;
+                if (m_Answered.TryGetValue(form, out answeredAt) && DateTime.Now - answeredAt < TimeSpan.FromSeconds(2))
                     continue;
-                form.Tag = "answered";
+                m_Answered[form] = DateTime.Now;
                 if (text != null)
                     lock (Messages)
                         Messages.Add(text);
@@ -202,12 +212,19 @@ namespace MivoNia.Tests
         public static void ConnectATLink()
         {
             Start();
-            if (ShareParameter.m_ConnectFlag == DeviceConnectStatus.LINK_MCU_CONNECTED && ShareParameter.LinkType == "AT-Link")
-                return;
+            Func<bool> idle = () => !(bool)Field(Main, "m_isConnecting");
+            // Other tests drive the probe library directly and may have closed the window's link:
+            // the Connect button disconnects first.
+            WaitUntil(idle);
+            if (ShareParameter.m_ConnectFlag != DeviceConnectStatus.DISCONNECTED)
+            {
+                Call("ConnectOperation");
+                WaitUntil(() => idle() && ShareParameter.m_ConnectFlag == DeviceConnectStatus.DISCONNECTED);
+            }
             Invoke(() => Control<ComboBox>("comboBox_LinkType").SelectedIndex = 0);
             ShareParameter.ShowFWUpgradeBox = false;
             Call("ConnectOperation");
-            WaitUntil(() => ShareParameter.m_ConnectFlag == DeviceConnectStatus.LINK_MCU_CONNECTED);
+            WaitUntil(() => idle() && ShareParameter.m_ConnectFlag == DeviceConnectStatus.LINK_MCU_CONNECTED);
         }
 
         /// <summary>Writes a small Intel HEX file with data at address and returns its path.</summary>

@@ -449,17 +449,16 @@ namespace MivoNia
             // Controls stay disabled for the whole blocking send, and m_SendNewProjectMode is
             // cleared whether or not it succeeds.
             m_SendNewProjectMode = true;
-            SendProjectControlStatus(false);
+            Invoke(new dSetControl(() => SendProjectControlStatus(false)));
             sendResult = SendNewProjectSetting(cp);
-            SendProjectControlStatus(true);
+            Invoke(new dSetControl(() => SendProjectControlStatus(true)));
             
             if (sendResult)
             {
                 m_CurrentProjectName = textBox_Descriptor.Text;
                 // On success the project list is reloaded from the probe, so the new project
-                // appears in it.
-                InitATLinkOfflineCodeConfig(m_codeCount);
-                UpdataDataAreaStatus();
+                // appears in it. The controls are changed on the window's thread, as Mono needs.
+                Invoke(new dSetControl(() => { InitATLinkOfflineCodeConfig(m_codeCount); UpdataDataAreaStatus(); }));
                 System.Windows.Forms.MessageBox.Show(CInfoStringName.GetInfoString("Save_Data_Success_Info"), CInfoStringName.GetInfoString("Messagebox_Confirm_Info"),
                                                                  MessageBoxButtons.OK, MessageBoxIcon.Asterisk,
                                                                  MessageBoxDefaultButton.Button1,

@@ -173,6 +173,18 @@ namespace MivoNia
         
         private void RereadDownloadTimes()
         {
+            // Under Mono text set from the monitor thread can break the drawing library.
+            if (this.InvokeRequired)
+            {
+                try
+                {
+                    this.BeginInvoke(new dSetControl(RereadDownloadTimes));
+                }
+                catch
+                {
+                }
+                return;
+            }
             int tempSelectIndex = comboBox_DownloadProject.SelectedIndex;
             if (tempSelectIndex == -1)
             { //none project selected

@@ -36,9 +36,6 @@ namespace MivoNia
             OperateXML.AddParametersInfo(ConfigurationXMLDoc);
 
             OperateXML.SetXMLNodeInnerText(ConfigurationXMLDoc, "Configuration/ProjectName", textBox_Descriptor.Text);
-            // The MCU family is stored as the index that GetMCUIndexFromSerialsName returns for
-            // the displayed name, while the loader applies it as a combo index. The two only agree
-            // when the combo order matches those indices.
             OperateXML.SetXMLNodeInnerText(ConfigurationXMLDoc, "Configuration/MCUType", GetMCUIndexFromSerialsName(comboBox_MCUType.Text).ToString());
             OperateXML.SetXMLNodeInnerText(ConfigurationXMLDoc, "Configuration/MCUNameType", comboBox_MCUDeviceType.SelectedIndex.ToString());
             
@@ -162,6 +159,11 @@ namespace MivoNia
                 // StringToInt32. An index at or beyond the item count clears the selection to -1.
                 // A negative index is not caught by this test.
                 int indexinMCUType = ShareParameter.StringToInt32(OperateXML.GetXMLNodeInnerText(ConfigurationXMLDoc, "/MCUType"), (int)ShareParameter.MCUModleIndex.Index_AT32WB415_OFFLINE);
+                // MCUType is the offline index; its series gives the product line and the place in it.
+                MCUSERIALS mcuSerial = (MCUSERIALS)((ShareParameter.DeviceIDList[indexinMCUType][0] >> OFFLINE_FILENAME_DESCRIP_LENGTH) & 0xFF);
+                comboBox_MCUProductType.SelectedIndex = GetProductIndexFromSerials(mcuSerial);
+                comboBox_MCUProductType_SelectionChangeCommitted(null, null);
+                indexinMCUType = GetMCUIndexFromSerials(mcuSerial);
                 if (indexinMCUType < comboBox_MCUType.Items.Count)
                     comboBox_MCUType.SelectedIndex = indexinMCUType;
                 else

@@ -104,7 +104,7 @@ namespace MivoNia
             List<FileInfo> listMultiFileInfo = new List<FileInfo>();
 
             tempFileinfo.FilePath = fileFullPath;
-            string[] splitFileFullPath = tempFileinfo.FilePath.Split('\\');
+            string[] splitFileFullPath = tempFileinfo.FilePath.Split('\\', '/');
             // LoadFileType holds the bare file name, not just the extension. Later code uses it
             // both as the display name and for the extension tests.
             tempFileinfo.LoadFileType = splitFileFullPath[splitFileFullPath.Length - 1];

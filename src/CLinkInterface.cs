@@ -102,11 +102,12 @@ namespace MivoNia
             return ret;
         }
 
+        /// <summary>The windows show progress as a percentage (of 100).</summary>
         private void ShowProgress(int maxNo, int currentNo)
         {
             ShowProgressPersentDelegate d = m_ShowProgressPersentEvent;
             if (d != null)
-                d(maxNo, currentNo);
+                d(100, (int)((long)currentNo * 100 / maxNo));
         }
 
         /// <summary>
@@ -553,16 +554,19 @@ namespace MivoNia
             return TransferBlocks(ATLINKLIB.ATLINK_UPLoad_Target, true, address, buffer, 0, length, alreadyRead, total);
         }
 
+        /// <summary>
+        /// format is the access width in bits (8, 16, 32); the library takes 0, 1, 2.
+        /// </summary>
         public byte ATLINKDebugReadMemoryTarget(uint address, int length, byte[] buffer, byte format)
         {
             m_mutex.WaitOne();
-            return Done(ATLINKLIB.ATLINK_DebugReadMemory_Target(m_LinkHandle, address, length, buffer, format));
+            return Done(ATLINKLIB.ATLINK_DebugReadMemory_Target(m_LinkHandle, address, length, buffer, (byte)(format / 16)));
         }
 
         public byte ATLINKDebugWriteMemoryTarget(uint address, int length, byte[] buffer, byte format)
         {
             m_mutex.WaitOne();
-            return Done(ATLINKLIB.ATLINK_DebugWriteMemory_Target(m_LinkHandle, address, length, buffer, format));
+            return Done(ATLINKLIB.ATLINK_DebugWriteMemory_Target(m_LinkHandle, address, length, buffer, (byte)(format / 16)));
         }
 
         private static bool IsBLEAddress(uint address)
@@ -809,7 +813,9 @@ namespace MivoNia
                 return Done(ATLINKLIB.ATLINK_BLECHIP_SectorErase(m_LinkHandle, bleSector, 1));
             }
             uint sectorSize = IsSPIMAddress(address) ? ShareParameter.ATCHIP_SPIM_PAGE_SIZE : (uint)ShareParameter.FlashSectorSize;
-            return Done(ATLINKLIB.ATLINK_SectorErase_Target(m_LinkHandle, address - address % sectorSize, 1));
+            // System memory sectors count from its own start, which is not sector aligned.
+            uint baseAddress = address - ShareParameter.ATCHIP_OTP3_ADDRESS < ShareParameter.ATCHIP_OTP3_SIZE ? ShareParameter.ATCHIP_OTP3_ADDRESS : 0;
+            return Done(ATLINKLIB.ATLINK_SectorErase_Target(m_LinkHandle, address - (address - baseAddress) % sectorSize, 1));
         }
 
         /// <summary>
@@ -934,11 +940,11 @@ namespace MivoNia
             {
                 byte[] read = new byte[4];
                 EnableBank3Function((byte)ShareParameter.Bank3Remap, type, ShareParameter.GetExtFlashSize(), ShareParameter.StringToUInt32(ShareParameter.Bank3FLASHDA, 16));
-                ATLINKDebugWriteMemoryTarget(0x40022090, 4, on, 2);
-                ATLINKDebugWriteMemoryTarget(ShareParameter.ATCHIP_SPIM_BASE_ADDRESS, 4, pattern, 2);
-                ATLINKDebugWriteMemoryTarget(0x40022090, 4, off, 2);
-                byte ret = ATLINKDebugReadMemoryTarget(ShareParameter.ATCHIP_SPIM_BASE_ADDRESS, 4, read, 2);
-                ATLINKDebugWriteMemoryTarget(ShareParameter.ATCHIP_SPIM_BASE_ADDRESS, 4, erased, 2);
+                ATLINKDebugWriteMemoryTarget(0x40022090, 4, on, 8);
+                ATLINKDebugWriteMemoryTarget(ShareParameter.ATCHIP_SPIM_BASE_ADDRESS, 4, pattern, 8);
+                ATLINKDebugWriteMemoryTarget(0x40022090, 4, off, 8);
+                byte ret = ATLINKDebugReadMemoryTarget(ShareParameter.ATCHIP_SPIM_BASE_ADDRESS, 4, read, 8);
+                ATLINKDebugWriteMemoryTarget(ShareParameter.ATCHIP_SPIM_BASE_ADDRESS, 4, erased, 8);
                 if (ret == ATLINKLIB.SUCCESS && BitConverter.ToUInt32(read, 0) == 0xAABBCCDD)
                     return type;
             }
@@ -1973,10 +1979,17 @@ namespace MivoNia
             return ATLINKLIB.SUCCESS;
         }
 
+        /// <summary>
+        /// The checksum is the byte sum of the parts; a file opened from a project file carries
+        /// only the parts' sums.
+        /// </summary>
         public byte ATLINKVerifyMainDataDevice(FileInfo file)
         {
+            uint sum = 0;
+            foreach (HEXFILEPARTINFO part in file.partInfo)
+                sum += (uint)part.PartChecksum;
             m_mutex.WaitOne();
-            return Done(ATLINKLIB.ATLINK_VerifyMainData_Device(m_LinkHandle, file.StoreATLinkPosition, file.FileSize, (uint)file.Filechecksum));
+            return Done(ATLINKLIB.ATLINK_VerifyMainData_Device(m_LinkHandle, file.StoreATLinkPosition, file.FileSize, sum));
         }
 
         #endregion

@@ -303,10 +303,11 @@ namespace MivoNia
             if (ShareParameter.LinkType == "J-Link")
             {
                 // This assumes LoadFileType has at least 4 characters. A shorter value makes
-                // Substring throw. J-Link cannot program the encrypted formats ending in BENC or
-                // HENC.
+                // Substring throw. J-Link cannot program the encrypted formats ending in BENC,
+                // HENC or SENC.
                 if ((fileName.Substring(fileName.Length - 4, 4) == "BENC") ||
-                    (fileName.Substring(fileName.Length - 4, 4) == "HENC"))
+                    (fileName.Substring(fileName.Length - 4, 4) == "HENC") ||
+                    (fileName.Substring(fileName.Length - 4, 4) == "SENC"))
                 {
                     MessageBox.Show(CInfoStringName.GetInfoString("JLINK_NotSupport_FileFormat_Info"), CInfoStringName.GetInfoString("Messagebox_Warning_Info"), MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1, 0);
                     return false;

@@ -76,7 +76,9 @@ namespace MivoNia
                 atlinkfile.AddItems();      //将得到的设备信息列到ListView
                 //如果用户选择确定，则刷新界面信息，并重新连接选择的设备，否则不连接返回
 
-                if (atlinkfile.ShowDialog(this) == System.Windows.Forms.DialogResult.OK)
+                // Shown on the window's thread: under Mono a dialog drawn by the connect thread breaks
+                // the drawing library.
+                if ((DialogResult)Invoke(new Func<DialogResult>(() => atlinkfile.ShowDialog(this))) == System.Windows.Forms.DialogResult.OK)
                 {
                     deviceSerils = atlinkfile.m_DeviceSerils.ToArray();
                 }
@@ -326,7 +328,7 @@ namespace MivoNia
                 {
                     FWConfirmMessageBox fwbox = new FWConfirmMessageBox();
 
-                    fwbox.ShowDialog(this);
+                    Invoke(new Func<DialogResult>(() => fwbox.ShowDialog(this)));
                     ShareParameter.ShowFWUpgradeBox = fwbox.m_showAgainFlag;
                     if (fwbox.m_continueFlag)
                     {

@@ -269,7 +269,7 @@ namespace MivoNia
                 //JLINK打开加密BIN和HEX文件提示
                 if (ShareParameter.LinkType == "J-Link")
                 {
-                    if (tail.Substring(tail.Length - 4, 4) == "BENC" || tail.Substring(tail.Length - 4, 4) == "HENC")
+                    if (tail.Substring(tail.Length - 4, 4) == "BENC" || tail.Substring(tail.Length - 4, 4) == "HENC" || tail.Substring(tail.Length - 4, 4) == "SENC")
                     {
                         MessageBox.Show(CInfoStringName.GetInfoString("JLINK_NotSupport_FileFormat_Info"), CInfoStringName.GetInfoString("Messagebox_Warning_Info"), MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1, 0);
                         return false;

@@ -7,6 +7,8 @@
  *
  * Target series: environment variable ATLINK_STUB_SERIES, an MCUSERIALS name (AT32F403A, AT32F437, AT32F415,
  * AT32WB415, ..., see the table below), default AT32F403A, read at ATLINK_Init. Probe hardware code: ATLINK_STUB_HW (default 10).
+ * Probes: ATLINK_STUB_PROBES (1 to 9, default 1) are listed, their serials end in 1, 2, ...; they share the one
+ * target and probe state, the opened one answers with its serial. Both are read at ATLINK_Init.
  *
  * Target memory: main flash at 0x08000000 (size and sector size decoded from the PID the way the program
  * decodes it), SPIM at 0x08400000 on SPIM parts (16 MB, 4 KB pages), system memory of AP-mode parts, SRAM at
@@ -119,7 +121,8 @@ static int find(uint32_t a, uint32_t n, uint32_t *off)
 }
 
 /* ---- probe state ---- */
-static const char SERIAL[] = "ATLINKSTUB000001";
+static char SERIAL[] = "AB12CD34EF56000000000001";
+static int nprobes = 1;
 static const uint8_t LINK_UID[8] = { 0x3F, 0x1A, 0x72, 0x05, 0x9C, 0x44, 0x10, 0x6B };
 static int inited, opened, trans_rule, nonblock;
 static uint8_t hw = 10, fw_ver[3] = { 3, 0, 9 }, lcd_ver[2] = { 1, 0 }, app = 1, boot;
@@ -144,10 +147,12 @@ static void setup(void)
     static const uint16_t fkb[] = { 16, 24, 32, 48, 64, 72, 96, 128, 192, 256, 384, 512, 768, 1024, 1536, 2048,
                                     4096, 5120, 192, 960, 1984, 4032, 448 };
     static const uint16_t rkb[] = { 4, 8, 16, 32, 64, 96, 128, 256, 512, 20, 48 };
-    const char *e = getenv("ATLINK_STUB_SERIES"), *h = getenv("ATLINK_STUB_HW");
+    const char *e = getenv("ATLINK_STUB_SERIES"), *h = getenv("ATLINK_STUB_HW"), *p = getenv("ATLINK_STUB_PROBES");
     uint32_t fcode, scode, rcode, flash, i;
     uint8_t *uid;
     const series_t *want = &series[0];
+    hw = h && *h ? (uint8_t)atoi(h) : 10;
+    nprobes = p && atoi(p) > 1 && atoi(p) < 10 ? atoi(p) : 1;
     if (e && !*e)
         e = NULL;
     for (i = 0; e && i < sizeof(series) / sizeof(series[0]); i++)
@@ -166,8 +171,6 @@ static void setup(void)
     sl.on = ssl.on = 0;
     sl.cnt = 255;
     S = want;
-    if (h)
-        hw = (uint8_t)atoi(h);
     fcode = (S->pid >> 6) & 0x1F;
     scode = (S->pid >> 12) & 7;
     rcode = (S->pid >> 16) & 0xF;
@@ -262,7 +265,7 @@ static int main_sec_locked(uint32_t s)
 {
     uint8_t *u = mem(R_USD);
     uint32_t epp = u[4] | u[5] << 8 | u[6] << 16 | (uint32_t)u[7] << 24, bit = s / spb > 31 ? 31 : s / spb;
-    if (sl.on && s >= sl.sp && s <= sl.ep)
+    if (sl.on == 1 && s >= sl.sp && s <= sl.ep)
         return 1;
     if (!(epp >> bit & 1))
         return 1;
@@ -286,7 +289,7 @@ static int wr_ok(int r, uint32_t off, uint32_t n)
                 return 0;
     if (r == R_SPIM && spim_locked())
         return 0;
-    if (r == R_SYS && (!ap_mode || ssl.on))
+    if (r == R_SYS && (!ap_mode || ssl.on == 1))
         return 0;
     return 1;
 }
@@ -297,11 +300,11 @@ static int rd_ok(int r, uint32_t off, uint32_t n)
     uint16_t code_end = sl.sdp == 2047 ? sl.ep + 1 : sl.sdp;
     if (fap() && r != R_USD)
         return 0;
-    if (r == R_MAIN && sl.on && n)
+    if (r == R_MAIN && sl.on == 1 && n)
         for (s = off / sector; s <= (off + n - 1) / sector; s++)
             if (s >= sl.sp && s < code_end)
                 return 0;
-    if (r == R_SYS && ssl.on && n && off / sector < ssl.sdp)
+    if (r == R_SYS && ssl.on == 1 && n && off / sector < ssl.sdp)
         return 0;
     return 1;
 }
@@ -448,22 +451,27 @@ void ATLINK_Exit(void)
 
 uint8_t ATLINK_GetATLinkDeviceList(uint8_t *num, uint8_t *seriallist)
 {
+    int i;
     setup();
     if (seriallist)
         memset(seriallist, 0, 99 * 99);
     if (num)
-        *num = inited ? 1 : 0;
+        *num = inited ? (uint8_t)nprobes : 0;
     if (!inited)
         return 8;
-    if (seriallist)
-        memcpy(seriallist, SERIAL, sizeof(SERIAL));
+    for (i = 0; seriallist && i < nprobes; i++) {
+        memcpy(seriallist + i * 99, SERIAL, sizeof(SERIAL));
+        seriallist[i * 99 + sizeof(SERIAL) - 2] = (uint8_t)('1' + i);
+    }
     return OK;
 }
 
 void *ATLINK_Open(char *serial_number)
 {
-    if (!inited || (serial_number && strncmp(serial_number, SERIAL, sizeof(SERIAL) - 1)))
+    int k = !serial_number ? 0 : strncmp(serial_number, SERIAL, sizeof(SERIAL) - 2) ? -1 : serial_number[sizeof(SERIAL) - 2] - '1';
+    if (!inited || k < 0 || k >= nprobes)
         return (void *)(intptr_t)-1;
+    SERIAL[sizeof(SERIAL) - 2] = (char)('1' + k);
     opened = 1;
     t_link = now();
     return &opened;
@@ -735,6 +743,8 @@ uint8_t ATLINK_SetState_Target(void *thandle, uint8_t state)
 {
     T(thandle);
     tgt_state = state;
+    sl.on = sl.on ? 1 : 0;
+    ssl.on = ssl.on ? 1 : 0;
     return OK;
 }
 
@@ -759,11 +769,27 @@ uint8_t ATLINK_DownLoad_Target(void *thandle, uint32_t address, int32_t length, 
     return e;
 }
 
+/* halfword and word formats carry each unit most significant byte first */
+static void swap_units(uint8_t *p, int32_t n, uint8_t format)
+{
+    int32_t i, j, u = 1 << format;
+    uint8_t t;
+    for (i = 0; i < n; i += u)
+        for (j = 0; j < u / 2; j++) {
+            t = p[i + j];
+            p[i + j] = p[i + u - 1 - j];
+            p[i + u - 1 - j] = t;
+        }
+}
+
 uint8_t ATLINK_DebugReadMemory_Target(void *thandle, uint32_t address, int32_t length, uint8_t *buffer, uint8_t format)
 {
+    uint8_t e;
     T(thandle);
     NEED(format < 3 && length % (1 << format) == 0);
-    return tread(address, length, buffer);
+    if (!(e = tread(address, length, buffer)))
+        swap_units(buffer, length, format);
+    return e;
 }
 
 uint8_t ATLINK_DebugReadMemory_Device(void *thandle, uint32_t address, int32_t length, uint8_t *buffer)
@@ -777,21 +803,27 @@ uint8_t ATLINK_DebugReadMemory_Device(void *thandle, uint32_t address, int32_t l
 uint8_t ATLINK_DebugWriteMemory_Target(void *thandle, uint32_t address, int32_t length, uint8_t *buffer, uint8_t format)
 {
     uint32_t off, i, a, v;
+    uint8_t *b, e = OK;
     int r;
     T(thandle);
     BUF(buffer, length);
     NEED(format < 3 && length % (1 << format) == 0);
     r = find(address, (uint32_t)length, &off);
+    if (r >= 0 && r != R_SRAM && !(r == R_SPIM && (reg_get(0x40022090) & 1)))
+        return FAIL;
+    NEED(r >= 0 || address >= 0x40000000u);
+    b = malloc((size_t)length + 1);
+    memcpy(b, buffer, (size_t)length);
+    swap_units(b, length, format);
     if (r >= 0)
-        return r == R_SRAM || (r == R_SPIM && (reg_get(0x40022090) & 1)) ? twrite(address, length, buffer) : FAIL;
-    NEED(address >= 0x40000000u);
-    for (i = 0; i < (uint32_t)length; i++) {
+        e = twrite(address, length, b);
+    for (i = 0; r < 0 && !e && i < (uint32_t)length; i++) {
         a = address + i;
         v = reg_get(a) & ~(0xFFu << (a & 3) * 8);
-        if (reg_put(a, v | (uint32_t)buffer[i] << (a & 3) * 8))
-            return FAIL;
+        e = reg_put(a, v | (uint32_t)b[i] << (a & 3) * 8);
     }
-    return OK;
+    free(b);
+    return e;
 }
 
 uint8_t ATLINK_DebugReadRegister_Target(void *thandle, uint32_t address, uint32_t *value)
@@ -807,7 +839,7 @@ uint8_t ATLINK_DebugReadRegister_Target(void *thandle, uint32_t address, uint32_
 uint8_t ATLINK_DebugWriteRegister_Target(void *thandle, uint32_t address, uint32_t value)
 {
     uint8_t b[4] = { (uint8_t)value, (uint8_t)(value >> 8), (uint8_t)(value >> 16), (uint8_t)(value >> 24) };
-    return ATLINK_DebugWriteMemory_Target(thandle, address, 4, b, 2);
+    return ATLINK_DebugWriteMemory_Target(thandle, address, 4, b, 0);
 }
 
 #define BRACKET(fn) \
@@ -1016,13 +1048,14 @@ uint8_t ATLINK_UnLockFlash_Target(void *thandle, uint8_t unlockbank)
     return OK;
 }
 
-/* SLIB: SP..EP protected against erase and write, SP..SDP-1 also against reads (SDP 2047 = no data part);
+/* SLIB: SP..EP protected against erase and write, SP..SDP-1 also against reads (SDP 2047 = no data part),
+   from the next reset (ATLINK_SetState_Target) on, so the library can be programmed after enabling (on = 2);
    a wrong password costs one of the remaining tries, the right one erases main flash */
 uint8_t ATLINK_GetSlibState_Target(void *thandle, uint8_t *pState, uint16_t *pSlibCnt, uint16_t *pSlibSP, uint16_t *pSlibSDP, uint16_t *pSlibEP)
 {
     T(thandle);
     NEED(pState && pSlibCnt && pSlibSP && pSlibSDP && pSlibEP);
-    *pState = sl.on;
+    *pState = sl.on != 0;
     *pSlibCnt = sl.cnt;
     *pSlibSP = sl.sp;
     *pSlibSDP = sl.sdp;
@@ -1036,7 +1069,7 @@ uint8_t ATLINK_EnableSlib_Target(void *thandle, uint32_t pPassword, uint16_t Sli
     if (S->code <= 0x02 || sl.on || fap())
         return FAIL;
     NEED(pPassword != 0xFFFFFFFFu && SlibSP <= SlibEP && SlibEP < nsec && (SlibSDP == 2047 || (SlibSDP >= SlibSP && SlibSDP <= SlibEP)));
-    sl.on = 1;
+    sl.on = 2;
     sl.pw = pPassword;
     sl.sp = SlibSP;
     sl.sdp = SlibSDP;
@@ -1066,7 +1099,7 @@ uint8_t ATLINK_GetSysSlibState_Target(void *thandle, uint8_t *pState, uint16_t *
     NEED(pState && pSlibSDP);
     if (!(S->flags & F_AP))
         return FAIL;
-    *pState = ssl.on;
+    *pState = ssl.on != 0;
     *pSlibSDP = ssl.sdp;
     return OK;
 }
@@ -1077,7 +1110,7 @@ uint8_t ATLINK_EnableSysSlib_Target(void *thandle, uint32_t pPassword, uint16_t 
     if (!(S->flags & F_AP) || ssl.on || fap())
         return FAIL;
     NEED(pPassword != 0xFFFFFFFFu && SlibSDP <= rg[R_SYS].size / sector);
-    ssl.on = 1;
+    ssl.on = 2;
     ssl.pw = pPassword;
     ssl.sdp = SlibSDP;
     return OK;

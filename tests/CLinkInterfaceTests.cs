@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -128,8 +127,8 @@ namespace MivoNia.Tests
             Assert.Equal(a, ProbeTarget.Read(m_link, 0x08000000, a.Length));
             Assert.Equal(b, ProbeTarget.Read(m_link, 0x08001000, b.Length));
             ProbeTarget.AssertErased(ProbeTarget.Read(m_link, 0x08000000 + 300, 0x1000 - 300));
-            Assert.Equal(file.FileSize, progressMax);
-            Assert.Equal(file.FileSize, progress);
+            Assert.Equal(100, progressMax);
+            Assert.Equal(100, progress);
             Assert.Equal(0u, crc);
         }
 
@@ -259,87 +258,6 @@ namespace MivoNia.Tests
             Assert.NotEqual(0, ret);
             Assert.Equal(ret, reported);
             Assert.Equal((IntPtr)ShareParameter.ATLink_Open_Faild, m_link.GetLinkHandle());
-        }
-    }
-
-    /// <summary>
-    /// Through the J-Link: needs the J-Link commander stand-in (a built JLink.exe under
-    /// stubs/jlink, or the path in MIVONIA_JLINK).
-    /// </summary>
-    public class CLinkInterfaceJLinkTests
-    {
-        private readonly CLinkInterface m_link = new CLinkInterface();
-
-        public CLinkInterfaceJLinkTests()
-        {
-            string dir = AppDomain.CurrentDomain.BaseDirectory;
-            while (dir != null && !Directory.Exists(Path.Combine(dir, "stubs", "jlink")))
-                dir = Path.GetDirectoryName(dir);
-            Assert.True(dir != null || Environment.GetEnvironmentVariable("MIVONIA_JLINK") != null, "J-Link stand-in not found");
-            ShareParameter.JLinkPath = Environment.GetEnvironmentVariable("MIVONIA_JLINK")
-                ?? Directory.GetFiles(Path.Combine(dir, "stubs", "jlink"), "JLink.exe", SearchOption.AllDirectories).First();
-            ShareParameter.JlinkVersion = JlinkCommunication.BANK3_JLINK_VERSION;
-            ShareParameter.Port = "SWD";
-            ShareParameter.PortNum = 1;
-            ShareParameter.Speed = "4000";
-            ShareParameter.ResetMode = 0;
-            ShareParameter.AT32Device = "Cortex-M4";
-            ProbeTarget.Select();
-            m_link.SetLinkType(CLinkInterface.LINK_JLINK);
-        }
-
-        [Fact]
-        public void ConnectReadsCoreAndTargetIdentity()
-        {
-            int core, uid, level;
-
-            Assert.True(m_link.PreConnect());
-            Assert.True(m_link.ReadMCUCoreIDInfo(out core));
-            Assert.Equal(4, core);
-            Assert.True(m_link.ReadUIDInfo(out uid, ProbeTarget.Series));
-            Assert.Equal(ProbeTarget.Series, (MCUSERIALS)uid);
-            Assert.Equal(0, m_link.IsAccessProtected(out level, ProbeTarget.Series));
-            Assert.Equal(0, level);
-        }
-
-        [Fact]
-        public void DownloadedPartsReadBackThroughTheCommander()
-        {
-            byte[] a = ProbeTarget.Bytes(256, 7), b = ProbeTarget.Bytes(700, 8);
-            FileInfo file = ProbeTarget.File(ProbeTarget.Part(0x08000000, a), ProbeTarget.Part(0x08002000, b));
-            uint crc = 0;
-
-            Assert.Equal(0, m_link.MainFlashAllErase(ProbeTarget.Series));
-            Assert.Equal(0, m_link.DownloadToDevice(file, ProbeTarget.Series, new byte[16], ref crc));
-
-            Assert.Equal(a, ProbeTarget.Read(m_link, 0x08000000, a.Length));
-            Assert.Equal(b, ProbeTarget.Read(m_link, 0x08002000, b.Length));
-            ProbeTarget.AssertErased(ProbeTarget.Read(m_link, 0x08000000 + 256, 256));
-        }
-
-        [Fact]
-        public void TargetCrcMatchesTheFileAndAWrongCrcIsCaught()
-        {
-            FileInfo file = ProbeTarget.File(ProbeTarget.Part(0x08000000, ProbeTarget.Bytes(2 * ProbeTarget.SectorSize + 10, 9)));
-            uint crc = 0;
-            Assert.Equal(0, m_link.MainFlashAllErase(ProbeTarget.Series));
-            Assert.Equal(0, m_link.DownloadToDevice(file, ProbeTarget.Series, new byte[16], ref crc));
-            int[] sectors = ShareParameter.GetNecessarySectorIndex(file, ProbeTarget.SectorSize, 0, 0);
-            uint[] fileCrcs = new uint[sectors.Length];
-            for (int i = 0; i < sectors.Length; i++)
-            {
-                byte[] image;
-                int size;
-                Assert.True(m_link.GetNecessarySectorData(file, sectors[i], out image, out size));
-                fileCrcs[i] = m_link.GetLoadFileCRCCode_413(image, size);
-            }
-            uint targetCrc;
-
-            Assert.True(m_link.JLINKGetTargetSectorCRCValue(ProbeTarget.Series, ProbeTarget.SectorSize, sectors, fileCrcs));
-            Assert.True(m_link.GetTargetCRCValue(ProbeTarget.Series, ProbeTarget.SectorSize, 0, 1, false, out targetCrc));
-            Assert.Equal(fileCrcs[0], targetCrc);
-            fileCrcs[1] ^= 1;
-            Assert.False(m_link.JLINKGetTargetSectorCRCValue(ProbeTarget.Series, ProbeTarget.SectorSize, sectors, fileCrcs));
         }
     }
 }

@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
-using System.Xml;
 using Xunit;
 
 namespace MivoNia.Tests
@@ -21,24 +20,6 @@ namespace MivoNia.Tests
         private static CLinkInterface Link
         {
             get { return (CLinkInterface)Ui.Field(Ui.Main, "m_LinkInterface"); }
-        }
-
-        /// <summary>Connects the main window again, to a target of the series (null: the default).</summary>
-        private static void Reconnect(string series)
-        {
-            Func<bool> idle = () => !(bool)Ui.Field(Ui.Main, "m_isConnecting");
-            Environment.SetEnvironmentVariable("ATLINK_STUB_SERIES", series);
-            Ui.WaitUntil(idle);
-            if (ShareParameter.m_ConnectFlag != DeviceConnectStatus.DISCONNECTED)
-            {
-                Ui.Call("ConnectOperation");
-                Ui.WaitUntil(() => idle() && ShareParameter.m_ConnectFlag == DeviceConnectStatus.DISCONNECTED);
-            }
-            Ui.Invoke(() => Ui.Control<ComboBox>("comboBox_LinkType").SelectedIndex = 0);
-            ShareParameter.ShowFWUpgradeBox = false;
-            Ui.Call("ConnectOperation");
-            Ui.WaitUntil(() => idle() && (ShareParameter.m_ConnectFlag == DeviceConnectStatus.LINK_MCU_CONNECTED
-                || ShareParameter.m_ConnectFlag == DeviceConnectStatus.LINK_MCU_BLE_CONNECTED));
         }
 
         /// <summary>Runs a main-window handler that shows a modal T and returns T, which Ui leaves open.</summary>
@@ -163,7 +144,7 @@ namespace MivoNia.Tests
             int type = ShareParameter.Bank3Type;
             try
             {
-                Reconnect(null);
+                Ui.Reconnect(null);
                 Ui.ClearLog();
                 test();
             }
@@ -319,47 +300,14 @@ namespace MivoNia.Tests
 
         // ---- QSPI on an AT32F437 ----
 
-        private static XmlElement Add(XmlNode parent, string name, params string[] attributes)
-        {
-            XmlElement element = (parent.OwnerDocument ?? (XmlDocument)parent).CreateElement(name);
-            for (int i = 0; i < attributes.Length; i += 2)
-                element.SetAttribute(attributes[i], attributes[i + 1]);
-            parent.AppendChild(element);
-            return element;
-        }
-
         /// <summary>
-        /// Writes the QSPI definitions the program reads for the series from QSPI\&lt;series&gt;.xml
-        /// beside config.xml: one controller at 0x90000000 with one pin for each line, and the
-        /// command tables with config.xml's defaults.
+        /// Puts the shipped QSPI definitions of the series where the program reads them, in
+        /// QSPI\&lt;series&gt;.xml beside config.xml.
         /// </summary>
         private static void WriteQspiDefinitions(string series)
         {
-            XmlDocument defaults = OperateXML.CreateXMLFile();
-            OperateXML.AddQSPIConfigCmdDefaultInfo(defaults);
-            XmlDocument doc = new XmlDocument();
-            XmlElement root = Add(doc, "QSPI");
-            XmlElement qspi = Add(root, "QSPIType", "name", "QSPI1", "baseAddress", "A0001000");
-            Add(Add(qspi, "AddressRange"), "Range", "name", "QSPI1", "startAddress", "90000000", "endAddress", "90FFFFFF");
-            XmlElement clocks = Add(qspi, "ClockEnable");
-            foreach (string clock in new[] { "GPIOF", "GPIOG", "QSPI" })
-                Add(clocks, "Clock", "name", clock, "RegisterAddress", "40023830", "OperateBit", "1", "BitValue", "1", "OnlyWrite", "0");
-            string[] pins = { "IO0", "PF8", "IO1", "PF9", "IO2", "PF7", "IO3", "PF6", "SCK", "PF10", "CS", "PG6" };
-            for (int i = 0; i < pins.Length; i += 2)
-                Add(Add(Add(qspi, "GPIOConfig", "name", pins[i]), "Pin", "name", pins[i + 1]), "Set", "RegisterAddress", "40021400", "OperateBit", "3", "BitValue", "1", "OnlyWrite", "0");
-            foreach (XmlElement list in defaults.DocumentElement.ChildNodes)
-            {
-                XmlElement commands = Add(root, list.Name);
-                foreach (XmlElement member in list.ChildNodes)
-                {
-                    XmlElement command = Add(commands, "Command", "name", member.GetAttribute("Name"), "cmdNo", member.GetAttribute("cmdNo"),
-                        "if_use", member.GetAttribute("if_use"), "busyBit", member.GetAttribute("busyBit"));
-                    foreach (XmlAttribute field in member.Attributes.Cast<XmlAttribute>().Skip(4))
-                        Add(command, "Field", "name", field.Name, "defaultValue", field.Value);
-                }
-            }
             Directory.CreateDirectory(Path.Combine(Environment.CurrentDirectory, "QSPI"));
-            doc.Save(Environment.CurrentDirectory + "\\QSPI\\" + series + ".xml");
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "QSPI", series + ".xml"), Environment.CurrentDirectory + "\\QSPI\\" + series + ".xml", true);
         }
 
         private static void WithQspi(Action test)
@@ -368,14 +316,14 @@ namespace MivoNia.Tests
             {
                 Ui.Main.ToString();
                 WriteQspiDefinitions("AT32F437");
-                Reconnect("AT32F437");
+                Ui.Reconnect("AT32F437");
                 Ui.ClearLog();
                 test();
             }
             finally
             {
                 CloseDialogs();
-                Reconnect(null);
+                Ui.Reconnect(null);
             }
         }
 
@@ -495,14 +443,14 @@ namespace MivoNia.Tests
         {
             try
             {
-                Reconnect("AT32WB415");
+                Ui.Reconnect("AT32WB415");
                 Ui.ClearLog();
                 test();
             }
             finally
             {
                 CloseDialogs();
-                Reconnect(null);
+                Ui.Reconnect(null);
             }
         }
 

@@ -338,6 +338,14 @@ namespace MivoNia.Tests
             Ui.Call("AddFileInfoToUIList", ShareParameter.listFileInfo);
         }
 
+        /// <summary>The firmware version the probe reports, as the windows show it (V3.0.9).</summary>
+        private static string ProbeVersion(CLinkInterface link)
+        {
+            byte[] version = new byte[4];
+            Assert.Equal(0, (int)link.GetATLINKVersion(version));
+            return "V" + version[0] + "." + version[1] + "." + version[2];
+        }
+
         [Fact]
         public void StartUpUpdateCheckIsQuietWhenNoServerAnswers()
         {
@@ -345,6 +353,7 @@ namespace MivoNia.Tests
             KeepingSettings(() =>
             {
                 ShareParameter.URLBaseAddress = "http://127.0.0.1:9/";
+                Ui.Invoke(() => Ui.Control<ToolStripMenuItem>("ICPAutoDownload_toolStripMenuItem").DisplayStyle = ToolStripItemDisplayStyle.Text);
                 Ui.ClearLog();
                 Ui.CallOn(Ui.Main, "ICPToolOnlineDownload_ThreadForRun");
             });
@@ -367,8 +376,8 @@ namespace MivoNia.Tests
             Ui.Call("button_connect_Click", null, EventArgs.Empty);
             Ui.WaitForLog("Device_Connect_Success_Info");
             Assert.Equal(DeviceConnectStatus.LINK_MCU_CONNECTED, ShareParameter.m_ConnectFlag);
-            Assert.Contains("ATLINKSTUB000001", Ui.Control<TextBox>("richTextBox_ATLINKInfo").Text);
-            Assert.Contains("V3.0.9", Ui.Control<TextBox>("richTextBox_ATLINKInfo").Text);
+            Assert.Contains("AB12CD34EF56000000000001", Ui.Control<TextBox>("richTextBox_ATLINKInfo").Text);
+            Assert.Contains(ProbeVersion(link), Ui.Control<TextBox>("richTextBox_ATLINKInfo").Text);
             Assert.Contains("AT32F403A", Ui.Control<TextBox>("textBox_DeviceInfo").Text);
             Assert.Equal(Text("DisConnect_Opration_Info"), Ui.Control<Button>("button_connect").Text);
         }
@@ -645,8 +654,8 @@ namespace MivoNia.Tests
                 }
             });
             Assert.Contains(shown, f => f is ATLinkConnectionDiagram);
-            Assert.Contains("ATLINKSTUB000001", probe);
-            Assert.Contains("V3.0.9", probe);
+            Assert.Contains("AB12CD34EF56000000000001", probe);
+            Assert.Contains(ProbeVersion((CLinkInterface)Ui.Field(Ui.Main, "m_LinkInterface")), probe);
         }
 
         [Fact]

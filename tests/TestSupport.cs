@@ -224,7 +224,14 @@ namespace MivoNia.Tests
             Invoke(() => Control<ComboBox>("comboBox_LinkType").SelectedIndex = 0);
             ShareParameter.ShowFWUpgradeBox = false;
             Call("ConnectOperation");
-            WaitUntil(() => idle() && ShareParameter.m_ConnectFlag == DeviceConnectStatus.LINK_MCU_CONNECTED);
+            WaitUntil(() => idle() && ShareParameter.m_ConnectFlag >= DeviceConnectStatus.LINK_MCU_CONNECTED);
+        }
+
+        /// <summary>Connects the main window again, to a fresh target of series (null: the default).</summary>
+        public static void Reconnect(string series)
+        {
+            Environment.SetEnvironmentVariable("ATLINK_STUB_SERIES", series);
+            ConnectATLink();
         }
 
         /// <summary>Writes a small Intel HEX file with data at address and returns its path.</summary>

@@ -123,7 +123,8 @@ namespace MivoNia
                 else if ((m_UserSystemData[0] == 0xCC && fap_level == 1) || ((m_UserSystemData[0] == 0xFF) && fap_level == 2))
                 {
                     FAPConflictMessageBox fapConflictMessageBox = new FAPConflictMessageBox();
-                    fapConflictMessageBox.ShowDialog(this);
+                    // Dialogs of this worker thread are shown on the window's thread, as Mono needs.
+                    Invoke(new Func<DialogResult>(() => fapConflictMessageBox.ShowDialog(this)));
                     // The "show again" choice is kept for later calls in this session.
                     m_FAPConflictMessageShowFlag = fapConflictMessageBox.m_showAgainFlag;
                     return fapConflictMessageBox.m_continueFlag;
@@ -152,7 +153,7 @@ namespace MivoNia
                 {
                     HighLevelFAPMessageForm highLevelFAPMessageForm = new HighLevelFAPMessageForm();
 
-                    DialogResult dr = highLevelFAPMessageForm.ShowDialog(this);
+                    DialogResult dr = (DialogResult)Invoke(new Func<DialogResult>(() => highLevelFAPMessageForm.ShowDialog(this)));
                     if (dr == DialogResult.Cancel)
                     {
                         return false;
@@ -173,7 +174,7 @@ namespace MivoNia
                 {
                     HighLevelFAPMessageForm highLevelFAPMessageForm = new HighLevelFAPMessageForm();
 
-                    DialogResult dr = highLevelFAPMessageForm.ShowDialog(this);
+                    DialogResult dr = (DialogResult)Invoke(new Func<DialogResult>(() => highLevelFAPMessageForm.ShowDialog(this)));
                     if (dr == DialogResult.Cancel)
                     {
                         return false;
@@ -221,7 +222,7 @@ namespace MivoNia
                         if (!FAPStatusInFile())
                         {
                             FAPMessageBox fapMessageBox = new FAPMessageBox();
-                            fapMessageBox.ShowDialog(this);
+                            Invoke(new Func<DialogResult>(() => fapMessageBox.ShowDialog(this)));
                             m_FAPMessageShowFlag = fapMessageBox.m_showAgainFlag;
                             // On continue, execution falls through so that the BLE check below can
                             // still run.

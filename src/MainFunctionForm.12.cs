@@ -169,7 +169,7 @@ namespace MivoNia
                     return;
                 }
                 FolderBrowserDialog FolderBrowserDlg = new FolderBrowserDialog();
-                if (FolderBrowserDlg.ShowDialog(m_ThisForm) != DialogResult.OK)
+                if ((DialogResult)Invoke(new Func<DialogResult>(() => FolderBrowserDlg.ShowDialog(m_ThisForm))) != DialogResult.OK)
                     return;
                 string downloadFile = string.Empty;
                 string strFileSaveFolder = FolderBrowserDlg.SelectedPath + "\\";
@@ -247,12 +247,13 @@ namespace MivoNia
                 if (!ShareParameter.ShowVersionUpgradeBox)
                     return;
                 VersionConfirmMessageBox confirmBox = new VersionConfirmMessageBox();
-                confirmBox.ShowDialog(this);
+                // Dialogs of this worker thread are shown on the window's thread, as Mono needs.
+                Invoke(new Func<DialogResult>(() => confirmBox.ShowDialog(this)));
                 ShareParameter.ShowVersionUpgradeBox = confirmBox.m_showAgainFlag;
                 if (!confirmBox.m_continueFlag)
                     return;
                 FolderBrowserDialog FolderBrowserDlg = new FolderBrowserDialog();
-                if (FolderBrowserDlg.ShowDialog(m_ThisForm) != DialogResult.OK)
+                if ((DialogResult)Invoke(new Func<DialogResult>(() => FolderBrowserDlg.ShowDialog(m_ThisForm))) != DialogResult.OK)
                     return;
 
                 string downloadFile = string.Empty;

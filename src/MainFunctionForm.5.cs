@@ -325,7 +325,8 @@ namespace MivoNia
             if (IsSupport2Standard)
             {
                 FAPMessageForm fapFrom = new FAPMessageForm();
-                DialogResult result = fapFrom.ShowDialog(this);
+                // Dialogs of this worker thread are shown on the window's thread, as Mono needs.
+                DialogResult result = (DialogResult)Invoke(new Func<DialogResult>(() => fapFrom.ShowDialog(this)));
                 if (result == DialogResult.Cancel)
                 {
                     DisConnectOperation(1, true, 1);
@@ -564,7 +565,7 @@ namespace MivoNia
         {
             UidInfoValue = MCUSERIALS.AT32ErrorMCU2;
             MCUSelectForm mcuselectFrom = new MCUSelectForm();
-            DialogResult result = mcuselectFrom.ShowDialog(this);
+            DialogResult result = (DialogResult)Invoke(new Func<DialogResult>(() => mcuselectFrom.ShowDialog(this)));
             if (result != DialogResult.OK)
             {
                 return false;
@@ -728,7 +729,7 @@ namespace MivoNia
                     if (IsSupport2Standard)
                     {
                         FAPMessageForm fapFrom = new FAPMessageForm();
-                        DialogResult result = fapFrom.ShowDialog(this);
+                        DialogResult result = (DialogResult)Invoke(new Func<DialogResult>(() => fapFrom.ShowDialog(this)));
                         if (result == DialogResult.Cancel)
                         {
                             DisConnectOperation(1, true, 1);

@@ -1,5 +1,4 @@
 using System;
-using System.Data;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -44,25 +43,9 @@ namespace MivoNia.Tests
             }
         }
 
-        /// <summary>Runs action on the dialog's UI thread; message boxes it raises are answered.</summary>
-        private static void On(Form form, Action action)
-        {
-            form.Invoke(new MethodInvoker(() => action()));
-        }
-
-        private static void Press(Form form, string handler)
-        {
-            On(form, () => Ui.CallOn(form, handler, null, EventArgs.Empty));
-        }
-
-        private static T Get<T>(object form, string name)
-        {
-            return (T)Ui.Field(form, name);
-        }
-
         private static void Close(Form form)
         {
-            On(form, form.Close);
+            Ui.On(form, form.Close);
             Ui.WaitUntil(() => !form.Visible);
             Ui.Answer = null;
         }
@@ -76,13 +59,6 @@ namespace MivoNia.Tests
             foreach (Form form in open)
                 form.BeginInvoke(new MethodInvoker(form.Close));
             Ui.WaitUntil(() => open.All(f => !f.Visible));
-        }
-
-        private static bool Said(string key)
-        {
-            string text = CInfoStringName.GetInfoString(key);
-            lock (Ui.Messages)
-                return Ui.Messages.Any(m => m.Contains(text));
         }
 
         private static string ConfigValue(string node)
@@ -109,30 +85,9 @@ namespace MivoNia.Tests
         {
             AddFile(name, address, data);
             DownLoadForm dlf = Open<DownLoadForm>("programeToolStripMenuItem_Click");
-            Press(dlf, "btn_Start_Click");
+            Ui.Press(dlf, "btn_Start_Click");
             Ui.WaitUntil(() => !dlf.m_DownloadFlag);
             Close(dlf);
-        }
-
-        /// <summary>Reads target memory into the memory grid as the Refresh button does.</summary>
-        private static byte[] ReadGrid(uint address, int size)
-        {
-            Ui.ClearLog();
-            Ui.Invoke(() =>
-            {
-                Ui.Control<ComboBox>("cbox_datawidth").SelectedIndex = 0;
-                Ui.Control<TextBox>("txt_address").Text = address.ToString("X8");
-                Ui.Control<TextBox>("txt_Size").Text = size.ToString("X");
-            });
-            Ui.Call("buttonMemoryRefresh_Click", null, EventArgs.Empty);
-            Ui.WaitForLog("Memory_Read_Finished_Info");
-            byte[] data = null;
-            Ui.Invoke(() =>
-            {
-                DataTable table = (DataTable)Ui.Control<DataGridView>("dataGridView_memo1").DataSource;
-                data = table.Rows.Cast<DataRow>().SelectMany(r => Enumerable.Range(1, 16).Select(c => Convert.ToByte((string)r[c], 16))).ToArray();
-            });
-            return data;
         }
 
         // ---- SPIM (bank 3) on the default AT32F403A ----
@@ -172,9 +127,9 @@ namespace MivoNia.Tests
         private static SPIMAutoDetect OpenSpimTypes(out SPIMConfigForm spim)
         {
             SPIMConfigForm dialog = spim = Open<SPIMConfigForm>("btn_SPIM_Config_Click");
-            On(spim, () =>
+            Ui.On(spim, () =>
             {
-                Get<CheckBox>(dialog, "checkBox_ENBank3").Checked = true;
+                Ui.Get<CheckBox>(dialog, "checkBox_ENBank3").Checked = true;
                 Ui.CallOn(dialog, "checkBox_ENBank3_MouseClick", null, null);
                 Ui.CallOn(dialog, "button_SPIMChoose_Click", null, EventArgs.Empty);
             });
@@ -185,7 +140,7 @@ namespace MivoNia.Tests
 
         private static void Check(SPIMAutoDetect types, string typeName)
         {
-            On(types, () => Get<ListView>(types, "listView_SPIMType").Items.Cast<ListViewItem>().First(i => i.SubItems[1].Text == typeName).Checked = true);
+            Ui.On(types, () => Ui.Get<ListView>(types, "listView_SPIMType").Items.Cast<ListViewItem>().First(i => i.SubItems[1].Text == typeName).Checked = true);
         }
 
         [Fact]
@@ -196,8 +151,8 @@ namespace MivoNia.Tests
                 SPIMConfigForm spim;
                 SPIMAutoDetect types = OpenSpimTypes(out spim);
                 Check(types, "GD25Q80C");
-                Press(types, "button_OK_Click");
-                Press(spim, "btn_OK_Click");
+                Ui.Press(types, "button_OK_Click");
+                Ui.Press(spim, "btn_OK_Click");
                 Ui.WaitUntil(() => !spim.Visible);
                 Ui.Answer = null;
                 Ui.WaitUntil(() => Ui.Control<Button>("btn_SPIM_Config").ForeColor == Color.Green);
@@ -206,7 +161,7 @@ namespace MivoNia.Tests
 
                 byte[] content = Pattern(0x300);
                 Download("spim.hex", SpimBase + 0x100, content);
-                Assert.Equal(content, ReadGrid(SpimBase + 0x100, content.Length));
+                Assert.Equal(content, Ui.ReadGrid(SpimBase + 0x100, content.Length));
             });
         }
 
@@ -221,12 +176,12 @@ namespace MivoNia.Tests
                 Assert.Equal(0, Link.DownloadToDevice(AddFile("spim2.hex", SpimBase, content), ShareParameter.AT32DeviceSerial, new byte[0x27FF8], ref crc));
 
                 SectorBlockEraseForm erase = Open<SectorBlockEraseForm>("setcorEraseToolStripMenuItem_Click");
-                On(erase, () => Get<ListView>(erase, "listView_Sectors").Items.Cast<ListViewItem>().First(i => (uint)i.Tag == SpimBase + 0x1000).Checked = true);
-                Press(erase, "button_Erase_Click");
+                Ui.On(erase, () => Ui.Get<ListView>(erase, "listView_Sectors").Items.Cast<ListViewItem>().First(i => (uint)i.Tag == SpimBase + 0x1000).Checked = true);
+                Ui.Press(erase, "button_Erase_Click");
                 Ui.WaitForLog("Sector_Erase_Finished_Info");
                 Close(erase);
 
-                byte[] read = ReadGrid(SpimBase, content.Length);
+                byte[] read = Ui.ReadGrid(SpimBase, content.Length);
                 Assert.Equal(content.Take(0x1000), read.Take(0x1000));
                 Assert.All(read.Skip(0x1000), b => Assert.Equal(0xFF, b));
             });
@@ -252,7 +207,7 @@ namespace MivoNia.Tests
                         form.Tag = "typed";
                         form.BeginInvoke(new MethodInvoker(() =>
                         {
-                            Get<TextBox>(form, "textBox_Name").Text = names[tried++];
+                            Ui.Get<TextBox>(form, "textBox_Name").Text = names[tried++];
                             Ui.CallOn(form, "button_OK_Click", null, EventArgs.Empty);
                             if (form.Visible)
                                 form.Tag = null;
@@ -260,14 +215,14 @@ namespace MivoNia.Tests
                     }
                     return DialogResult.None;
                 };
-                Press(types, "button_AutoDetect_Click");
-                Assert.True(Said("SPIMName_Same_Info"));
+                Ui.Press(types, "button_AutoDetect_Click");
+                Assert.True(Ui.Said("SPIMName_Same_Info"));
                 Assert.Contains("Name=\"Detected1\" Value=\"2\" Size=\"\"", File.ReadAllText(ShareParameter.ConfigFilePath));
 
                 Check(types, "Detected1");
-                Press(types, "button_delete_Click");
+                Ui.Press(types, "button_delete_Click");
                 Assert.DoesNotContain("Detected1", File.ReadAllText(ShareParameter.ConfigFilePath));
-                Press(types, "button_Cancel_Click");
+                Ui.Press(types, "button_Cancel_Click");
                 Close(spim);
             });
         }
@@ -282,17 +237,17 @@ namespace MivoNia.Tests
                 SPIMAutoDetect types = OpenSpimTypes(out spim);
                 // Built-in types stay; a type without a size is not taken.
                 Check(types, "W25Q128V");
-                Press(types, "button_delete_Click");
-                Assert.True(Said("SPIM_Cannot_Delete_Info"));
-                On(types, () => Get<ComboBox>(types, "comboBox_Bank3Size").SelectedIndex = -1);
-                Press(types, "button_OK_Click");
-                Assert.True(Said("Bank3_Size_Info"));
+                Ui.Press(types, "button_delete_Click");
+                Assert.True(Ui.Said("SPIM_Cannot_Delete_Info"));
+                Ui.On(types, () => Ui.Get<ComboBox>(types, "comboBox_Bank3Size").SelectedIndex = -1);
+                Ui.Press(types, "button_OK_Click");
+                Assert.True(Ui.Said("Bank3_Size_Info"));
                 Assert.Equal("GD25Q80C", ShareParameter.Bank3TypeName);
-                Press(types, "button_Cancel_Click");
+                Ui.Press(types, "button_Cancel_Click");
 
                 // FLASH_DA may not pass the flash size (1 MB): it is cut back to it.
-                On(spim, () => Get<TextBox>(spim, "textBox_SPIMFLASHDA").Text = "180000");
-                Assert.True(Said("Bank3_FLASHDA_Error_Info"));
+                Ui.On(spim, () => Ui.Get<TextBox>(spim, "textBox_SPIMFLASHDA").Text = "180000");
+                Assert.True(Ui.Said("Bank3_FLASHDA_Error_Info"));
                 Assert.Equal("100000", ShareParameter.Bank3FLASHDA);
                 Close(spim);
             });
@@ -333,14 +288,14 @@ namespace MivoNia.Tests
             WithQspi(() =>
             {
                 QSPIConfigForm config = Open<QSPIConfigForm>("btn_QSPI_Config_Click");
-                On(config, () =>
+                Ui.On(config, () =>
                 {
-                    Get<CheckBox>(config, "checkBox_EnQSPI").Checked = true;
+                    Ui.Get<CheckBox>(config, "checkBox_EnQSPI").Checked = true;
                     Ui.CallOn(config, "checkBox_QSPI_MouseClick", null, EventArgs.Empty);
-                    Get<CheckBox>(config, "checkBox_EnQSPICmdType").Checked = true;
-                    Get<ComboBox>(config, "comboBox_SectorSize").SelectedItem = "8";
+                    Ui.Get<CheckBox>(config, "checkBox_EnQSPICmdType").Checked = true;
+                    Ui.Get<ComboBox>(config, "comboBox_SectorSize").SelectedItem = "8";
                 });
-                Press(config, "btn_OK_Click");
+                Ui.Press(config, "btn_OK_Click");
                 Ui.WaitUntil(() => !config.Visible);
                 Ui.Answer = null;
                 Ui.WaitUntil(() => Ui.Control<ToolStripMenuItem>("QSPIEraseSectorsToolStripMenuItem").Available);
@@ -348,21 +303,21 @@ namespace MivoNia.Tests
 
                 byte[] content = Pattern(0x3000);
                 Download("qspi.hex", QspiBase, content);
-                Assert.Equal(content, ReadGrid(QspiBase, content.Length));
+                Assert.Equal(content, Ui.ReadGrid(QspiBase, content.Length));
 
                 // The configuration sent before the erase sets 8 KB sectors.
                 QSPIEraseSectors erase = Open<QSPIEraseSectors>("QSPIEraseSectorsToolStripMenuItem_Click");
-                On(erase, () => Get<TextBox>(erase, "textBox_Address").Text = (QspiBase + 0x1000).ToString("X8"));
-                Press(erase, "button_Erase_Click");
-                Ui.WaitUntil(() => Said("QSPI_Sector_Erase_Finished_Info"));
+                Ui.On(erase, () => Ui.Get<TextBox>(erase, "textBox_Address").Text = (QspiBase + 0x1000).ToString("X8"));
+                Ui.Press(erase, "button_Erase_Click");
+                Ui.WaitUntil(() => Ui.Said("QSPI_Sector_Erase_Finished_Info"));
                 Close(erase);
-                byte[] read = ReadGrid(QspiBase, content.Length);
+                byte[] read = Ui.ReadGrid(QspiBase, content.Length);
                 Assert.All(read.Take(0x2000), b => Assert.Equal(0xFF, b));
                 Assert.Equal(content.Skip(0x2000), read.Skip(0x2000));
 
                 Ui.Call("QSPIEraseFlashToolStripMenuItem_Click", null, EventArgs.Empty);
                 Ui.WaitForLog("QSPI_AllSpace_Erase_Info");
-                Assert.All(ReadGrid(QspiBase + 0x2000, 0x1000), b => Assert.Equal(0xFF, b));
+                Assert.All(Ui.ReadGrid(QspiBase + 0x2000, 0x1000), b => Assert.Equal(0xFF, b));
             });
         }
 
@@ -382,8 +337,8 @@ namespace MivoNia.Tests
                     form.Tag = "typed";
                     form.BeginInvoke(new MethodInvoker(() =>
                     {
-                        Get<ComboBox>(dialog, "fileNameComboBox").Text = path;
-                        Get<Button>(dialog, "openSaveButton").PerformClick();
+                        Ui.Get<ComboBox>(dialog, "fileNameComboBox").Text = path;
+                        Ui.Get<Button>(dialog, "openSaveButton").PerformClick();
                     }));
                 }
                 return DialogResult.None;
@@ -397,17 +352,17 @@ namespace MivoNia.Tests
             {
                 string path = Path.Combine(Path.GetTempPath(), "MivoNia.Tests." + System.Diagnostics.Process.GetCurrentProcess().Id + ".ATQC");
                 QSPIConfigForm config = Open<QSPIConfigForm>("btn_QSPI_Config_Click");
-                ComboBox sectorSize = Get<ComboBox>(config, "comboBox_SectorSize");
-                On(config, () => sectorSize.SelectedItem = "16");
+                ComboBox sectorSize = Ui.Get<ComboBox>(config, "comboBox_SectorSize");
+                Ui.On(config, () => sectorSize.SelectedItem = "16");
                 Ui.Answer = FileDialogTakes(path, config);
-                Press(config, "buttonSaveFile_Click");
+                Ui.Press(config, "buttonSaveFile_Click");
                 Assert.Equal("16", OperateXML.GetXMLNodeInnerText(OperateXML.LoadXMLFile(path), "/QSPI_Sector_Size"));
 
-                On(config, () => sectorSize.SelectedItem = "2");
+                Ui.On(config, () => sectorSize.SelectedItem = "2");
                 Ui.Answer = FileDialogTakes(path, config);
-                Press(config, "buttonLoadFile_Click");
+                Ui.Press(config, "buttonLoadFile_Click");
                 Assert.Equal("16", (string)sectorSize.SelectedItem);
-                Press(config, "btn_cancel_Click");
+                Ui.Press(config, "btn_cancel_Click");
                 Ui.WaitUntil(() => !config.Visible);
                 File.Delete(path);
             });
@@ -421,17 +376,17 @@ namespace MivoNia.Tests
                 bool enabled = ShareParameter.QSPIEn;
                 ShareParameter.QSPIEn = false;
                 QSPIEraseSectors erase = Open<QSPIEraseSectors>("QSPIEraseSectorsToolStripMenuItem_Click");
-                Press(erase, "button_Erase_Click");
-                Assert.True(Said("QSPI_Disabled_Info"));
+                Ui.Press(erase, "button_Erase_Click");
+                Assert.True(Ui.Said("QSPI_Disabled_Info"));
                 ShareParameter.QSPIEn = true;
                 foreach (string address in new[] { "9G000000", "08000000" })
                 {
-                    On(erase, () => Get<TextBox>(erase, "textBox_Address").Text = address);
-                    Press(erase, "button_Erase_Click");
+                    Ui.On(erase, () => Ui.Get<TextBox>(erase, "textBox_Address").Text = address);
+                    Ui.Press(erase, "button_Erase_Click");
                 }
-                Assert.True(Said("Input_HEX_Error_Info"));
-                Assert.True(Said("Greaterthan_QSPI_Error_Info"));
-                Assert.False(Said("Ensure_EraseOperation_Info"));
+                Assert.True(Ui.Said("Input_HEX_Error_Info"));
+                Assert.True(Ui.Said("Greaterthan_QSPI_Error_Info"));
+                Assert.False(Ui.Said("Ensure_EraseOperation_Info"));
                 Close(erase);
                 ShareParameter.QSPIEn = enabled;
             });
@@ -456,13 +411,13 @@ namespace MivoNia.Tests
 
         private static string BleWord(BLEDebugForm debug, uint address, string write = null)
         {
-            On(debug, () =>
+            Ui.On(debug, () =>
             {
-                Get<TextBox>(debug, "textBox_FlashAddr").Text = address.ToString("X");
-                Get<TextBox>(debug, "textBox_FlashValue").Text = write ?? string.Empty;
+                Ui.Get<TextBox>(debug, "textBox_FlashAddr").Text = address.ToString("X");
+                Ui.Get<TextBox>(debug, "textBox_FlashValue").Text = write ?? string.Empty;
                 Ui.CallOn(debug, write == null ? "button_Flash_Read_Click" : "button_Flash_Write_Click", null, EventArgs.Empty);
             });
-            return Get<TextBox>(debug, "textBox_FlashValue").Text;
+            return Ui.Get<TextBox>(debug, "textBox_FlashValue").Text;
         }
 
         [Fact]
@@ -475,21 +430,21 @@ namespace MivoNia.Tests
                 BleWord(debug, 0x400, "CAFEF00D");
                 Assert.Equal("12345678", BleWord(debug, 0x100));
                 // This key holds the dialog's failure text.
-                Assert.False(Said("Info_Operation_Succeed"));
+                Assert.False(Ui.Said("Info_Operation_Succeed"));
                 Close(debug);
 
                 SectorBlockEraseForm erase = Open<SectorBlockEraseForm>("BLE_setcorEraseToolStripMenuItem_Click");
-                On(erase, () => Get<ListView>(erase, "listView_Sectors").Items[0].Checked = true);
-                Press(erase, "button_Erase_Click");
+                Ui.On(erase, () => Ui.Get<ListView>(erase, "listView_Sectors").Items[0].Checked = true);
+                Ui.Press(erase, "button_Erase_Click");
                 Ui.WaitForLog("Sector_Erase_Finished_Info");
                 Close(erase);
-                byte[] read = ReadGrid(0x100, 0x400);
+                byte[] read = Ui.ReadGrid(0x100, 0x400);
                 Assert.All(read.Take(0x100), b => Assert.Equal(0xFF, b));
                 Assert.Equal(new byte[] { 0x0D, 0xF0, 0xFE, 0xCA }, read.Skip(0x300).Take(4));
 
                 Ui.Call("BLE_eraseMainSpaceToolStripMenuItem_Click", null, EventArgs.Empty);
                 Ui.WaitForLog("BLE_CodeSpace_Erase_Info");
-                Assert.All(ReadGrid(0x400, 0x10), b => Assert.Equal(0xFF, b));
+                Assert.All(Ui.ReadGrid(0x400, 0x10), b => Assert.Equal(0xFF, b));
             });
         }
 
@@ -502,12 +457,12 @@ namespace MivoNia.Tests
                 Ui.WaitForLog("BLE_AllSpace_Erase_Info");
                 byte[] content = Pattern(0x200);
                 Download("ble.hex", 0x1000, content);
-                Assert.Equal(content, ReadGrid(0x1000, content.Length));
+                Assert.Equal(content, Ui.ReadGrid(0x1000, content.Length));
 
                 BLEDebugForm debug = Open<BLEDebugForm>("bLEDebugToolStripMenuItem_Click");
-                Press(debug, "button_CRC_Check_Click");
-                Assert.True(Get<RadioButton>(debug, "radioButton_CRC_Done").Checked);
-                Assert.True(Get<RadioButton>(debug, "radioButton_CRC_Pass").Checked);
+                Ui.Press(debug, "button_CRC_Check_Click");
+                Assert.True(Ui.Get<RadioButton>(debug, "radioButton_CRC_Done").Checked);
+                Assert.True(Ui.Get<RadioButton>(debug, "radioButton_CRC_Pass").Checked);
                 Close(debug);
             });
         }
@@ -530,7 +485,7 @@ namespace MivoNia.Tests
                 int status;
                 Assert.Equal(0, Link.ATLINK_BLE_IsAccessProtected(out status));
                 Assert.Equal(0, status);
-                Assert.All(ReadGrid(0x100, 0x10), b => Assert.Equal(0xFF, b));
+                Assert.All(Ui.ReadGrid(0x100, 0x10), b => Assert.Equal(0xFF, b));
             });
         }
 
@@ -540,20 +495,20 @@ namespace MivoNia.Tests
             WithBle(() =>
             {
                 BLEDebugForm debug = Open<BLEDebugForm>("bLEDebugToolStripMenuItem_Click");
-                On(debug, () =>
+                Ui.On(debug, () =>
                 {
-                    Get<TextBox>(debug, "textBox_RegAddr").Text = "2";
-                    Get<TextBox>(debug, "textBox_RegValue").Text = "5A";
+                    Ui.Get<TextBox>(debug, "textBox_RegAddr").Text = "2";
+                    Ui.Get<TextBox>(debug, "textBox_RegValue").Text = "5A";
                     Ui.CallOn(debug, "button_Reg_Write_Click", null, EventArgs.Empty);
-                    Get<TextBox>(debug, "textBox_RegValue").Text = string.Empty;
+                    Ui.Get<TextBox>(debug, "textBox_RegValue").Text = string.Empty;
                     Ui.CallOn(debug, "button_Reg_Read_Click", null, EventArgs.Empty);
                 });
-                Assert.Equal("5A", Get<TextBox>(debug, "textBox_RegValue").Text);
-                Assert.False(Said("Debug_Write_Failed_Info"));
+                Assert.Equal("5A", Ui.Get<TextBox>(debug, "textBox_RegValue").Text);
+                Assert.False(Ui.Said("Debug_Write_Failed_Info"));
 
                 string before = BleWord(debug, 0x100);
                 BleWord(debug, 0x100, "XYZ");
-                Assert.True(Said("Input_HEX_Error_Info"));
+                Assert.True(Ui.Said("Input_HEX_Error_Info"));
                 Assert.Equal(before, BleWord(debug, 0x100));
                 Close(debug);
             });

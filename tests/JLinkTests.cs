@@ -119,27 +119,6 @@ namespace MivoNia.Tests
             Assert.Equal(0, Link.DownloadToDevice(AddFile(name, address, data), ShareParameter.AT32DeviceSerial, new byte[16], ref crc));
         }
 
-        /// <summary>Reads target memory into the memory grid as the Refresh button does.</summary>
-        private static byte[] ReadGrid(uint address, int size)
-        {
-            Settle();
-            Ui.Invoke(() =>
-            {
-                Ui.Control<ComboBox>("cbox_datawidth").SelectedIndex = 0;
-                Ui.Control<TextBox>("txt_address").Text = address.ToString("X8");
-                Ui.Control<TextBox>("txt_Size").Text = size.ToString("X");
-            });
-            Ui.Call("buttonMemoryRefresh_Click", null, EventArgs.Empty);
-            Ui.WaitForLog("Memory_Read_Finished_Info");
-            byte[] data = null;
-            Ui.Invoke(() =>
-            {
-                DataTable table = (DataTable)Ui.Control<DataGridView>("dataGridView_memo1").DataSource;
-                data = table.Rows.Cast<DataRow>().SelectMany(r => Enumerable.Range(1, 16).Select(c => Convert.ToByte((string)r[c], 16))).ToArray();
-            });
-            return data;
-        }
-
         /// <summary>Reads target memory through the link layer.</summary>
         private static byte[] Read(uint address, int size)
         {
@@ -181,6 +160,13 @@ namespace MivoNia.Tests
         /// ShowDialog has returned (it is shown from a thread of its own, so a little later):
         /// under Mono a job that shows it again before that leaves it open. Then clears the log.
         /// </summary>
+        /// <summary>Reads target memory into the memory grid once no progress bar is up.</summary>
+        private static byte[] SettledReadGrid(uint address, int size)
+        {
+            Settle();
+            return Ui.ReadGrid(address, size);
+        }
+
         private static void Settle()
         {
             ProgressBarForm progress = (ProgressBarForm)Ui.Field(Ui.Main, "frm_Progress");
@@ -315,7 +301,7 @@ namespace MivoNia.Tests
 
             Download(dlf => ((ComboBox)Ui.Field(dlf, "comboBox_EraseOptions")).SelectedIndex = eraseOption);
 
-            byte[] grid = ReadGrid(0x08001000, 0x2000 + b.Length);
+            byte[] grid = SettledReadGrid(0x08001000, 0x2000 + b.Length);
             Assert.Equal(a, grid.Take(a.Length));
             Assert.All(grid.Skip(a.Length).Take(0x2000 - a.Length), x => Assert.Equal(0xFF, x));
             Assert.Equal(b, grid.Skip(0x2000));

@@ -30,27 +30,6 @@ namespace MivoNia.Tests
             return ShareParameter.listFileInfo[0];
         }
 
-        /// <summary>Reads target memory into the memory grid as the Refresh button does.</summary>
-        private static byte[] ReadGrid(uint address, int size)
-        {
-            Ui.ClearLog();
-            Ui.Invoke(() =>
-            {
-                Ui.Control<ComboBox>("cbox_datawidth").SelectedIndex = 0;
-                Ui.Control<TextBox>("txt_address").Text = address.ToString("X8");
-                Ui.Control<TextBox>("txt_Size").Text = size.ToString("X");
-            });
-            Ui.Call("buttonMemoryRefresh_Click", null, EventArgs.Empty);
-            Ui.WaitForLog("Memory_Read_Finished_Info");
-            byte[] data = null;
-            Ui.Invoke(() =>
-            {
-                DataTable table = (DataTable)Ui.Control<DataGridView>("dataGridView_memo1").DataSource;
-                data = table.Rows.Cast<DataRow>().SelectMany(r => Enumerable.Range(1, 16).Where(c => (string)r[c] != "").Select(c => Convert.ToByte((string)r[c], 16))).ToArray();
-            });
-            return data;
-        }
-
         [Fact]
         public void ProgrammedFileReadsBackInTheMemoryGrid()
         {
@@ -73,7 +52,7 @@ namespace MivoNia.Tests
             }
             Ui.WaitUntil(() => !dlf.Visible);
 
-            Assert.Equal(content, ReadGrid(0x08001000, content.Length));
+            Assert.Equal(content, Ui.ReadGrid(0x08001000, content.Length));
         }
 
         [Fact]
@@ -84,11 +63,11 @@ namespace MivoNia.Tests
             uint crc = 0;
             CLinkInterface link = (CLinkInterface)Ui.Field(Ui.Main, "m_LinkInterface");
             Assert.Equal(0, link.DownloadToDevice(file, ShareParameter.AT32DeviceSerial, new byte[0x27FF8], ref crc));
-            Assert.All(ReadGrid(0x08000000, 0x100), b => Assert.Equal(0x5A, b));
+            Assert.All(Ui.ReadGrid(0x08000000, 0x100), b => Assert.Equal(0x5A, b));
             Ui.ClearLog();
             Ui.Call("massEraseToolStripMenuItem_Click", null, EventArgs.Empty);
             Ui.WaitForLog("MassFlash_Erase_Info");
-            Assert.All(ReadGrid(0x08000000, 0x100), b => Assert.Equal(0xFF, b));
+            Assert.All(Ui.ReadGrid(0x08000000, 0x100), b => Assert.Equal(0xFF, b));
         }
 
         private static string Text(string key)
@@ -515,7 +494,7 @@ namespace MivoNia.Tests
             byte[] data = Enumerable.Range(0, 0x40).Select(i => (byte)(i * 3 + 1)).ToArray();
             Program(0x08005000, data);
             AddFile("width.hex", 0x08005000, data);
-            ReadGrid(0x08005000, data.Length);
+            Ui.ReadGrid(0x08005000, data.Length);
             Ui.ClearLog();
             try
             {
@@ -539,7 +518,7 @@ namespace MivoNia.Tests
         {
             byte[] data = Enumerable.Range(0, 0x11C).Select(i => (byte)(i * 7 + 5)).ToArray();
             Program(0x08007000, data);
-            ReadGrid(0x08007000, data.Length);
+            Ui.ReadGrid(0x08007000, data.Length);
             string stem = Path.Combine(Environment.CurrentDirectory, "saved" + Guid.NewGuid().ToString("N"));
             foreach (string extension in new[] { ".bin", ".hex", ".srec" })
             {

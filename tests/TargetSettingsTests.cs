@@ -97,7 +97,7 @@ namespace MivoNia.Tests
 
         private static void Close(Form dialog)
         {
-            On(dialog, () =>
+            Ui.On(dialog, () =>
             {
                 dialog.Tag = "closed";
                 dialog.Close();
@@ -105,32 +105,9 @@ namespace MivoNia.Tests
             Ui.WaitUntil(() => !dialog.Visible);
         }
 
-        private static void On(Form form, Action action)
-        {
-            form.Invoke(new MethodInvoker(action));
-        }
-
-        /// <summary>Presses a dialog's button (runs its Click handler on the dialog's thread).</summary>
-        private static void Press(Form form, string handler)
-        {
-            On(form, () => Ui.CallOn(form, handler, null, EventArgs.Empty));
-        }
-
-        private static T Get<T>(object form, string name)
-        {
-            return (T)Ui.Field(form, name);
-        }
-
-        private static bool Said(string key)
-        {
-            string text = CInfoStringName.GetInfoString(key);
-            lock (Ui.Messages)
-                return Ui.Messages.Any(m => m.Contains(text));
-        }
-
         private static void WaitForMessage(string key)
         {
-            Ui.WaitUntil(() => Said(key));
+            Ui.WaitUntil(() => Ui.Said(key));
         }
 
         /// <summary>A file dialog's answer: path typed into it and its Open/Save button pressed.</summary>
@@ -142,8 +119,8 @@ namespace MivoNia.Tests
                 return null;
             return () =>
             {
-                Get<ComboBox>(dialog, "fileNameComboBox").Text = path;
-                Get<Button>(dialog, "openSaveButton").PerformClick();
+                Ui.Get<ComboBox>(dialog, "fileNameComboBox").Text = path;
+                Ui.Get<Button>(dialog, "openSaveButton").PerformClick();
             };
         }
 
@@ -179,13 +156,13 @@ namespace MivoNia.Tests
 
         private static DataTable UserData(FormUserSystemData dialog)
         {
-            return (DataTable)Get<DataGridView>(dialog, "dataGridView_W").DataSource;
+            return (DataTable)Ui.Get<DataGridView>(dialog, "dataGridView_W").DataSource;
         }
 
         private static int[] Checked(FormUserSystemData dialog)
         {
             int[] items = null;
-            On(dialog, () => items = Get<MapingList>(dialog, "mapingListEPP").CheckedIndices.Cast<int>().ToArray());
+            Ui.On(dialog, () => items = Ui.Get<MapingList>(dialog, "mapingListEPP").CheckedIndices.Cast<int>().ToArray());
             return items;
         }
 
@@ -195,7 +172,7 @@ namespace MivoNia.Tests
         /// </summary>
         private static void Apply(FormUserSystemData dialog, string message)
         {
-            Press(dialog, "buttonApply_Click");
+            Ui.Press(dialog, "buttonApply_Click");
             WaitForMessage(message);
         }
 
@@ -210,10 +187,10 @@ namespace MivoNia.Tests
                 try
                 {
                     FormUserSystemData dialog = Open<FormUserSystemData>("UserSystemDataToolStripMenuItem_Click");
-                    On(dialog, () =>
+                    Ui.On(dialog, () =>
                     {
-                        Get<MapingList>(dialog, "mapingListEPP").Items[5].Checked = true;
-                        CheckBox standby = Get<CheckBox>(dialog, "checkBox_nSTDBY_RST");
+                        Ui.Get<MapingList>(dialog, "mapingListEPP").Items[5].Checked = true;
+                        CheckBox standby = Ui.Get<CheckBox>(dialog, "checkBox_nSTDBY_RST");
                         standby.Checked = false;
                         Ui.CallOn(dialog, "checkBoxUSER_MouseClick", standby, null);
                         UserData(dialog).Rows[0][2] = "5A";
@@ -228,7 +205,7 @@ namespace MivoNia.Tests
 
                     dialog = Open<FormUserSystemData>("UserSystemDataToolStripMenuItem_Click");
                     Assert.Equal(new[] { 4, 5 }, Checked(dialog));
-                    Assert.Equal("FB", Get<TextBox>(dialog, "textBoxUSER").Text);
+                    Assert.Equal("FB", Ui.Get<TextBox>(dialog, "textBoxUSER").Text);
                     Assert.Equal("5A", UserData(dialog).Rows[0][2]);
                     Close(dialog);
                 }
@@ -248,20 +225,20 @@ namespace MivoNia.Tests
             OnTarget(null, () =>
             {
                 FormUserSystemData dialog = Open<FormUserSystemData>("UserSystemDataToolStripMenuItem_Click", form => TypedPath(form, path));
-                On(dialog, () =>
+                Ui.On(dialog, () =>
                 {
-                    Get<MapingList>(dialog, "mapingListEPP").Items[9].Checked = true;
+                    Ui.Get<MapingList>(dialog, "mapingListEPP").Items[9].Checked = true;
                     UserData(dialog).Rows[0][4] = "C3";
                 });
-                Press(dialog, "buttonSaveFile_Click");
-                Assert.True(Said("Info_UserSystemData_Savefile_Succeed"));
-                Press(dialog, "buttonLoad_Click");
+                Ui.Press(dialog, "buttonSaveFile_Click");
+                Assert.True(Ui.Said("Info_UserSystemData_Savefile_Succeed"));
+                Ui.Press(dialog, "buttonLoad_Click");
                 Assert.Empty(Checked(dialog));
 
-                Press(dialog, "button_loadfile_Click");
-                Assert.True(Said("Info_UserSystemData_Loadfile_Succeed"));
+                Ui.Press(dialog, "button_loadfile_Click");
+                Assert.True(Ui.Said("Info_UserSystemData_Loadfile_Succeed"));
                 Assert.Equal(new[] { 8, 9 }, Checked(dialog));
-                Assert.Equal("EF", Get<TextBox>(dialog, "textBoxEPP0").Text);
+                Assert.Equal("EF", Ui.Get<TextBox>(dialog, "textBoxEPP0").Text);
                 Assert.Equal("C3", UserData(dialog).Rows[0][4]);
                 Close(dialog);
             });
@@ -278,17 +255,17 @@ namespace MivoNia.Tests
             OnTarget(null, () =>
             {
                 FormUserSystemData dialog = Open<FormUserSystemData>("UserSystemDataToolStripMenuItem_Click", form => TypedPath(form, typed));
-                On(dialog, () => UserData(dialog).Rows[0][8] = "7E");
-                Press(dialog, "button_SaveUDBin_Click");
+                Ui.On(dialog, () => UserData(dialog).Rows[0][8] = "7E");
+                Ui.Press(dialog, "button_SaveUDBin_Click");
                 Assert.Equal(8, new System.IO.FileInfo(path).Length);
-                Press(dialog, "button_Reset_Click");
+                Ui.Press(dialog, "button_Reset_Click");
                 Assert.Equal("FF", UserData(dialog).Rows[0][8]);
 
-                Press(dialog, "button_LoadUDBin_Click");
+                Ui.Press(dialog, "button_LoadUDBin_Click");
                 Assert.Equal("7E", UserData(dialog).Rows[0][8]);
                 typed = text;
-                Press(dialog, "button_LoadUDBin_Click");
-                Assert.True(Said("File_Format_Error_Info"));
+                Ui.Press(dialog, "button_LoadUDBin_Click");
+                Assert.True(Ui.Said("File_Format_Error_Info"));
                 Assert.Equal("7E", UserData(dialog).Rows[0][8]);
                 Close(dialog);
             });
@@ -309,11 +286,11 @@ namespace MivoNia.Tests
             OnTarget(series, () =>
             {
                 FormUserSystemData dialog = Open<FormUserSystemData>("UserSystemDataToolStripMenuItem_Click");
-                MapingList map = Get<MapingList>(dialog, "mapingListEPP");
-                On(dialog, () => map.Items[sector].Checked = true);
+                MapingList map = Ui.Get<MapingList>(dialog, "mapingListEPP");
+                Ui.On(dialog, () => map.Items[sector].Checked = true);
                 Assert.Equal(Enumerable.Range(first, last - first + 1), Checked(dialog));
-                Assert.Equal(value, Get<TextBox>(dialog, epp).Text);
-                On(dialog, () => Assert.Equal("0", map.Items[last].SubItems[3].Text));
+                Assert.Equal(value, Ui.Get<TextBox>(dialog, epp).Text);
+                Ui.On(dialog, () => Assert.Equal("0", map.Items[last].SubItems[3].Text));
                 Close(dialog);
             });
         }
@@ -326,13 +303,13 @@ namespace MivoNia.Tests
             OnTarget(null, () =>
             {
                 FormUserSystemData dialog = Open<FormUserSystemData>("UserSystemDataToolStripMenuItem_Click");
-                On(dialog, () =>
+                Ui.On(dialog, () =>
                 {
                     UserData(dialog).Rows[0][1] = "00";
-                    Get<TextBox>(dialog, "textBox_SPIMKey5").Text = key;
+                    Ui.Get<TextBox>(dialog, "textBox_SPIMKey5").Text = key;
                 });
-                Press(dialog, "buttonApply_Click");
-                Assert.True(Said(message));
+                Ui.Press(dialog, "buttonApply_Click");
+                Assert.True(Ui.Said(message));
                 Close(dialog);
                 byte[] target = new byte[24];
                 Assert.True(Link.ReadUserSystemData(ShareParameter.AT32DeviceSerial, target));
@@ -347,8 +324,8 @@ namespace MivoNia.Tests
             {
                 Program(0x08004000, Bytes(0x100, 3));
                 FormUserSystemData dialog = Open<FormUserSystemData>("UserSystemDataToolStripMenuItem_Click");
-                ComboBox fap = Get<ComboBox>(dialog, "comboBox_FAP");
-                Action<int> choose = index => On(dialog, () =>
+                ComboBox fap = Ui.Get<ComboBox>(dialog, "comboBox_FAP");
+                Action<int> choose = index => Ui.On(dialog, () =>
                 {
                     fap.SelectedIndex = index;
                     Ui.CallOn(dialog, "comboBox_FAP_SelectionChangeCommitted", fap, EventArgs.Empty);
@@ -358,11 +335,11 @@ namespace MivoNia.Tests
                 Assert.Equal(1, Protection());
 
                 Ui.ClearLog();
-                Press(dialog, "buttonApply_Click");
-                Assert.True(Said("Read_Protected_Info"));
+                Ui.Press(dialog, "buttonApply_Click");
+                Assert.True(Ui.Said("Read_Protected_Info"));
                 choose(0);
                 Apply(dialog, "Info_UserSystemData_Operation_Succeed");
-                Assert.True(Said("DisableReadPro_Confirm_Info"));
+                Assert.True(Ui.Said("DisableReadPro_Confirm_Info"));
                 Close(dialog);
                 Assert.Equal(0, Protection());
                 Assert.All(Read(0x08004000, 0x100), b => Assert.Equal(0xFF, b));
@@ -373,12 +350,12 @@ namespace MivoNia.Tests
 
         private static DataGridViewRow OtpRow(FormOTPData dialog, int row)
         {
-            return Get<DataGridView>(dialog, "dataGridView_OTP").Rows[row];
+            return Ui.Get<DataGridView>(dialog, "dataGridView_OTP").Rows[row];
         }
 
         private static void SetOtpRow(FormOTPData dialog, int row, string data, bool write, bool lockRow)
         {
-            On(dialog, () =>
+            Ui.On(dialog, () =>
             {
                 DataGridViewRow cells = OtpRow(dialog, row);
                 cells.Cells[0].Value = write;
@@ -390,14 +367,14 @@ namespace MivoNia.Tests
         private static string OtpData(FormOTPData dialog, int row)
         {
             string data = null;
-            On(dialog, () => data = (string)OtpRow(dialog, row).Cells[2].Value);
+            Ui.On(dialog, () => data = (string)OtpRow(dialog, row).Cells[2].Value);
             return data;
         }
 
         private static bool OtpLocked(FormOTPData dialog, int row)
         {
             bool locked = false;
-            On(dialog, () => locked = (bool)OtpRow(dialog, row).Cells[3].Value);
+            Ui.On(dialog, () => locked = (bool)OtpRow(dialog, row).Cells[3].Value);
             return locked;
         }
 
@@ -410,21 +387,21 @@ namespace MivoNia.Tests
                 string data = "00112233445566778899AABBCCDDEEFF0102030405060708090A0B0C0D0E0F10";
                 SetOtpRow(dialog, 2, data, true, false);
                 SetOtpRow(dialog, 5, "A5", true, true);
-                Press(dialog, "button_Write_Click");
-                Assert.True(Said("OTP_Write_Success_Info"));
+                Ui.Press(dialog, "button_Write_Click");
+                Assert.True(Ui.Said("OTP_Write_Success_Info"));
 
-                Press(dialog, "button_Clear_Click");
+                Ui.Press(dialog, "button_Clear_Click");
                 Assert.Equal(new string('F', 64), OtpData(dialog, 2));
-                Press(dialog, "button_Read_Click");
+                Ui.Press(dialog, "button_Read_Click");
                 Assert.Equal(data, OtpData(dialog, 2));
                 Assert.Equal("A5" + new string('F', 62), OtpData(dialog, 5));
                 Assert.True(OtpLocked(dialog, 5));
                 Assert.False(OtpLocked(dialog, 2));
 
                 SetOtpRow(dialog, 5, "00", true, false);
-                Press(dialog, "button_Write_Click");
-                Assert.True(Said("OTP_Write_Data_Failed_Info"));
-                Press(dialog, "button_Read_Click");
+                Ui.Press(dialog, "button_Write_Click");
+                Assert.True(Ui.Said("OTP_Write_Data_Failed_Info"));
+                Ui.Press(dialog, "button_Read_Click");
                 Assert.Equal("A5" + new string('F', 62), OtpData(dialog, 5));
                 Close(dialog);
             });
@@ -458,7 +435,7 @@ namespace MivoNia.Tests
             Answering(form => TypedPath(form, path));
             WithOtpDialog(form =>
             {
-                DataGridViewRowCollection rows = Get<DataGridView>(form, "dataGridView_OTP").Rows;
+                DataGridViewRowCollection rows = Ui.Get<DataGridView>(form, "dataGridView_OTP").Rows;
                 rows[1].Cells[0].Value = true;
                 rows[1].Cells[2].Value = "CAFE";
                 rows[1].Cells[3].Value = true;
@@ -469,7 +446,7 @@ namespace MivoNia.Tests
                 Assert.Equal("CAFE" + new string('F', 60), rows[1].Cells[2].Value);
                 Assert.True((bool)rows[1].Cells[3].Value);
             });
-            Assert.True(Said("OTP_Save_Data_To_File_Success_Info"));
+            Assert.True(Ui.Said("OTP_Save_Data_To_File_Success_Info"));
 
             ATLinkOfflineSetting offline = (ATLinkOfflineSetting)Ui.Field(Ui.Main, "offLineSettingForm");
             Assert.True((bool)Ui.CallOn(offline, "OTPProjectFileOpen", path));
@@ -495,7 +472,7 @@ namespace MivoNia.Tests
             bool written = true;
             WithOtpDialog(form =>
             {
-                DataGridViewRowCollection rows = Get<DataGridView>(form, "dataGridView_OTP").Rows;
+                DataGridViewRowCollection rows = Ui.Get<DataGridView>(form, "dataGridView_OTP").Rows;
                 rows[0].Cells[0].Value = data != null;
                 rows[3].Cells[0].Value = data != null;
                 rows[3].Cells[2].Value = data;
@@ -550,7 +527,7 @@ namespace MivoNia.Tests
                 }
                 Ui.Call("FAPLevel2enableToolStripMenuItem_415_Click", null, EventArgs.Empty);
                 Ui.WaitForLog("EnableFAP_Program_Success_Info");
-                Assert.Equal(!permanent, Said("Info_Operation_SRP_E_Message"));
+                Assert.Equal(!permanent, Ui.Said("Info_Operation_SRP_E_Message"));
                 Assert.Equal(2, Protection());
 
                 Ui.Call("FAPDisableToolStripMenuItem_415_Click", null, EventArgs.Empty);
@@ -583,13 +560,13 @@ namespace MivoNia.Tests
                     if (form is MCUSelectForm)
                         return () =>
                         {
-                            Get<ComboBox>(form, "comboBox_MCU").SelectedItem = MCUSERIALS.AT32F407;
+                            Ui.Get<ComboBox>(form, "comboBox_MCU").SelectedItem = MCUSERIALS.AT32F407;
                             form.DialogResult = DialogResult.OK;
                         };
                     if (form is FAPMessageForm)
                         return () =>
                         {
-                            Get<CheckBox>(form, "checkBox_DisableFAP").Checked = true;
+                            Ui.Get<CheckBox>(form, "checkBox_DisableFAP").Checked = true;
                             form.DialogResult = unprotect ? DialogResult.OK : DialogResult.Cancel;
                             offered = true;
                         };
@@ -625,9 +602,9 @@ namespace MivoNia.Tests
                 string password = "11111111", shown = null;
                 Answering(form => form is DisableSlibPasswordForm ? () =>
                 {
-                    shown = string.Join("|", Get<Label>(form, "label_SlibStatusInfo").Text, Get<ComboBox>(form, "comboBox_StartSector").Text,
-                        Get<ComboBox>(form, "comboBox_EndSector").Text, Get<Label>(form, "label_SlibCount2").Text);
-                    Get<TextBox>(form, "textBoxPassword").Text = password;
+                    shown = string.Join("|", Ui.Get<Label>(form, "label_SlibStatusInfo").Text, Ui.Get<ComboBox>(form, "comboBox_StartSector").Text,
+                        Ui.Get<ComboBox>(form, "comboBox_EndSector").Text, Ui.Get<Label>(form, "label_SlibCount2").Text);
+                    Ui.Get<TextBox>(form, "textBoxPassword").Text = password;
                     Ui.CallOn(form, "btn_OK_Click", null, EventArgs.Empty);
                 } : (Action)null);
                 Ui.Call("DisableSlibToolStripMenuItem_Click", null, EventArgs.Empty);
@@ -661,7 +638,7 @@ namespace MivoNia.Tests
             {
                 using (DisableSlibPasswordForm form = new DisableSlibPasswordForm())
                 {
-                    Get<TextBox>(form, "textBoxPassword").Text = text;
+                    Ui.Get<TextBox>(form, "textBoxPassword").Text = text;
                     Ui.CallOn(form, "btn_OK_Click", null, EventArgs.Empty);
                     result = form.DialogResult;
                     password = form.m_password;
@@ -670,7 +647,7 @@ namespace MivoNia.Tests
             Assert.Equal(message == null ? DialogResult.OK : DialogResult.None, result);
             Assert.Equal(message == null ? 0x0A1B2C3Du : 0, password);
             if (message != null)
-                Assert.True(Said(message));
+                Assert.True(Ui.Said(message));
         }
 
         // ---- AP mode ----
@@ -689,7 +666,7 @@ namespace MivoNia.Tests
 
                 Answering(form => form is EnableSysAPMode ? () =>
                 {
-                    Get<TextBox>(form, "textBox_Password").Text = "A35F6D24";
+                    Ui.Get<TextBox>(form, "textBox_Password").Text = "A35F6D24";
                     Ui.CallOn(form, "button_OK_Click", null, EventArgs.Empty);
                 } : (Action)null);
                 Ui.Call("APModeToolStripMenuItem_Click", null, EventArgs.Empty);
@@ -713,7 +690,7 @@ namespace MivoNia.Tests
         {
             using (EnableSysAPMode form = new EnableSysAPMode())
             {
-                Get<TextBox>(form, "textBox_Password").Text = text;
+                Ui.Get<TextBox>(form, "textBox_Password").Text = text;
                 Assert.Equal(message, Ui.CallOn(form, "CheckPassword"));
                 if (message == null)
                 {
@@ -754,18 +731,18 @@ namespace MivoNia.Tests
 
         private static void SetDebug(ATLinkDebugForm dialog, string side, int bits, int length)
         {
-            On(dialog, () =>
+            Ui.On(dialog, () =>
             {
-                Get<RadioButton>(dialog, "radioButton_" + side + bits / 8 + "x").Checked = true;
-                Get<TextBox>(dialog, "textBoxAddr_" + (side == "R" ? "Read" : "Write")).Text = Sram.ToString("X8");
-                Get<NumericUpDown>(dialog, "numericUpDown_" + side + "length").Value = length;
+                Ui.Get<RadioButton>(dialog, "radioButton_" + side + bits / 8 + "x").Checked = true;
+                Ui.Get<TextBox>(dialog, "textBoxAddr_" + (side == "R" ? "Read" : "Write")).Text = Sram.ToString("X8");
+                Ui.Get<NumericUpDown>(dialog, "numericUpDown_" + side + "length").Value = length;
             });
         }
 
         private static string[] Cells(ATLinkDebugForm dialog, string grid, int count)
         {
             string[] cells = null;
-            On(dialog, () => cells = Enumerable.Range(1, count).Select(c => Convert.ToString(Get<DataGridView>(dialog, grid).Rows[0].Cells[c].Value)).ToArray());
+            Ui.On(dialog, () => cells = Enumerable.Range(1, count).Select(c => Convert.ToString(Ui.Get<DataGridView>(dialog, grid).Rows[0].Cells[c].Value)).ToArray());
             return cells;
         }
 
@@ -782,17 +759,17 @@ namespace MivoNia.Tests
             WithDebugDialog(dialog =>
             {
                 SetDebug(dialog, "W", bits, 8);
-                On(dialog, () =>
+                Ui.On(dialog, () =>
                 {
                     for (int i = 0; i < values.Length; i++)
-                        Get<DataGridView>(dialog, "dataGridView_W").Rows[0].Cells[i + 1].Value = values[i];
+                        Ui.Get<DataGridView>(dialog, "dataGridView_W").Rows[0].Cells[i + 1].Value = values[i];
                 });
-                Press(dialog, "button_Write_Click");
-                Assert.Equal(CInfoStringName.GetInfoString("Debug_Write_Success_Info"), Get<Label>(dialog, "label_WriteInfo").Text);
+                Ui.Press(dialog, "button_Write_Click");
+                Assert.Equal(CInfoStringName.GetInfoString("Debug_Write_Success_Info"), Ui.Get<Label>(dialog, "label_WriteInfo").Text);
                 Assert.Equal(memory, Read(Sram, 8));
 
                 SetDebug(dialog, "R", bits, 8);
-                Press(dialog, "button_Read_Click");
+                Ui.Press(dialog, "button_Read_Click");
                 Assert.Equal(values, Cells(dialog, "dataGridView_R", values.Length));
             });
         }
@@ -810,11 +787,11 @@ namespace MivoNia.Tests
             {
                 SetDebug(dialog, side, bits, length);
                 if (address != null)
-                    On(dialog, () => Get<TextBox>(dialog, "textBoxAddr_Read").Text = address);
-                Press(dialog, side == "R" ? "button_Read_Click" : "button_Write_Click");
-                Assert.True(Said(message));
+                    Ui.On(dialog, () => Ui.Get<TextBox>(dialog, "textBoxAddr_Read").Text = address);
+                Ui.Press(dialog, side == "R" ? "button_Read_Click" : "button_Write_Click");
+                Assert.True(Ui.Said(message));
                 Assert.Equal(CInfoStringName.GetInfoString(side == "R" ? "Debug_Read_Failed_Info" : "Debug_Write_Failed_Info"),
-                    Get<Label>(dialog, side == "R" ? "label_ReadInfo" : "label_WriteInfo").Text);
+                    Ui.Get<Label>(dialog, side == "R" ? "label_ReadInfo" : "label_WriteInfo").Text);
             });
         }
     }

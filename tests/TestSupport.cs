@@ -208,6 +208,52 @@ namespace MivoNia.Tests
             WaitUntil(() => Log.Contains(text), seconds);
         }
 
+        /// <summary>Whether a message box with the text of the key was answered.</summary>
+        public static bool Said(string key)
+        {
+            string text = CInfoStringName.GetInfoString(key);
+            lock (Messages)
+                return Messages.Any(m => m.Contains(text));
+        }
+
+        /// <summary>Runs action on the form's UI thread; message boxes it raises are answered.</summary>
+        public static void On(Form form, Action action)
+        {
+            form.Invoke(new MethodInvoker(action));
+        }
+
+        /// <summary>Presses a dialog's button (runs its Click handler on the dialog's thread).</summary>
+        public static void Press(Form form, string handler)
+        {
+            On(form, () => CallOn(form, handler, null, EventArgs.Empty));
+        }
+
+        public static T Get<T>(object form, string name)
+        {
+            return (T)Field(form, name);
+        }
+
+        /// <summary>Reads target memory into the memory grid as the Refresh button does.</summary>
+        public static byte[] ReadGrid(uint address, int size)
+        {
+            ClearLog();
+            Invoke(() =>
+            {
+                Control<ComboBox>("cbox_datawidth").SelectedIndex = 0;
+                Control<TextBox>("txt_address").Text = address.ToString("X8");
+                Control<TextBox>("txt_Size").Text = size.ToString("X");
+            });
+            Call("buttonMemoryRefresh_Click", null, EventArgs.Empty);
+            WaitForLog("Memory_Read_Finished_Info");
+            byte[] data = null;
+            Invoke(() =>
+            {
+                System.Data.DataTable table = (System.Data.DataTable)Control<DataGridView>("dataGridView_memo1").DataSource;
+                data = table.Rows.Cast<System.Data.DataRow>().SelectMany(r => Enumerable.Range(1, 16).Where(c => (string)r[c] != "").Select(c => Convert.ToByte((string)r[c], 16))).ToArray();
+            });
+            return data;
+        }
+
         /// <summary>Connects the main window to the AT-Link stand-in as the Connect button does.</summary>
         public static void ConnectATLink()
         {

@@ -458,9 +458,11 @@ namespace MivoNia.Tests
             AddMore(Ui.HexFile("show1.hex", 0x08001000, Enumerable.Range(0, 0x20).Select(i => (byte)(i + 0x40)).ToArray()), Ui.HexFile("show2.hex", 0x08002000, new byte[0x20]));
             Assert.Equal("0x08002000", GridRow("dataGridView_file1", 0)[0]);
             ListView list = Ui.Control<ListView>("listView_MultiFileList");
-            Ui.Invoke(() => list.Items[0].Selected = true);
+            ListViewItem shown = null;
+            Ui.Invoke(() => (shown = list.Items[0]).Selected = true);
             Ui.Call("listView_MultiFileList_DoubleClick", null, EventArgs.Empty);
-            Ui.WaitUntil(() => list.Items.Count == 2 && list.Items[0].Selected && GridRow("dataGridView_file1", 0) != null);
+            // The worker ends by rebuilding the list and selecting the shown file's new row.
+            Ui.WaitUntil(() => { bool done = false; Ui.Invoke(() => done = list.Items.Count == 2 && list.Items[0] != shown && list.Items[0].Selected); return done; });
             Assert.Equal(new[] { "0x08001000", "40", "41" }, GridRow("dataGridView_file1", 0).Take(3));
             Assert.Equal(1, Ui.Control<TabControl>("tabControl1").SelectedIndex);
 

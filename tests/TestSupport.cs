@@ -13,7 +13,7 @@ namespace MivoNia.Tests
     /// The program's main window, started once as the program starts it (in a scratch working
     /// folder, with its config.xml), on its own UI thread. Every modal dialog that comes up is
     /// answered: message boxes with Yes/OK and the program's continue boxes with continue unless a
-    /// test sets Answer, other dialogs as Answer says or closed. The window is never closed: closing it ends the process.
+    /// test sets Answer, other dialogs as Answer says or closed. The window stays open until the test domain unloads: closing it would end the process.
     /// </summary>
     internal static class Ui
     {
@@ -68,6 +68,18 @@ namespace MivoNia.Tests
             ui.Start();
             Assert.True(shown.WaitOne(60000));
             m_Answerer = new System.Threading.Timer(AnswerDialogs, null, 100, 100);
+            // Unloading the test domain with the message loop still running can hang Mono for
+            // good; the loop ends first, without the window's own exit of the whole process.
+            AppDomain.CurrentDomain.DomainUnload += (s, e) =>
+            {
+                m_Answerer.Dispose();
+                m_MainForm.Invoke(new Action(() =>
+                {
+                    m_MainForm.FormClosing -= (FormClosingEventHandler)Delegate.CreateDelegate(typeof(FormClosingEventHandler), m_MainForm, "MainForm_FormClosing");
+                    Application.ExitThread();
+                }));
+                ui.Join(10000);
+            };
         }
 
         private static void AnswerDialogs(object state)

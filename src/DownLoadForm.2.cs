@@ -634,9 +634,12 @@ namespace MivoNia
 
         /// <summary>
         /// Chooses the SLIB reader for the current series. Series not listed use the F413 reader.
+        /// The readers fill the form's SLIB fields, so a worker thread's call runs on the form's thread.
         /// </summary>
         private bool GetSlibStatus()
         {
+            if (InvokeRequired)
+                return (bool)Invoke(new Func<bool>(GetSlibStatus));
             MCUSERIALS MCUSerias = ShareParameter.AT32DeviceSerial;
             bool IsDownSucess = false;
             switch (MCUSerias)

@@ -439,6 +439,11 @@ namespace MivoNia
         /// <param name="flag"></param>
         private void SPIMParamVisibleControl(bool flag)
         {
+            if (InvokeRequired)
+            {
+                Invoke(new MethodInvoker(() => SPIMParamVisibleControl(flag)));
+                return;
+            }
             btn_SPIM_Config.Visible = flag;
         }
 
@@ -448,6 +453,11 @@ namespace MivoNia
         /// <param name="flag"></param>
         private void QSPIParamVisibleControl(bool flag)
         {
+            if (InvokeRequired)
+            {
+                Invoke(new MethodInvoker(() => QSPIParamVisibleControl(flag)));
+                return;
+            }
             btn_QSPI_Config.Visible = flag;
         }
 
@@ -457,6 +467,11 @@ namespace MivoNia
         /// <param name="flag"></param>
         private void BLE_StatusVisibleControl(bool flag)
         {
+            if (InvokeRequired)
+            {
+                Invoke(new MethodInvoker(() => BLE_StatusVisibleControl(flag)));
+                return;
+            }
             label_BLE_Status.Visible = flag;
         }
 

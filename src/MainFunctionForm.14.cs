@@ -95,6 +95,11 @@ namespace  MivoNia
 
         private void updateQSPIStatus()
         {
+            if (InvokeRequired)
+            {
+                Invoke(new MethodInvoker(updateQSPIStatus));
+                return;
+            }
             if (ShareParameter.QSPIEn == true)
             {
                 btn_QSPI_Config.ForeColor = Color.Green;

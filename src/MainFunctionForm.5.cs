@@ -407,22 +407,28 @@ namespace MivoNia
                 if (ShareParameter.m_ConnectFlag == DeviceConnectStatus.LINK_MCU_CONNECTED)
                 {
                     BLE_StatusVisibleControl(true);
-                    label_BLE_Status.Text = CInfoStringName.GetInfoString("BLE_ATLink_NotConnect_Info");
-                    label_BLE_Status.ForeColor = System.Drawing.Color.Red;
+                    Invoke(new MethodInvoker(() =>
+                    {
+                        label_BLE_Status.Text = CInfoStringName.GetInfoString("BLE_ATLink_NotConnect_Info");
+                        label_BLE_Status.ForeColor = System.Drawing.Color.Red;
+                    }));
                 }
             }
 
             #endregion
 
-            if ((ShareParameter.m_ConnectFlag == DeviceConnectStatus.LINK_BLE_CONNECTED)
-                || (ShareParameter.m_ConnectFlag == DeviceConnectStatus.LINK_MCU_BLE_CONNECTED))
+            Invoke(new MethodInvoker(() =>
             {
-                this.blueToothModuleToolStripMenuItem.Visible = true;
-            }
-            else
-            {
-                this.blueToothModuleToolStripMenuItem.Visible = false;
-            }
+                if ((ShareParameter.m_ConnectFlag == DeviceConnectStatus.LINK_BLE_CONNECTED)
+                    || (ShareParameter.m_ConnectFlag == DeviceConnectStatus.LINK_MCU_BLE_CONNECTED))
+                {
+                    this.blueToothModuleToolStripMenuItem.Visible = true;
+                }
+                else
+                {
+                    this.blueToothModuleToolStripMenuItem.Visible = false;
+                }
+            }));
 
             #region QSPI配置
             // QSPI settings are loaded only when the MCU is connected and the part has a QSPI
@@ -471,18 +477,21 @@ namespace MivoNia
             }
 
 
-            if (ShareParameter.QSPIEn)
+            Invoke(new MethodInvoker(() =>
             {
-                this.toolStripSeparator14.Visible = true;
-                this.QSPIEraseFlashToolStripMenuItem.Visible = true;
-                this.QSPIEraseSectorsToolStripMenuItem.Visible = true;
-            }
-            else
-            {
-                this.toolStripSeparator14.Visible = false;
-                this.QSPIEraseFlashToolStripMenuItem.Visible = false;
-                this.QSPIEraseSectorsToolStripMenuItem.Visible = false;
-            }
+                if (ShareParameter.QSPIEn)
+                {
+                    this.toolStripSeparator14.Visible = true;
+                    this.QSPIEraseFlashToolStripMenuItem.Visible = true;
+                    this.QSPIEraseSectorsToolStripMenuItem.Visible = true;
+                }
+                else
+                {
+                    this.toolStripSeparator14.Visible = false;
+                    this.QSPIEraseFlashToolStripMenuItem.Visible = false;
+                    this.QSPIEraseSectorsToolStripMenuItem.Visible = false;
+                }
+            }));
 
         }
 
@@ -596,10 +605,13 @@ namespace MivoNia
             SPIMParamVisibleControl(true);
             QSPIParamVisibleControl(true);
             BLE_StatusVisibleControl(false);
-            this.blueToothModuleToolStripMenuItem.Visible = false;
-            this.toolStripSeparator14.Visible = false;
-            this.QSPIEraseFlashToolStripMenuItem.Visible = false;
-            this.QSPIEraseSectorsToolStripMenuItem.Visible = false;
+            Invoke(new MethodInvoker(() =>
+            {
+                this.blueToothModuleToolStripMenuItem.Visible = false;
+                this.toolStripSeparator14.Visible = false;
+                this.QSPIEraseFlashToolStripMenuItem.Visible = false;
+                this.QSPIEraseSectorsToolStripMenuItem.Visible = false;
+            }));
 
             m_LinkInterface.SetLinkType(1);
 

@@ -304,23 +304,27 @@ namespace MivoNia
                 }
             }
             //判断是否需要更新固件
-            if (ATLinkFWNeedUpgrade(byATLinkVersion))
+            bool needUpgrade = ATLinkFWNeedUpgrade(byATLinkVersion);
+            Invoke(new MethodInvoker(() =>
             {
-                ATLinkFWUpdateOnlinetoolStripMenuItem.DisplayStyle = ToolStripItemDisplayStyle.ImageAndText;
-                helpToolStripMenuItem.DisplayStyle = ToolStripItemDisplayStyle.ImageAndText;
-            }
-            else
-            {
-                ATLinkFWUpdateOnlinetoolStripMenuItem.DisplayStyle = ToolStripItemDisplayStyle.Text;
-                if (ATLinkFWUpdateOnlinetoolStripMenuItem.DisplayStyle == ToolStripItemDisplayStyle.Text && ICPAutoDownload_toolStripMenuItem.DisplayStyle == ToolStripItemDisplayStyle.Text)
+                if (needUpgrade)
                 {
-                    helpToolStripMenuItem.DisplayStyle = ToolStripItemDisplayStyle.Text;
+                    ATLinkFWUpdateOnlinetoolStripMenuItem.DisplayStyle = ToolStripItemDisplayStyle.ImageAndText;
+                    helpToolStripMenuItem.DisplayStyle = ToolStripItemDisplayStyle.ImageAndText;
                 }
                 else
                 {
-                    helpToolStripMenuItem.DisplayStyle = ToolStripItemDisplayStyle.ImageAndText;
+                    ATLinkFWUpdateOnlinetoolStripMenuItem.DisplayStyle = ToolStripItemDisplayStyle.Text;
+                    if (ATLinkFWUpdateOnlinetoolStripMenuItem.DisplayStyle == ToolStripItemDisplayStyle.Text && ICPAutoDownload_toolStripMenuItem.DisplayStyle == ToolStripItemDisplayStyle.Text)
+                    {
+                        helpToolStripMenuItem.DisplayStyle = ToolStripItemDisplayStyle.Text;
+                    }
+                    else
+                    {
+                        helpToolStripMenuItem.DisplayStyle = ToolStripItemDisplayStyle.ImageAndText;
+                    }
                 }
-            }
+            }));
             //检查fw是否需要更新，需要更新则提示用户是否更新
             if (ShareParameter.ShowFWUpgradeBox)
             {

@@ -26,13 +26,14 @@ namespace MivoNia
 
         /// <summary>
         /// A bar that reaches its total closes itself: several jobs end at full progress without
-        /// calling CloseBar.
+        /// calling CloseBar. Progress 0 starts a job.
         /// </summary>
         public void SetProgress(int total, int current)
         {
             bool finished = current >= total;
-            lock (m_lock)
-                m_closePending = false;
+            if (current == 0)
+                lock (m_lock)
+                    m_closePending = false;
             Run(() =>
             {
                 total = Math.Max(total, 1);
@@ -79,15 +80,17 @@ namespace MivoNia
             }
         }
 
+        /// <summary>
+        /// The dialog is shown by a queued call that may come after the job has ended, even after
+        /// the next job's start: until a job starts again, a dialog that comes up closes at once.
+        /// </summary>
         public void CloseBar()
         {
             lock (m_lock)
             {
+                m_closePending = true;
                 if (!IsHandleCreated || !Visible)
-                {
-                    m_closePending = true;
                     return;
-                }
             }
             Run(Close);
         }
@@ -98,10 +101,7 @@ namespace MivoNia
             lock (m_lock)
             {
                 if (Visible && m_closePending)
-                {
-                    m_closePending = false;
                     BeginInvoke(new MethodInvoker(Close));
-                }
             }
         }
 

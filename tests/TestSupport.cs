@@ -99,6 +99,9 @@ namespace MivoNia.Tests
             {
                 return;
             }
+            // A dialog closed since its answer is answered again when it comes back.
+            foreach (Form closed in m_Answered.Keys.Where(f => !f.Visible).ToList())
+                m_Answered.Remove(closed);
             foreach (Form form in forms)
             {
                 if (form is MainForm || form is MainFunctionForm || form is ProgressBarForm || !form.Modal || !form.Visible)

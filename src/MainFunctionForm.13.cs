@@ -439,12 +439,7 @@ namespace MivoNia
         /// <param name="flag"></param>
         private void SPIMParamVisibleControl(bool flag)
         {
-            if (InvokeRequired)
-            {
-                Invoke(new MethodInvoker(() => SPIMParamVisibleControl(flag)));
-                return;
-            }
-            btn_SPIM_Config.Visible = flag;
+            VisibleControl(btn_SPIM_Config, flag);
         }
 
         /// <summary>
@@ -453,12 +448,7 @@ namespace MivoNia
         /// <param name="flag"></param>
         private void QSPIParamVisibleControl(bool flag)
         {
-            if (InvokeRequired)
-            {
-                Invoke(new MethodInvoker(() => QSPIParamVisibleControl(flag)));
-                return;
-            }
-            btn_QSPI_Config.Visible = flag;
+            VisibleControl(btn_QSPI_Config, flag);
         }
 
         /// <summary>
@@ -467,12 +457,7 @@ namespace MivoNia
         /// <param name="flag"></param>
         private void BLE_StatusVisibleControl(bool flag)
         {
-            if (InvokeRequired)
-            {
-                Invoke(new MethodInvoker(() => BLE_StatusVisibleControl(flag)));
-                return;
-            }
-            label_BLE_Status.Visible = flag;
+            VisibleControl(label_BLE_Status, flag);
         }
 
         /// <summary>

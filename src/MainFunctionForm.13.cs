@@ -217,8 +217,11 @@ namespace MivoNia
                 // as hex.
                 if (Col == 17) return;
                 // Writes the edited cell back as two uppercase hex digits, so "a" is shown as
-                // "0A".
-                DGV.Rows[Row].Cells[Col].Value = ((ShareParameter.StringToUInt32(DGV.Rows[Row].Cells[Col].Value.ToString(), 16)).ToString("X2"));
+                // "0A". Only a changed text is written: Mono raises this event again for every
+                // write, even of the same text.
+                string cellText = (ShareParameter.StringToUInt32(DGV.Rows[Row].Cells[Col].Value.ToString(), 16)).ToString("X2");
+                if (DGV.Rows[Row].Cells[Col].Value.ToString() != cellText)
+                    DGV.Rows[Row].Cells[Col].Value = cellText;
                 for (int i = 1; i < 17; i++)
                 {
                     if (DGV.Rows[Row].Cells[i].Value.ToString() == string.Empty)
@@ -239,7 +242,9 @@ namespace MivoNia
                 // as in byte mode.
                 if (Col == 9) return;
                 // Half words are shown as four hex digits.
-                DGV.Rows[Row].Cells[Col].Value = ((ShareParameter.StringToUInt32(DGV.Rows[Row].Cells[Col].Value.ToString(), 16)).ToString("X4"));
+                string cellText = (ShareParameter.StringToUInt32(DGV.Rows[Row].Cells[Col].Value.ToString(), 16)).ToString("X4");
+                if (DGV.Rows[Row].Cells[Col].Value.ToString() != cellText)
+                    DGV.Rows[Row].Cells[Col].Value = cellText;
                 for (int i = 1; i < 9; i++)
                 {
                     if (DGV.Rows[Row].Cells[i].Value.ToString() == string.Empty)
@@ -264,7 +269,9 @@ namespace MivoNia
             {
                 // Column 5 is the text column in word mode. The same re-entry guard applies.
                 if (Col == 5) return;
-                DGV.Rows[Row].Cells[Col].Value = ((ShareParameter.StringToUInt32(DGV.Rows[Row].Cells[Col].Value.ToString(), 16)).ToString("X8"));
+                string cellText = (ShareParameter.StringToUInt32(DGV.Rows[Row].Cells[Col].Value.ToString(), 16)).ToString("X8");
+                if (DGV.Rows[Row].Cells[Col].Value.ToString() != cellText)
+                    DGV.Rows[Row].Cells[Col].Value = cellText;
                 for (int i = 1; i < 5; i++)
                 {
                     if (DGV.Rows[Row].Cells[i].Value.ToString() == string.Empty)

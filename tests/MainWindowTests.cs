@@ -473,6 +473,24 @@ namespace MivoNia.Tests
         }
 
         [Fact]
+        public void EditedFileGridCellIsShownAsHexWithItsText()
+        {
+            ClearFiles();
+            AddMore(Ui.HexFile("edit.hex", 0x08001000, Enumerable.Range(0, 0x10).Select(i => (byte)(i + 0x40)).ToArray()));
+            DataGridView grid = Ui.Control<DataGridView>("dataGridView_file1");
+            Ui.Invoke(() =>
+            {
+                grid.CurrentCell = grid.Rows[0].Cells[2];
+                grid.BeginEdit(true);
+                grid.EditingControl.Text = "5a";
+                grid.EndEdit();
+            });
+            string[] row = GridRow("dataGridView_file1", 0);
+            Assert.Equal(new[] { "0x08001000", "40", "5A", "42" }, row.Take(4));
+            Assert.Equal("@ZBCDEFGHIJKLMNO", row[17]);
+        }
+
+        [Fact]
         public void MemoryReadRefusesWhatTheTargetCannotGive()
         {
             Ui.ConnectATLink();

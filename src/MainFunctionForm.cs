@@ -345,11 +345,12 @@ namespace MivoNia
         }
         /// <summary>
         /// Same as EnableControl, but for Visible. It is marshalled to the UI thread when called
-        /// from a worker.
+        /// from a worker. The window decides, not the control: a control shown for the first time
+        /// has no handle yet, and Mono would create it on the worker, which then ends.
         /// </summary>
         private void VisibleControl(System.Windows.Forms.Control obControl, bool bEnable)  //控件状态更新
         {
-            if (obControl.InvokeRequired)
+            if (this.InvokeRequired)
             {
                 Action<bool> actionDelegate = (BEnable) =>
                 {
@@ -361,7 +362,7 @@ namespace MivoNia
                 {
 
                 }
-                obControl.Invoke(actionDelegate, bEnable);
+                this.Invoke(actionDelegate, bEnable);
             }
             else
             {

@@ -244,6 +244,24 @@ namespace MivoNia.Tests
         }
 
         [Fact]
+        public void WindowBuiltInJLinkModeConnectsDisconnectsAndSwitchesBack()
+        {
+            Connect();
+            Disconnect();
+            // The language menu builds the window again from the settings, as a start in J-Link
+            // mode does: the QSPI button comes up hidden.
+            Ui.Call("简体中文ToolStripMenuItem_Click", null, EventArgs.Empty);
+            Ui.Call("englishToolStripMenuItem_Click", null, EventArgs.Empty);
+            Assert.Equal(1, Ui.Control<ComboBox>("comboBox_LinkType").SelectedIndex);
+            Connect();
+            Disconnect();
+            Connect();
+            Ui.Invoke(() => Ui.Control<ComboBox>("comboBox_LinkType").SelectedIndex = 0);
+            Ui.WaitUntil(() => ShareParameter.m_ConnectFlag == DeviceConnectStatus.DISCONNECTED && !(bool)Ui.Field(Ui.Main, "m_isConnecting"));
+            Assert.Equal("AT-Link", ShareParameter.LinkType);
+        }
+
+        [Fact]
         public void SwitchingToJLinkConnectsAndDisconnectsTheTarget()
         {
             Connect();

@@ -194,7 +194,8 @@ namespace MivoNia
             }
 
             // The first probe starts checked, so OK returns a serial without any click.
-            listView_ATLinkList.Items[0].Checked = true;
+            if (listView_ATLinkList.Items.Count > 0)
+                listView_ATLinkList.Items[0].Checked = true;
             listView_ATLinkList.EndUpdate();      //结束数据处理，UI界面一次性绘制
         }
         /// <summary>

@@ -749,13 +749,13 @@ namespace MivoNia
                         a4 = newFileInfo.partInfo[k].PartEndAddress;
                         // Counts as a clash if either end of a new part falls inside an existing
                         // part, with both ends inclusive. A new part that fully covers an existing
-                        // one without either end falling inside it does not count.
+                        // one also counts.
                         if (a3 >= a1 && a3 <= a2)
                         {
                             fileName = temp1.LoadFileType;
                             return false;
                         }
-                        if (a4 >= a1 && a4 <= a2)
+                        if ((a4 >= a1 && a4 <= a2) || (a3 < a1 && a4 > a2))
                         {
                             fileName = temp1.LoadFileType;
                             return false;

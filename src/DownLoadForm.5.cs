@@ -804,8 +804,11 @@ namespace MivoNia
             int count = 0;
             string sInfo = string.Empty;
 
-            button_close.Enabled = false;
-            btn_Cancel.Enabled = true;
+            Invoke((MethodInvoker)delegate
+            {
+                button_close.Enabled = false;
+                btn_Cancel.Enabled = true;
+            });
             ShareParameter.m_OnlineButtonFree = true;
             while (true)
             {
@@ -866,11 +869,13 @@ namespace MivoNia
 
             SetPersentProgress();
 
-            btn_Start.Enabled = true;
+            Invoke((MethodInvoker)delegate
+            {
+                btn_Start.Enabled = true;
+                button_close.Enabled = true;
+                btn_Cancel.Enabled = false;
+            });
             m_DownloadFlag = false;
-
-            button_close.Enabled = true;
-            btn_Cancel.Enabled = false;
             ShareParameter.m_OnlineButtonFree = false;
             if (m_CancelFlag)
             {
@@ -884,14 +889,19 @@ namespace MivoNia
         /// </summary>
         public void BeginDownloadThread()
         {
-            button_close.Enabled = false;
-            btn_Cancel.Enabled = true;
+            Invoke((MethodInvoker)delegate
+            {
+                button_close.Enabled = false;
+                btn_Cancel.Enabled = true;
+            });
             BeginDownload();
-            btn_Start.Enabled = true;
+            Invoke((MethodInvoker)delegate
+            {
+                btn_Start.Enabled = true;
+                button_close.Enabled = true;
+                btn_Cancel.Enabled = false;
+            });
             m_DownloadFlag = false;
-
-            button_close.Enabled = true;
-            btn_Cancel.Enabled = false;
         }
     }
 }

@@ -264,12 +264,12 @@ namespace MivoNia
                 // Example with maxLen 20 and "C:\dir\sub\longfilename.bin" (27 characters). First
                 // "sub" becomes ".." (26), then "dir" becomes ".." (25). Then CutLen is 5, so the
                 // name loses 7 characters and gains "..", giving "C:\..\..\..ename.bin" (20).
-                while (strPath.Length > maxLen)
+                while ((strPath.Length > maxLen) && (Count <= strArray.Count()))
                 {
                     int CutLen = strPath.Length - maxLen;
                     if (Count == strArray.Count())
                     {
-                        strArray[strArray.Count() - 1] = strArray[strArray.Count() - 1].Substring(CutLen + 2);
+                        strArray[strArray.Count() - 1] = strArray[strArray.Count() - 1].Substring(Math.Min(CutLen + 2, strArray[strArray.Count() - 1].Length));
                         strArray[strArray.Count() - 1] = ".." + strArray[strArray.Count() - 1];
                     }
                     else

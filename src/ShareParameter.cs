@@ -652,7 +652,7 @@ namespace MivoNia
             string[] filePathGroup = filePathTemp.Split('\\');
             int filePathGroupLen = 2;
 
-            while(filePathTemp.Length>maxLen)
+            while((filePathTemp.Length>maxLen) && (filePathGroupLen <= filePathGroup.Count()))
             {
                 int skipLen = filePathTemp.Length - maxLen;
 
@@ -661,7 +661,7 @@ namespace MivoNia
                 // name keeps its tail and extension.
                 if (filePathGroupLen == filePathGroup.Count())
                 {
-                    filePathGroup[filePathGroup.Count() - 1] = filePathGroup[filePathGroup.Count() - 1].Substring(skipLen + 2);
+                    filePathGroup[filePathGroup.Count() - 1] = filePathGroup[filePathGroup.Count() - 1].Substring(Math.Min(skipLen + 2, filePathGroup[filePathGroup.Count() - 1].Length));
                     filePathGroup[filePathGroup.Count() - 1] = ".." + filePathGroup[filePathGroup.Count() - 1];
                 }
                 else

@@ -167,7 +167,9 @@ namespace MivoNia.Tests
         {
             Connect();
             byte[] content = Enumerable.Range(0, 0x240).Select(i => (byte)(i * 7 + 3)).ToArray();
-            string hex = Ui.HexFile("secret.hex", 0x08003000, content);
+            // A folder whose path is longer than the dialog's path box.
+            string folder = Directory.CreateDirectory(Path.Combine(Environment.CurrentDirectory, "firmware encrypted for the production line")).Name;
+            string hex = Ui.HexFile(Path.Combine(folder, "secret.hex"), 0x08003000, content);
             string henc = Path.ChangeExtension(hex, ".henc");
 
             MakeEnFile maker = null;

@@ -223,7 +223,8 @@ namespace MivoNia.Tests
             values[0] = 0xA5;
             values[2] = 0x12;
             values[3] = 0x34;
-            string path = Path.Combine(Environment.CurrentDirectory, "usd.bin");
+            // A folder whose path is longer than the download dialog's path box.
+            string path = Path.Combine(Directory.CreateDirectory(Path.Combine(Environment.CurrentDirectory, "option bytes kept for the production line")).FullName, "usd.bin");
             File.WriteAllBytes(path, values.SelectMany(v => new[] { v, (byte)~v }).ToArray());
             string saved = ShareParameter.DownloadUserSystemDataFilePath;
             Files(0x08001000u, Bytes(0x100, 3));
@@ -234,6 +235,8 @@ namespace MivoNia.Tests
                 {
                     Options(dlf, 1, false);
                     C<CheckBox>(dlf, "cbox_writeUserSystemData").Checked = true;
+                    Ui.CallOn(dlf, "txt_UserSystemDataFile_MouseLeave", null, EventArgs.Empty);
+                    Assert.EndsWith("usd.bin", C<TextBox>(dlf, "txt_UserSystemDataFile").Text);
                 });
             }
             finally

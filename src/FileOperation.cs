@@ -400,10 +400,10 @@ namespace MivoNia
                                 return FILE_OPEN_FORMAT_ERROR;
                             }
                             // A new part opens when the address does not follow on from the
-                            // previous line, when the current part already holds 0x10000 bytes, or
-                            // when no part exists yet. The unsigned difference is non-zero exactly
-                            // when the two addresses differ.
-                            if (startaddressTemp - starttaddress != 0 || lineDataCnt == 0x10000 || tempFileinfo.partInfo.Count == 0)
+                            // previous line, when this line would take the current part past 0x10000
+                            // bytes, or when no part exists yet. The unsigned difference is non-zero
+                            // exactly when the two addresses differ.
+                            if (startaddressTemp - starttaddress != 0 || lineDataCnt + datalength > 0x10000 || tempFileinfo.partInfo.Count == 0)
                             {
                                 if (tempFileinfo.partInfo.Count > 0)
                                 {

@@ -112,6 +112,17 @@ namespace MivoNia.Tests
             Assert.Equal(new byte[] { 0x11, 0x22, 0x33, 0x44 }, file.partInfo[1].pData.Take(4));
             Assert.Equal(0x11 + 0x22 + 0x33 + 0x44, file.partInfo[1].PartChecksum);
             Assert.Equal("app.s19", file.LoadFileType);
+
+            // 0x10008 contiguous bytes in 24-byte lines: a new part opens before the line that
+            // would take the first past 64 KB.
+            file = Open("big.srec", Enumerable.Range(0, 0x10008 / 24).Select(i =>
+            {
+                byte[] record = new[] { (byte)(24 + 5) }.Concat(BitConverter.GetBytes(0x08000000u + (uint)i * 24).Reverse()).Concat(Enumerable.Repeat((byte)i, 24)).ToArray();
+                return "S3" + string.Concat(record.Concat(new[] { (byte)~record.Sum(x => x) }).Select(x => x.ToString("X2")));
+            }).ToArray());
+            Assert.Equal(FileOperation.FILE_OPERATION_SUCCESS, FileOperation.OpenFile(ref file));
+            Assert.Equal(new[] { 0x08000000u, 0x0800FFF0u }, file.partInfo.Select(x => x.PartStartAddress));
+            Assert.Equal(new[] { 0xFFF0, 24 }, file.partInfo.Select(x => x.PartSize));
         }
 
         [Fact]

@@ -239,8 +239,8 @@ namespace MivoNia
         private void GetCRC_Thread()
         {
             // 1. 获取起始 || 2. 结束
-            int slaveSP = comboBox_StartSector.SelectedIndex;
-            int slaveEP = comboBox_EndSector.SelectedIndex;
+            int slaveSP = (int)this.Invoke(new Func<int>(() => comboBox_StartSector.SelectedIndex));
+            int slaveEP = (int)this.Invoke(new Func<int>(() => comboBox_EndSector.SelectedIndex));
 
             // 2. 开始CRC（用户选择的Sector）
 
@@ -268,7 +268,7 @@ namespace MivoNia
                     return;
                 }
             }
-            int positionSelect = comboBox_PosInMCU.SelectedIndex;
+            int positionSelect = (int)this.Invoke(new Func<int>(() => comboBox_PosInMCU.SelectedIndex));
 
             bool CRCInSlib = false;
             int ret = 0;
@@ -277,14 +277,14 @@ namespace MivoNia
             ushort usrGlobalStartSector = 0, usrGlobalEndSector = 0;
             byte useSlibSector = 0;
 
-            this.Cursor = Cursors.WaitCursor;
+            this.Invoke(new Action(() => this.Cursor = Cursors.WaitCursor));
             SetOprationInfo(CInfoStringName.GetInfoString("CRC_Calculating_Info"), Color.Black);
             ret = m_CLinkInterface.GetTargetSlibState(m_MCUSerial, out usrSlibShareFlashEnable, out usrSlibStartSector, out usrSlibEndSector, out usrGlobalStartSector, out usrGlobalEndSector, out useSlibSector);
 
             // A non-zero return means the Slib state could not be read, and no CRC is requested.
             if (ret != 0)
             {
-                this.Cursor = Cursors.Arrow;
+                this.Invoke(new Action(() => this.Cursor = Cursors.Arrow));
                 SetOprationInfo(CInfoStringName.GetInfoString("CRC_Calculation_Failed_Info"), Color.Red);
                 m_ThreadRun = false;
                 return;
@@ -303,7 +303,7 @@ namespace MivoNia
                     // positions differ, IsSlibSectorAndOtherSectorMixed returns false before using
                     // the end sector, so the list shown here is the system memory list.
                     if (ShareParameter.MCUHaveAPMode(m_MCUSerial))
-                        SlibFlashEndSector = (ushort)(comboBox_EndSector.Items.Count - 1);
+                        SlibFlashEndSector = (ushort)((int)this.Invoke(new Func<int>(() => comboBox_EndSector.Items.Count)) - 1);
                 }
                 if (IsSlibSectorAndOtherSectorMixed(slaveSP, slaveEP, positionSelect, usrSlibStartSector, SlibFlashEndSector, useSlibSector, out CRCInSlib))
                 {
@@ -311,15 +311,14 @@ namespace MivoNia
                     if (useSlibSector == 0)
                     {
                         slibinfo = "Sector" + usrSlibStartSector.ToString() + "-----Sector" + usrGlobalEndSector.ToString();
-                        slibinfo = comboBox_PosInMCU.Items[0].ToString() + "  " + slibinfo;
+                        slibinfo = (string)this.Invoke(new Func<string>(() => comboBox_PosInMCU.Items[0].ToString())) + "  " + slibinfo;
                     }
                     else
                     {
-                        slibinfo = "Sector" + usrSlibStartSector.ToString() + "-----Sector" + ((int)(comboBox_EndSector.Items.Count - 1)).ToString();
-                        slibinfo = comboBox_PosInMCU.Items[1].ToString() + "  " + slibinfo;
+                        slibinfo = "Sector" + usrSlibStartSector.ToString() + "-----Sector" + ((int)this.Invoke(new Func<int>(() => comboBox_EndSector.Items.Count)) - 1).ToString();
+                        slibinfo = (string)this.Invoke(new Func<string>(() => comboBox_PosInMCU.Items[1].ToString())) + "  " + slibinfo;
                     }
-                    this.Cursor = Cursors.Arrow;
-                    label_CRCValue.Text = string.Empty;
+                    this.Invoke(new Action(() => { this.Cursor = Cursors.Arrow; label_CRCValue.Text = string.Empty; }));
                     SetOprationInfo(string.Empty, Color.Black);
                     MessageBox.Show(CInfoStringName.GetInfoString("CRC_inSlibOrOtherArea_MixedError_Info") + slibinfo, CInfoStringName.GetInfoString("Messagebox_Error_Info"), MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1, MessageBoxOptions.ServiceNotification);
                     m_ThreadRun = false;
@@ -334,7 +333,7 @@ namespace MivoNia
             ushort endsector = (ushort)(slaveEP - slaveSP + 1);
             uint crcValue = 0;
 
-            if (comboBox_PosInMCU.SelectedIndex == 1)
+            if (positionSelect == 1)
             {
                 // System memory sectors are numbered from 16384, the same offset used for the list
                 // labels in InitSysMemoryCRCSector. For example, list index 2 is sent as sector
@@ -353,8 +352,8 @@ namespace MivoNia
             {
                 SetOprationInfo(CInfoStringName.GetInfoString("CRC_Calculation_Failed_Info"), Color.Red);
             }
+            this.Invoke(new Action(() => this.Cursor = Cursors.Arrow));
             m_ThreadRun = false;
-            this.Cursor = Cursors.Arrow;
         }
 
         private void button_GetCRC_Click(object sender, EventArgs e)
@@ -369,8 +368,8 @@ namespace MivoNia
                 return;
             }
             m_ThreadRun = true;
-            // This must happen before the thread starts, because GetCRC_Thread reads the combo
-            // boxes and sets Cursor and label text directly from the worker thread. The property
+            // This is set before the thread starts; GetCRC_Thread reaches the combo boxes, Cursor
+            // and label text through Invoke. The property
             // is static, so it affects every control in the process.
             Control.CheckForIllegalCrossThreadCalls = false;
             System.Threading.Thread th = null;

@@ -819,7 +819,7 @@ namespace MivoNia
                     case MCUSERIALS.AT32F435:
                     case MCUSERIALS.AT32F437:
                         // Above 256 KB, low three bits v select index v, with 6 and 7 both on
-                        // index 6. At 256 KB or less, the low two bits are used, with 2 and 3 both
+                        // index 6 when the list has it. At 256 KB or less, the low two bits are used, with 2 and 3 both
                         // on index 2.
                         if (m_flashSize > 256 * 1024)
                         {
@@ -845,7 +845,8 @@ namespace MivoNia
                                     break;
                                 case 6:
                                 case 7:
-                                    comboBox_EOPB0.SelectedIndex = 6;
+                                    if (comboBox_EOPB0.Items.Count > 6)
+                                        comboBox_EOPB0.SelectedIndex = 6;
                                     break;
                                 default:
                                     break;
@@ -1790,9 +1791,6 @@ namespace MivoNia
                 case MCUSERIALS.AT32F425:
                 case MCUSERIALS.AT32F423:
                 case MCUSERIALS.AT32A423:
-                case MCUSERIALS.AT32F455:
-                case MCUSERIALS.AT32F456:
-                case MCUSERIALS.AT32F457:
                 case MCUSERIALS.AT32L021:
                 case MCUSERIALS.AT32WB415:
                 case MCUSERIALS.AT32M412:
@@ -1854,9 +1852,9 @@ namespace MivoNia
                 return false;
             }
 
-            // Keys 4 to 7 are checked on every series that reaches this point except F405, F402
-            // and F490.
-            if ((m_MCUSerials != MCUSERIALS.AT32F405) && (m_MCUSerials != MCUSERIALS.AT32F402) && (m_MCUSerials != MCUSERIALS.AT32F490))
+            // Keys 4 to 7 are checked on every series that reaches this point except F405, F402,
+            // F490, F455, F456 and F457.
+            if ((m_MCUSerials != MCUSERIALS.AT32F405) && (m_MCUSerials != MCUSERIALS.AT32F402) && (m_MCUSerials != MCUSERIALS.AT32F490) && (m_MCUSerials != MCUSERIALS.AT32F455) && (m_MCUSerials != MCUSERIALS.AT32F456) && (m_MCUSerials != MCUSERIALS.AT32F457))
             {
                 if (string.IsNullOrEmpty(textBox_SPIMKey4.Text))
                 {

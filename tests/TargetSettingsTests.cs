@@ -296,17 +296,18 @@ namespace MivoNia.Tests
         }
 
         [Theory]
-        [InlineData("", "Input_Null_Info")]
-        [InlineData("G1", "Input_HEX_Error_Info")]
-        public void ApplyRefusesABadSpimKeyAndWritesNothing(string key, string message)
+        [InlineData(null, "textBox_SPIMKey5", "", "Input_Null_Info")]
+        [InlineData(null, "textBox_SPIMKey5", "G1", "Input_HEX_Error_Info")]
+        [InlineData("AT32F455", "textBox_SPIMKey0", "G1", "Input_HEX_Error_Info")]
+        public void ApplyRefusesABadSpimKeyAndWritesNothing(string series, string box, string key, string message)
         {
-            OnTarget(null, () =>
+            OnTarget(series, () =>
             {
                 FormUserSystemData dialog = Open<FormUserSystemData>("UserSystemDataToolStripMenuItem_Click");
                 Ui.On(dialog, () =>
                 {
                     UserData(dialog).Rows[0][1] = "00";
-                    Ui.Get<TextBox>(dialog, "textBox_SPIMKey5").Text = key;
+                    Ui.Get<TextBox>(dialog, box).Text = key;
                 });
                 Ui.Press(dialog, "buttonApply_Click");
                 Assert.True(Ui.Said(message));

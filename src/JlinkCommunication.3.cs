@@ -388,8 +388,9 @@ namespace MivoNia
 
                 p.StandardInput.WriteLine("q");	//for close jlink
                 p.StandardInput.AutoFlush = true;
-                // The wait has no timeout, and output is redirected but never read. If the probe
-                // stops or blocks on a full output pipe, this call does not return.
+                string cmdInfo = p.StandardOutput.ReadToEnd();
+                p.StandardOutput.Close();
+                // The wait has no timeout. If the probe stops, this call does not return.
                 p.WaitForExit();
                 p.Close();
             }
@@ -440,6 +441,8 @@ namespace MivoNia
                 p.StandardInput.WriteLine("erase");//make sure erased
                 p.StandardInput.WriteLine("q");	//for close jlink
                 p.StandardInput.AutoFlush = true;
+                string cmdInfo = p.StandardOutput.ReadToEnd();
+                p.StandardOutput.Close();
                 p.WaitForExit();
                 p.Close();
             }
@@ -447,8 +450,8 @@ namespace MivoNia
 
         /// <summary>
         /// Reads size bytes from startAddr into pData. pData must hold at least size bytes. It
-        /// returns true whenever the output file exists; if no line matches the address, pData is
-        /// left untouched and true is still returned.
+        /// returns false if the output file is missing or no line matches the address; pData is
+        /// then left untouched.
         /// </summary>
         public bool ReadMemory(byte[] pData, uint startAddr, int size, MCUSERIALS MCUType)
         {
@@ -533,13 +536,14 @@ namespace MivoNia
 
             int lineCount = 0;
             // Skips everything before the first dump line that holds the start address and " = ".
-            // If no such line exists, lineCount ends at the array length and the parse loop below
-            // does nothing.
+            // If no such line exists, nothing was read and false is returned.
             for (lineCount = 0; lineCount < allLines.Length; lineCount++)
             {
                 if (allLines[lineCount].Contains(startAddr.ToString("X8")) && allLines[lineCount].Contains(" = "))
                     break;
             }
+            if (lineCount >= allLines.Length)
+                return false;
             string tempLine = "";
             string[] codeListItems = null;
 

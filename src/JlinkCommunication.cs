@@ -886,7 +886,7 @@ namespace MivoNia
 
             }
 
-            return true;
+            return nCurrents == size;
         }
 
         private string GetAT32USDDeviceName(MCUSERIALS MCUType, int USDLength)

@@ -214,6 +214,7 @@ namespace MivoNia
                 MessageBox.Show(CInfoStringName.GetInfoString("ATLink_DeviceOpen_Error_Info"), CInfoStringName.GetInfoString("Messagebox_Error_Info"), MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
                 OprationInfoDisplay(CInfoStringName.GetInfoString("ATLink_DeviceOpen_Error_Info"), false);
                 DisConnectOperation(1, true, 0);
+                return;
             }
             string strFwPath = string.Empty;
             ATLinkFWPath ATFwPathForm = new ATLinkFWPath();
@@ -280,6 +281,7 @@ namespace MivoNia
                 MessageBox.Show(CInfoStringName.GetInfoString("ATLink_DeviceOpen_Error_Info"), CInfoStringName.GetInfoString("Messagebox_Error_Info"), MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
                 OprationInfoDisplay(CInfoStringName.GetInfoString("ATLink_DeviceOpen_Error_Info"), false);
                 DisConnectOperation(1, true, 0);
+                return;
             }
             int fileVersion = 0;
             // An empty path is passed both here and to the update thread below, so the version

@@ -82,10 +82,10 @@ namespace MivoNia
                             uint tempvaluedata = (uint)(16 * x_currwrongTime + curdata_addr);
                             mystr[0] = "0x" + tempvaluedata.ToString("X8");
                             x_currwrongTime++;
-                            // The text column decodes all 16 bytes of my_data1. On a short row the
-                            // bytes after x_maxWrongTime are stale data from the previous row, not
-                            // new data.
-                            data_chararea = Encoding.Default.GetString(my_data1).Replace("\0", ".").Trim();
+                            // The text column decodes only the first x_maxWrongTime bytes of
+                            // my_data1. On a short row the bytes after x_maxWrongTime are stale data
+                            // from the previous row, not new data.
+                            data_chararea = Encoding.Default.GetString(my_data1, 0, x_maxWrongTime).Replace("\0", ".").Trim();
                             data_chararea = data_chararea.Replace("\x08", ".");
                             if (bitnum == 16)
                             {

@@ -455,7 +455,7 @@ namespace MivoNia.Tests
         public void DoubleClickShowsTheChosenFileInTheFileGrid()
         {
             ClearFiles();
-            AddMore(Ui.HexFile("show1.hex", 0x08001000, Enumerable.Range(0, 0x20).Select(i => (byte)(i + 0x40)).ToArray()), Ui.HexFile("show2.hex", 0x08002000, new byte[0x20]));
+            AddMore(Ui.HexFile("show1.hex", 0x08001000, Enumerable.Range(0, 0x24).Select(i => (byte)(i + 0x40)).ToArray()), Ui.HexFile("show2.hex", 0x08002000, new byte[0x20]));
             Assert.Equal("0x08002000", GridRow("dataGridView_file1", 0)[0]);
             ListView list = Ui.Control<ListView>("listView_MultiFileList");
             ListViewItem shown = null;
@@ -464,6 +464,8 @@ namespace MivoNia.Tests
             // The worker ends by rebuilding the list and selecting the shown file's new row.
             Ui.WaitUntil(() => { bool done = false; Ui.Invoke(() => done = list.Items.Count == 2 && list.Items[0] != shown && list.Items[0].Selected); return done; });
             Assert.Equal(new[] { "0x08001000", "40", "41" }, GridRow("dataGridView_file1", 0).Take(3));
+            // The short last row's text holds its own four bytes only.
+            Assert.Equal("`abc", GridRow("dataGridView_file1", 2)[17]);
             Assert.Equal(1, Ui.Control<TabControl>("tabControl1").SelectedIndex);
 
             Ui.Invoke(() => list.SelectedItems.Clear());

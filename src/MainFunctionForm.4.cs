@@ -107,6 +107,17 @@ namespace MivoNia
                 } else if (strFileName.Substring(strFileName.Length - 3, 3).ToUpper() == "S19"
                     || strFileName.Substring(strFileName.Length - 4, 4).ToUpper() == "SREC") //Save Motorola S file format
                 {
+                    if (dataTable.Rows[0][0].ToString() == "0x00000000")
+                    {
+                        MemoryStartAddressForm msaf = new MemoryStartAddressForm();
+                        DialogResult dr = msaf.ShowDialog(this);
+
+                        if (dr != DialogResult.OK)
+                        {
+                            OprationInfoDisplay(CInfoStringName.GetInfoString("File_Save_Cancel_Info"), true);
+                            return;
+                        }
+                    }
                     FileOpenParam fopar = new FileOpenParam();
                     fopar.filename1 = strFileName;
                     fopar.ds = dataTable;
@@ -283,7 +294,9 @@ namespace MivoNia
                 //创建文件以写入  
                 if (num == 1)
                 {
-                    fileStream = new FileStream(filename, FileMode.Create);
+                    try { fileStream = new FileStream(filename, FileMode.Create); }
+                    catch (IOException) { }
+                    catch (UnauthorizedAccessException) { }
                 }
                 else
                 {
@@ -293,7 +306,9 @@ namespace MivoNia
                     // "2_0x08004000.bin".
                     string tmp_filename = tmp.ToString() + "_" + dataTable.Rows[partLine[j]][0].ToString() + ".bin";
                     filename = filepath + "\\" + tmp_filename;
-                    fileStream = new FileStream(filename, FileMode.Create);
+                    try { fileStream = new FileStream(filename, FileMode.Create); }
+                    catch (IOException) { }
+                    catch (UnauthorizedAccessException) { }
                 }
                 if (fileStream == null)
                 {
@@ -301,8 +316,6 @@ namespace MivoNia
                     OprationInfoDisplay(CInfoStringName.GetInfoString("Save_Data_Error_Info"), true);
 
                     frm_Progress.SetProgress(100, 100);
-
-                    fileStream.Close();
                     return;
                 }
 
@@ -397,7 +410,16 @@ namespace MivoNia
             string filename = fopar.filename1;
             DataTable dataTable = fopar.ds;
 
-            FileStream fileStream = new FileStream(filename, FileMode.Create);
+            FileStream fileStream = null;
+            try { fileStream = new FileStream(filename, FileMode.Create); }
+            catch (IOException) { }
+            catch (UnauthorizedAccessException) { }
+            if (fileStream == null)
+            {
+                MessageBox.Show(CInfoStringName.GetInfoString("Save_Data_Error_Info"), CInfoStringName.GetInfoString("Messagebox_Error_Info"), MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1, MessageBoxOptions.ServiceNotification);
+                OprationInfoDisplay(CInfoStringName.GetInfoString("Save_Data_Error_Info"), true);
+                return;
+            }
             StreamWriter sw = new StreamWriter(fileStream);
 
             string s = "";
@@ -597,7 +619,16 @@ namespace MivoNia
             string filename = fopar.filename1;
             DataTable dataTable = fopar.ds;
 
-            FileStream fileStream = new FileStream(filename, FileMode.Create);
+            FileStream fileStream = null;
+            try { fileStream = new FileStream(filename, FileMode.Create); }
+            catch (IOException) { }
+            catch (UnauthorizedAccessException) { }
+            if (fileStream == null)
+            {
+                MessageBox.Show(CInfoStringName.GetInfoString("Save_Data_Error_Info"), CInfoStringName.GetInfoString("Messagebox_Error_Info"), MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1, MessageBoxOptions.ServiceNotification);
+                OprationInfoDisplay(CInfoStringName.GetInfoString("Save_Data_Error_Info"), true);
+                return;
+            }
             StreamWriter sw = new StreamWriter(fileStream);
 
             string s = "";

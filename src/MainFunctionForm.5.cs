@@ -466,6 +466,7 @@ namespace MivoNia
             // it on, so the QSPI erase menu items stay hidden.
             if ((ShareParameter.AT32DeviceSerial != MCUSERIALS.AT32F402)
                 && (ShareParameter.AT32DeviceSerial != MCUSERIALS.AT32F405)
+                && (ShareParameter.AT32DeviceSerial != MCUSERIALS.AT32F490)
                 && (ShareParameter.AT32DeviceSerial != MCUSERIALS.AT32F435)
                 && (ShareParameter.AT32DeviceSerial != MCUSERIALS.AT32F437)
                 && (ShareParameter.AT32DeviceSerial != MCUSERIALS.AT32F455)
@@ -764,6 +765,7 @@ namespace MivoNia
                                 if ((UIDInfoValue1 != 0xFF) && (UIDInfoValue1 != 0))
                                 {
                                     UidInfoValue = (MCUSERIALS)UIDInfoValue1;
+                                    ShareParameter.AT32DeviceSerial = UidInfoValue;
                                 }
                             }
 

@@ -101,7 +101,11 @@ namespace MivoNia
                     encryptionKeyTemp = null;
                     Encryption.ByteDataEncryption(loadFile.partInfo[index].PartSize, ATLinkSN, loadFile.partInfo[index].pData, ref encryptionKeyTemp);
                     if (encryptionKeyTemp == null)
+                    {
+                        sw.Close();
+                        writeFs.Close();
                         return string.Empty;
+                    }
                     if (encryptionKeyTemp.Length > loadFile.partInfo[index].pData.Length)
                     {
                         sw.Close();
@@ -114,6 +118,8 @@ namespace MivoNia
             }
             else
             {
+                sw.Close();
+                writeFs.Close();
                 return string.Empty;
             }
 
@@ -237,7 +243,11 @@ namespace MivoNia
                     encryptionKeyTemp = null;
                     Encryption.ByteDataEncryption(loadFile.partInfo[index].PartSize, ATLinkSN, loadFile.partInfo[index].pData, ref encryptionKeyTemp);
                     if (encryptionKeyTemp == null)
+                    {
+                        sw.Close();
+                        writeFs.Close();
                         return string.Empty;
+                    }
                     if (encryptionKeyTemp.Length > loadFile.partInfo[index].pData.Length)
                     {
                         sw.Close();
@@ -250,6 +260,8 @@ namespace MivoNia
             }
             else
             {
+                sw.Close();
+                writeFs.Close();
                 return string.Empty;
             }
 

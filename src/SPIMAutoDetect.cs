@@ -449,7 +449,8 @@ namespace MivoNia
             }
             // The path must end in "\JLink.exe", matched case-sensitively: "C:\Tools\JLink.exe"
             // gives "\JLink.exe" and passes, while a path ending in "jlink.exe" fails.
-            string str2 = pathStr.Substring(pathStr.LastIndexOf("\\"));
+            int sepIndex = pathStr.LastIndexOf("\\");
+            string str2 = sepIndex < 0 ? string.Empty : pathStr.Substring(sepIndex);
             if (str2 != "\\JLink.exe")
             {
                 MessageBox.Show(CInfoStringName.GetInfoString("Jlink_Path_Error_Info"), CInfoStringName.GetInfoString("Messagebox_Error_Info"), MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1, 0);
@@ -505,6 +506,9 @@ namespace MivoNia
                 {
                     item.SubItems[2].Text = comboBox_Bank3Size.Text;
                     OperateXML.ModifyOneEXTFlashInfo(xd, item.SubItems[1].Text, item.SubItems[2].Text);
+                    int typeIndex = TypeName.IndexOf(item.SubItems[1].Text);
+                    if (typeIndex >= 0)
+                        TypeSize[typeIndex] = item.SubItems[2].Text;
                     break;
                 }
                 OperateXML.SaveXMLDoc(xd, ShareParameter.ConfigFilePath);

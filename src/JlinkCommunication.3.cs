@@ -422,7 +422,6 @@ namespace MivoNia
 
                 p.StandardInput.WriteLine("speed " + ShareParameter.Speed);
 
-                string xxx = GetSPIMDeviceName();
                 if (DeviceNameWithWhipptree())
                     p.StandardInput.WriteLine("device -" + GetSPIMDeviceName());
                 else

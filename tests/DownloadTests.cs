@@ -97,7 +97,7 @@ namespace MivoNia.Tests
     }
 
     /// <summary>
-    /// The download jobs (issue 9): URLDownload against a local server and the Help menu's jobs
+    /// The download jobs: URLDownload against a local server and the Help menu's jobs
     /// that use it. The program finds the server through ShareParameter.URLBaseAddress.
     /// </summary>
     public class DownloadTests

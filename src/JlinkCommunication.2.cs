@@ -102,7 +102,7 @@ namespace MivoNia
                     p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);
                 else
                 {
-                    if (DeviceNameWithWhipptree())
+                    if (DeviceNameWithDash())
                         p.StandardInput.WriteLine("device -" + ShareParameter.AT32Device);
                     else
                         p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);
@@ -318,7 +318,7 @@ namespace MivoNia
 
 
                 p.StandardInput.WriteLine("speed " + ShareParameter.Speed);//速度
-                if (DeviceNameWithWhipptree())
+                if (DeviceNameWithDash())
                     p.StandardInput.WriteLine("device -" + GetAT32USDDeviceName(MCUType, InfoValue.Length));
                 else
                     p.StandardInput.WriteLine("device " + GetAT32USDDeviceName(MCUType, InfoValue.Length));
@@ -563,7 +563,7 @@ namespace MivoNia
                         p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);
                     else
                     {
-                        if (DeviceNameWithWhipptree())
+                        if (DeviceNameWithDash())
                             p.StandardInput.WriteLine("device -" + ShareParameter.AT32Device);
                         else
                             p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);
@@ -718,7 +718,7 @@ namespace MivoNia
                         p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);
                     else
                     {
-                        if (DeviceNameWithWhipptree())
+                        if (DeviceNameWithDash())
                             p.StandardInput.WriteLine("device -" + ShareParameter.AT32Device);
                         else
                             p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);
@@ -865,7 +865,7 @@ namespace MivoNia
                         p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);
                     else
                     {
-                        if (DeviceNameWithWhipptree())
+                        if (DeviceNameWithDash())
                             p.StandardInput.WriteLine("device -" + ShareParameter.AT32Device);
                         else
                             p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);
@@ -1057,7 +1057,7 @@ namespace MivoNia
                         p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);
                     else
                     {
-                        if (DeviceNameWithWhipptree())
+                        if (DeviceNameWithDash())
                             p.StandardInput.WriteLine("device -" + ShareParameter.AT32Device);
                         else
                             p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);

@@ -69,8 +69,8 @@ namespace MivoNia
                     else
                     {
                         // A name with a leading '-' is sent only for non-Cortex device names, and
-                        // only when DeviceNameWithWhipptree says so.
-                        if (DeviceNameWithWhipptree())
+                        // only when DeviceNameWithDash says so.
+                        if (DeviceNameWithDash())
                             p.StandardInput.WriteLine("device -" + ShareParameter.AT32Device);
                         else
                             p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);
@@ -212,7 +212,7 @@ namespace MivoNia
                     p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);
                 else
                 {
-                    if (DeviceNameWithWhipptree())
+                    if (DeviceNameWithDash())
                         p.StandardInput.WriteLine("device -" + ShareParameter.AT32Device);
                     else
                         p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);
@@ -365,7 +365,7 @@ namespace MivoNia
                     p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);
                 else
                 {
-                    if (DeviceNameWithWhipptree())
+                    if (DeviceNameWithDash())
                         p.StandardInput.WriteLine("device -" + ShareParameter.AT32Device);
                     else
                         p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);
@@ -422,7 +422,7 @@ namespace MivoNia
 
                 p.StandardInput.WriteLine("speed " + ShareParameter.Speed);
 
-                if (DeviceNameWithWhipptree())
+                if (DeviceNameWithDash())
                     p.StandardInput.WriteLine("device -" + GetSPIMDeviceName());
                 else
                     p.StandardInput.WriteLine("device " + GetSPIMDeviceName());
@@ -477,7 +477,7 @@ namespace MivoNia
                     p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);
                 else
                 {
-                    if (DeviceNameWithWhipptree())
+                    if (DeviceNameWithDash())
                         p.StandardInput.WriteLine("device -" + ShareParameter.AT32Device);
                     else
                         p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);
@@ -607,7 +607,7 @@ namespace MivoNia
                 // This name is computed but not used; the device command calls
                 // GetUniversalDeviceName again.
                 string DeviceName = GetUniversalDeviceName(FileInMemoPos);
-                if (DeviceNameWithWhipptree())
+                if (DeviceNameWithDash())
                     p.StandardInput.WriteLine("device -" + GetUniversalDeviceName(FileInMemoPos));
                 else
                     p.StandardInput.WriteLine("device " + GetUniversalDeviceName(FileInMemoPos));

@@ -122,7 +122,7 @@ namespace MivoNia
                     p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);
                 else
                 {
-                    if (DeviceNameWithWhipptree())
+                    if (DeviceNameWithDash())
                         p.StandardInput.WriteLine("device -" + ShareParameter.AT32Device);
                     else
                         p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);
@@ -189,7 +189,7 @@ namespace MivoNia
 
                     // The device is always the bank-2 universal name for both attempts; only the
                     // bank passed to EnableBank3Function changes.
-                    if (DeviceNameWithWhipptree())
+                    if (DeviceNameWithDash())
                         p.StandardInput.WriteLine("device -" + GetUniversalDeviceName(2));  //!!!固定用SPIM2 安全bit判断
                     else
                         p.StandardInput.WriteLine("device " + GetUniversalDeviceName(2));  //!!!固定用SPIM2 安全bit判断
@@ -314,7 +314,7 @@ namespace MivoNia
                         p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);
                     else
                     {
-                        if (DeviceNameWithWhipptree())
+                        if (DeviceNameWithDash())
                             p.StandardInput.WriteLine("device -" + ShareParameter.AT32Device);
                         else
                             p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);
@@ -424,7 +424,7 @@ namespace MivoNia
                     p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);
                 else
                 {
-                    if (DeviceNameWithWhipptree())
+                    if (DeviceNameWithDash())
                         p.StandardInput.WriteLine("device -" + ShareParameter.AT32Device);
                     else
                         p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);
@@ -556,7 +556,7 @@ namespace MivoNia
                     p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);
                 else
                 {
-                    if (DeviceNameWithWhipptree())
+                    if (DeviceNameWithDash())
                         p.StandardInput.WriteLine("device -" + ShareParameter.AT32Device);
                     else
                         p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);
@@ -703,7 +703,7 @@ namespace MivoNia
                         p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);
                     else
                     {
-                        if (DeviceNameWithWhipptree())
+                        if (DeviceNameWithDash())
                             p.StandardInput.WriteLine("device -" + ShareParameter.AT32Device);
                         else
                             p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);
@@ -847,7 +847,7 @@ namespace MivoNia
                     p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);
                 else
                 {
-                    if (DeviceNameWithWhipptree())
+                    if (DeviceNameWithDash())
                         p.StandardInput.WriteLine("device -" + ShareParameter.AT32Device);
                     else
                         p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);
@@ -970,7 +970,7 @@ namespace MivoNia
                         p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);
                     else
                     {
-                        if (DeviceNameWithWhipptree())
+                        if (DeviceNameWithDash())
                             p.StandardInput.WriteLine("device -" + ShareParameter.AT32Device);
                         else
                             p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);

@@ -81,7 +81,7 @@ namespace MivoNia
                     {
                         // Some device names must be given to J-Link with a leading "-". Names
                         // containing "Cortex-" are always passed unchanged.
-                        if (DeviceNameWithWhipptree())
+                        if (DeviceNameWithDash())
                         {                                                                 // 需要在芯片名前面加 -
                             p.StandardInput.WriteLine("device -" + ShareParameter.AT32Device);
                         }
@@ -267,7 +267,7 @@ namespace MivoNia
                 }
                 else
                 {
-                    if (DeviceNameWithWhipptree())
+                    if (DeviceNameWithDash())
                     {                                                                 // 需要在芯片名前面加 -
                         p.StandardInput.WriteLine("device -" + ShareParameter.AT32Device);
                     }
@@ -435,7 +435,7 @@ namespace MivoNia
                     }
                     else
                     {
-                        if (DeviceNameWithWhipptree())
+                        if (DeviceNameWithDash())
                         {                                                                 // 需要在芯片名前面加 -
                             p.StandardInput.WriteLine("device -" + ShareParameter.AT32Device);
                         }
@@ -637,7 +637,7 @@ namespace MivoNia
                 }
                 else
                 {
-                    if (DeviceNameWithWhipptree())
+                    if (DeviceNameWithDash())
                     {                                                                 // 需要在芯片名前面加 -
                         p.StandardInput.WriteLine("device -" + ShareParameter.AT32Device);
                     }
@@ -801,7 +801,7 @@ namespace MivoNia
                     }
                     else
                     {
-                        if (DeviceNameWithWhipptree())
+                        if (DeviceNameWithDash())
                         {                                                                 // 需要在芯片名前面加 -
                             p.StandardInput.WriteLine("device -" + ShareParameter.AT32Device);
                         }
@@ -974,7 +974,7 @@ namespace MivoNia
                     }
                     else
                     {
-                        if (DeviceNameWithWhipptree())
+                        if (DeviceNameWithDash())
                         {                                                                 // 需要在芯片名前面加 -
                             p.StandardInput.WriteLine("device -" + ShareParameter.AT32Device);
                         }
@@ -1133,7 +1133,7 @@ namespace MivoNia
                 }
                 else
                 {
-                    if (DeviceNameWithWhipptree())
+                    if (DeviceNameWithDash())
                     {                                                                 // 需要在芯片名前面加 -
                         p.StandardInput.WriteLine("device -" + ShareParameter.AT32Device);
                     }
@@ -1291,7 +1291,7 @@ namespace MivoNia
                     }
                     else
                     {
-                        if (DeviceNameWithWhipptree())
+                        if (DeviceNameWithDash())
                         {                                                                 // 需要在芯片名前面加 -
                             p.StandardInput.WriteLine("device -" + ShareParameter.AT32Device);
                         }

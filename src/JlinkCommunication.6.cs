@@ -41,11 +41,11 @@ namespace MivoNia
                 else p.StandardInput.WriteLine("si " + ShareParameter.PortNum);///* 选择接口类型 SWD*/
                 p.StandardInput.WriteLine("speed " + ShareParameter.Speed);///* 接口速度设置*/
                 // Core names containing "Cortex-" are passed unchanged. For other names,
-                // DeviceNameWithWhipptree decides whether a leading "-" is added.
+                // DeviceNameWithDash decides whether a leading "-" is added.
                 if (ShareParameter.AT32Device.Contains("Cortex-")) p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);///*目标设备选择*/
                 else
                 {
-                    if (DeviceNameWithWhipptree()) p.StandardInput.WriteLine("device -" + ShareParameter.AT32Device);///* 兼容上一版本*/
+                    if (DeviceNameWithDash()) p.StandardInput.WriteLine("device -" + ShareParameter.AT32Device);///* 兼容上一版本*/
                     else p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);
                 }
                 p.StandardInput.WriteLine("connect");///*命令”连接目标设备”*/
@@ -177,7 +177,7 @@ namespace MivoNia
                 if (ShareParameter.AT32Device.Contains("Cortex-")) p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);///*目标设备选择*/
                 else
                 {
-                    if (DeviceNameWithWhipptree()) p.StandardInput.WriteLine("device -" + ShareParameter.AT32Device);///* 兼容上一版本*/
+                    if (DeviceNameWithDash()) p.StandardInput.WriteLine("device -" + ShareParameter.AT32Device);///* 兼容上一版本*/
                     else p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);
                 }
                 p.StandardInput.WriteLine("connect");///*命令”连接目标设备”*/
@@ -279,7 +279,7 @@ namespace MivoNia
                 if (ShareParameter.AT32Device.Contains("Cortex-")) p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);///*目标设备选择*/
                 else
                 {
-                    if (DeviceNameWithWhipptree()) p.StandardInput.WriteLine("device -" + ShareParameter.AT32Device);///* 兼容上一版本*/
+                    if (DeviceNameWithDash()) p.StandardInput.WriteLine("device -" + ShareParameter.AT32Device);///* 兼容上一版本*/
                     else p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);
                 }
                 p.StandardInput.WriteLine("connect");///*命令”连接目标设备”*/
@@ -382,7 +382,7 @@ namespace MivoNia
                 if (ShareParameter.AT32Device.Contains("Cortex-")) p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);///*目标设备选择*/
                 else
                 {
-                    if (DeviceNameWithWhipptree()) p.StandardInput.WriteLine("device -" + ShareParameter.AT32Device);///* 兼容上一版本*/
+                    if (DeviceNameWithDash()) p.StandardInput.WriteLine("device -" + ShareParameter.AT32Device);///* 兼容上一版本*/
                     else p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);
                 }
                 p.StandardInput.WriteLine("connect");///*命令”连接目标设备”*/
@@ -472,7 +472,7 @@ namespace MivoNia
                 if (ShareParameter.AT32Device.Contains("Cortex-")) p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);///*目标设备选择*/
                 else
                 {
-                    if (DeviceNameWithWhipptree()) p.StandardInput.WriteLine("device -" + ShareParameter.AT32Device);///* 兼容上一版本*/
+                    if (DeviceNameWithDash()) p.StandardInput.WriteLine("device -" + ShareParameter.AT32Device);///* 兼容上一版本*/
                     else p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);
                 }
                 p.StandardInput.WriteLine("connect");///*命令”连接目标设备”*/
@@ -572,7 +572,7 @@ namespace MivoNia
                 if (ShareParameter.AT32Device.Contains("Cortex-")) p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);///*目标设备选择*/
                 else
                 {
-                    if (DeviceNameWithWhipptree()) p.StandardInput.WriteLine("device -" + ShareParameter.AT32Device);///* 兼容上一版本*/
+                    if (DeviceNameWithDash()) p.StandardInput.WriteLine("device -" + ShareParameter.AT32Device);///* 兼容上一版本*/
                     else p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);
                 }
                 p.StandardInput.WriteLine("connect");///*命令”连接目标设备”*/
@@ -664,7 +664,7 @@ namespace MivoNia
                 if (ShareParameter.AT32Device.Contains("Cortex-")) p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);///*目标设备选择*/
                 else
                 {
-                    if (DeviceNameWithWhipptree()) p.StandardInput.WriteLine("device -" + ShareParameter.AT32Device);///* 兼容上一版本*/
+                    if (DeviceNameWithDash()) p.StandardInput.WriteLine("device -" + ShareParameter.AT32Device);///* 兼容上一版本*/
                     else p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);
                 }
                 p.StandardInput.WriteLine("connect");///*命令”连接目标设备”*/

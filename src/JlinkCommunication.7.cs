@@ -43,7 +43,7 @@ namespace MivoNia
                     p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);
                 else
                 {
-                    if (DeviceNameWithWhipptree())
+                    if (DeviceNameWithDash())
                         p.StandardInput.WriteLine("device -" + ShareParameter.AT32Device);
                     else
                         p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);
@@ -187,7 +187,7 @@ namespace MivoNia
                     p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);
                 else
                 {
-                    if (DeviceNameWithWhipptree())
+                    if (DeviceNameWithDash())
                         p.StandardInput.WriteLine("device -" + ShareParameter.AT32Device);
                     else
                         p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);
@@ -306,7 +306,7 @@ namespace MivoNia
                     p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);
                 else
                 {
-                    if (DeviceNameWithWhipptree())
+                    if (DeviceNameWithDash())
                         p.StandardInput.WriteLine("device -" + ShareParameter.AT32Device);
                     else
                         p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);
@@ -400,7 +400,7 @@ namespace MivoNia
                     p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);
                 else
                 {
-                    if (DeviceNameWithWhipptree())
+                    if (DeviceNameWithDash())
                         p.StandardInput.WriteLine("device -" + ShareParameter.AT32Device);
                     else
                         p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);
@@ -516,7 +516,7 @@ namespace MivoNia
                     p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);
                 else
                 {
-                    if (DeviceNameWithWhipptree())
+                    if (DeviceNameWithDash())
                         p.StandardInput.WriteLine("device -" + ShareParameter.AT32Device);
                     else
                         p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);
@@ -596,7 +596,7 @@ namespace MivoNia
 
                 // strDevName is unused; the device name is fetched again for the command itself.
                 string strDevName = GetUniversalDeviceName(FileInMemoPos);
-                if (DeviceNameWithWhipptree())
+                if (DeviceNameWithDash())
                     p.StandardInput.WriteLine("device -" + GetUniversalDeviceName(FileInMemoPos));
                 else
                     p.StandardInput.WriteLine("device " + GetUniversalDeviceName(FileInMemoPos));

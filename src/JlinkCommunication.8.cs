@@ -57,7 +57,7 @@ namespace MivoNia
                     p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);
                 else
                 {
-                    if (DeviceNameWithWhipptree())
+                    if (DeviceNameWithDash())
                         p.StandardInput.WriteLine("device -" + ShareParameter.AT32Device);
                     else
                         p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);
@@ -175,7 +175,7 @@ namespace MivoNia
                         p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);
                     else
                     {
-                        if (DeviceNameWithWhipptree())
+                        if (DeviceNameWithDash())
                             p.StandardInput.WriteLine("device -" + ShareParameter.AT32Device);
                         else
                             p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);
@@ -236,7 +236,7 @@ namespace MivoNia
         /// always true even though its name does not appear in the list; such device names get a
         /// leading '-' in the device command.
         /// </summary>
-        public bool DeviceNameWithWhipptree()
+        public bool DeviceNameWithDash()
         {
             if (!((ShareParameter.AT32DeviceSerial != MCUSERIALS.AT32F403_1) &&
                 (ShareParameter.AT32DeviceSerial != MCUSERIALS.AT32F403_2) &&

@@ -174,12 +174,12 @@ namespace MivoNia
                     p.StandardInput.WriteLine("si " + ShareParameter.PortNum);
                 p.StandardInput.WriteLine("speed " + ShareParameter.Speed);
                 // Names containing "Cortex-" are always passed as they are. Only other names may
-                // get the leading "-" when DeviceNameWithWhipptree returns true.
+                // get the leading "-" when DeviceNameWithDash returns true.
                 if (ShareParameter.AT32Device.Contains(@"Cortex-"))
                     p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);
                 else
                 {
-                    if (DeviceNameWithWhipptree())
+                    if (DeviceNameWithDash())
                         p.StandardInput.WriteLine("device -" + ShareParameter.AT32Device);
                     else
                         p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);
@@ -300,7 +300,7 @@ namespace MivoNia
                     p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);
                 else
                 {
-                    if (DeviceNameWithWhipptree())
+                    if (DeviceNameWithDash())
                         p.StandardInput.WriteLine("device -" + ShareParameter.AT32Device);
                     else
                         p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);
@@ -406,7 +406,7 @@ namespace MivoNia
                     p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);
                 else
                 {
-                    if (DeviceNameWithWhipptree())
+                    if (DeviceNameWithDash())
                         p.StandardInput.WriteLine("device -" + ShareParameter.AT32Device);
                     else
                         p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);
@@ -514,7 +514,7 @@ namespace MivoNia
                     p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);
                 else
                 {
-                    if (DeviceNameWithWhipptree())
+                    if (DeviceNameWithDash())
                         p.StandardInput.WriteLine("device -" + ShareParameter.AT32Device);
                     else
                         p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);
@@ -624,7 +624,7 @@ namespace MivoNia
                     p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);
                 else
                 {
-                    if (DeviceNameWithWhipptree())
+                    if (DeviceNameWithDash())
                         p.StandardInput.WriteLine("device -" + ShareParameter.AT32Device);
                     else
                         p.StandardInput.WriteLine("device " + ShareParameter.AT32Device);
@@ -786,7 +786,7 @@ namespace MivoNia
                 else
                     p.StandardInput.WriteLine("si " + ShareParameter.PortNum);
                 p.StandardInput.WriteLine("speed " + ShareParameter.Speed);
-                if (DeviceNameWithWhipptree())
+                if (DeviceNameWithDash())
                 {
                     // The device name is chosen from pData.Length, not from size. On AT32F435/437
                     // this buffer length selects the 512 or the 4096 variant.
@@ -1029,7 +1029,7 @@ namespace MivoNia
                 else
                     p.StandardInput.WriteLine("si " + ShareParameter.PortNum);
                 p.StandardInput.WriteLine("speed " + ShareParameter.Speed);
-                if (DeviceNameWithWhipptree())
+                if (DeviceNameWithDash())
                 {
                     p.StandardInput.WriteLine("device -" + GetAT32USDDeviceName(MCUType, InfoValue.Length));
                 }

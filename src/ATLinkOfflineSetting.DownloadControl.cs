@@ -422,7 +422,7 @@ namespace MivoNia
 
         private bool ATLinkStatusCheck()
         {
-            byte stat_StepBF = 0, rststatus = 0, buttonFree = 0;
+            byte stat_StepBF = 0, buttonFree = 0;
             #region 判断按键脱机模式
             byte tempResult = m_CLinkInterface.ATLINKGetButtonFreeState(out buttonFree);
             if (tempResult != 0)

@@ -4,7 +4,6 @@ using System.Data;
 using System.Linq;
 using System.Windows.Forms;
 using System.Text;
-using System.Linq;
 using Microsoft.Win32;
 
 namespace MivoNia

@@ -1789,9 +1789,8 @@ namespace MivoNia
             List<int> list = new List<int>();
             byte m_EPPBitMaskTem = m_bSectorsPerBit;
             int PreEPPIndex = 0;
-            int PreSectorID = 0;
 
-            PreEPPIndex = PreSectorID = -1;
+            PreEPPIndex = -1;
 
             foreach (var item in aSectorIndexs)
             {

@@ -435,7 +435,6 @@ namespace MivoNia
             this.Cursor = Cursors.Arrow;
 
             uint flashSize = ShareParameter.GetFlashSize();
-            uint extFlashSize = 0;
             // Block mode always passes 0 for external size, so only internal flash is offered.
             SectorBlockEraseForm seForm = new SectorBlockEraseForm(this.m_LinkInterface, flashSize, 0, 0, 1);
             seForm.ShowResultEvent += new SectorBlockEraseForm.ShowResultDelegate(dlf_ShowResultEvent5);

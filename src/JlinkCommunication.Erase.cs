@@ -152,7 +152,8 @@ namespace MivoNia
 
 
                 // Devices over 256KB get a different value series on 1FFFC010. With sLibState 0
-                // only the first value of each series is written.
+                // one value is written, 05FA or 01FE: either way the EOPB0 byte's low bits are 2,
+                // the third SRAM choice of the option bytes dialog.
                 if (iFlashSize > 256)
                 {
                     if (sLibState == 0)

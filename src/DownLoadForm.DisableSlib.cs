@@ -243,51 +243,12 @@ namespace MivoNia
             checkBox_runCanBeEnable();
         }
         /// <summary>
-        /// Shortens a path for display. Directory segments are replaced by ".." from the
-        /// second-to-last one leftward. Once the loop reaches the first segment, the file name is
-        /// trimmed instead: CutLen+2 characters are removed and ".." is prepended, a net cut of
-        /// CutLen. The first segment itself is never replaced.
+        /// Shortens a path for display, as ShareParameter.FilePathLengthProcess does for the other
+        /// dialogs.
         /// </summary>
         public string FilePathLengthProcess(string filePath, int maxLen)
         {
-            // A path exactly maxLen long goes to the else branch but leaves it unchanged, because
-            // the loop condition is already false.
-            if (filePath.Length < maxLen)
-            {
-                return filePath;
-            }
-            else
-            {
-                string strPath = filePath;
-                string[] strArray = strPath.Split('\\');
-                int Count = 2;
-                // Example with maxLen 20 and "C:\dir\sub\longfilename.bin" (27 characters). First
-                // "sub" becomes ".." (26), then "dir" becomes ".." (25). Then CutLen is 5, so the
-                // name loses 7 characters and gains "..", giving "C:\..\..\..ename.bin" (20).
-                while ((strPath.Length > maxLen) && (Count <= strArray.Count()))
-                {
-                    int CutLen = strPath.Length - maxLen;
-                    if (Count == strArray.Count())
-                    {
-                        strArray[strArray.Count() - 1] = strArray[strArray.Count() - 1].Substring(Math.Min(CutLen + 2, strArray[strArray.Count() - 1].Length));
-                        strArray[strArray.Count() - 1] = ".." + strArray[strArray.Count() - 1];
-                    }
-                    else
-                        strArray[strArray.Count() - Count] = "..";
-                    strPath = "";
-                    for (int i = 0; i < strArray.Count(); i++)
-                    {
-                        if (i + 1 == strArray.Count())
-                        {
-                            strPath += strArray[i];
-                        }
-                        else
-                            strPath += strArray[i] + "\\";
-                    }
-                    Count++;
-                }
-                return strPath;
-            }
+            return ShareParameter.FilePathLengthProcess(filePath, maxLen);
         }
         private void btn_OpenUserSystemDataFile_Click(object sender, EventArgs e)
         {

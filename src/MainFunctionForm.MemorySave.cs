@@ -265,6 +265,17 @@ namespace MivoNia
             }
         }
 
+        /// <summary>
+        /// Null when the file cannot be created, e.g. when another program holds it or it is
+        /// read-only.
+        /// </summary>
+        private static FileStream CreateSaveFile(string filename)
+        {
+            try { return new FileStream(filename, FileMode.Create); }
+            catch (IOException) { return null; }
+            catch (UnauthorizedAccessException) { return null; }
+        }
+
         private void MemorySaveFileBinThread(Object obj1)
         {
             FileOpenParam fopar = (FileOpenParam)obj1;
@@ -294,9 +305,7 @@ namespace MivoNia
                 //创建文件以写入  
                 if (num == 1)
                 {
-                    try { fileStream = new FileStream(filename, FileMode.Create); }
-                    catch (IOException) { }
-                    catch (UnauthorizedAccessException) { }
+                    fileStream = CreateSaveFile(filename);
                 }
                 else
                 {
@@ -306,9 +315,7 @@ namespace MivoNia
                     // "2_0x08004000.bin".
                     string tmp_filename = tmp.ToString() + "_" + dataTable.Rows[partLine[j]][0].ToString() + ".bin";
                     filename = filepath + "\\" + tmp_filename;
-                    try { fileStream = new FileStream(filename, FileMode.Create); }
-                    catch (IOException) { }
-                    catch (UnauthorizedAccessException) { }
+                    fileStream = CreateSaveFile(filename);
                 }
                 if (fileStream == null)
                 {
@@ -410,10 +417,7 @@ namespace MivoNia
             string filename = fopar.filename1;
             DataTable dataTable = fopar.ds;
 
-            FileStream fileStream = null;
-            try { fileStream = new FileStream(filename, FileMode.Create); }
-            catch (IOException) { }
-            catch (UnauthorizedAccessException) { }
+            FileStream fileStream = CreateSaveFile(filename);
             if (fileStream == null)
             {
                 MessageBox.Show(CInfoStringName.GetInfoString("Save_Data_Error_Info"), CInfoStringName.GetInfoString("Messagebox_Error_Info"), MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1, MessageBoxOptions.ServiceNotification);
@@ -619,10 +623,7 @@ namespace MivoNia
             string filename = fopar.filename1;
             DataTable dataTable = fopar.ds;
 
-            FileStream fileStream = null;
-            try { fileStream = new FileStream(filename, FileMode.Create); }
-            catch (IOException) { }
-            catch (UnauthorizedAccessException) { }
+            FileStream fileStream = CreateSaveFile(filename);
             if (fileStream == null)
             {
                 MessageBox.Show(CInfoStringName.GetInfoString("Save_Data_Error_Info"), CInfoStringName.GetInfoString("Messagebox_Error_Info"), MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1, MessageBoxOptions.ServiceNotification);

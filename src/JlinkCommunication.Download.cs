@@ -388,7 +388,7 @@ namespace MivoNia
 
                 p.StandardInput.WriteLine("q");	//for close jlink
                 p.StandardInput.AutoFlush = true;
-                string cmdInfo = p.StandardOutput.ReadToEnd();
+                p.StandardOutput.ReadToEnd();
                 p.StandardOutput.Close();
                 // The wait has no timeout. If the probe stops, this call does not return.
                 p.WaitForExit();
@@ -440,7 +440,7 @@ namespace MivoNia
                 p.StandardInput.WriteLine("erase");//make sure erased
                 p.StandardInput.WriteLine("q");	//for close jlink
                 p.StandardInput.AutoFlush = true;
-                string cmdInfo = p.StandardOutput.ReadToEnd();
+                p.StandardOutput.ReadToEnd();
                 p.StandardOutput.Close();
                 p.WaitForExit();
                 p.Close();

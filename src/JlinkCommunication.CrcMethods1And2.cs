@@ -234,7 +234,7 @@ namespace MivoNia
                     p.StandardOutput.Close();
 
                     // Output passes through memo.txt in the working directory. The CRC methods use
-                    // the same file name, and the file is read and deleted outside the lock.
+                    // the same file name, so the file is read and deleted under the lock too.
                     StreamWriter streamWriter = new StreamWriter("memo.txt");
                     streamWriter.Write(output);
                     streamWriter.Close();
@@ -242,39 +242,39 @@ namespace MivoNia
                     p.StandardInput.AutoFlush = true;
                     p.WaitForExit();
                     p.Close();
-                }
-                // 判断是否成功读出数据 mem32 08400000 1  
-                // AT32F435_437 08400000 存放扩展存储的第一个地址数据
-                string userData = string.Empty;
-                int i = 0;
-                string[] dataLines;
-                if (File.Exists("memo.txt"))
-                {
-                    dataLines = File.ReadAllLines("memo.txt");
-                    File.Delete("memo.txt");
-
-                }
-                else
-                    return 0;
-
-                for (i = 0; i < dataLines.Length; i++)
-                {
-                    // The value is the 8 characters just before the last character of the line.
-                    // This assumes the line ends with the hex word plus exactly one trailing
-                    // character, e.g. "08400000 = AABBCCDD " gives "AABBCCDD".
-                    if (dataLines[i].Contains("08400000 = "))
+                    // 判断是否成功读出数据 mem32 08400000 1  
+                    // AT32F435_437 08400000 存放扩展存储的第一个地址数据
+                    string userData = string.Empty;
+                    int i = 0;
+                    string[] dataLines;
+                    if (File.Exists("memo.txt"))
                     {
-                        userData = dataLines[i].Substring(dataLines[i].Length - 9, 8);
-                        break;
+                        dataLines = File.ReadAllLines("memo.txt");
+                        File.Delete("memo.txt");
+
                     }
-                }
+                    else
+                        return 0;
+
+                    for (i = 0; i < dataLines.Length; i++)
+                    {
+                        // The value is the 8 characters just before the last character of the line.
+                        // This assumes the line ends with the hex word plus exactly one trailing
+                        // character, e.g. "08400000 = AABBCCDD " gives "AABBCCDD".
+                        if (dataLines[i].Contains("08400000 = "))
+                        {
+                            userData = dataLines[i].Substring(dataLines[i].Length - 9, 8);
+                            break;
+                        }
+                    }
 
 
-                // The comparison ignores case. Any other value, or no matching line (empty
-                // string), moves on to the next bank.
-                if (userData.ToUpper().Equals("AABBCCDD"))
-                {
-                    return bank;
+                    // The comparison ignores case. Any other value, or no matching line (empty
+                    // string), moves on to the next bank.
+                    if (userData.ToUpper().Equals("AABBCCDD"))
+                    {
+                        return bank;
+                    }
                 }
             }
             return 0;
@@ -471,36 +471,36 @@ namespace MivoNia
                 streamWriter.Write(output);
                 streamWriter.Close();
                 p.Close();
-            }
 
-            fileCrc32Value = 0;
+                fileCrc32Value = 0;
 
-            string memo400220F8hex = "400220F8";
+                string memo400220F8hex = "400220F8";
 
 
-            string[] dataLines;
-            if (File.Exists("memo.txt"))
-            {
-                dataLines = File.ReadAllLines("memo.txt");
-                File.Delete("memo.txt");
-            }
-            else
-                return false;
-
-            for (int j = 0; j < dataLines.Length; j++)
-            {
-                // A result is recognised in either output form: echoed after the "J-Link>" prompt,
-                // or as "400220F8 = value". The last 8 characters before the final one are the hex
-                // value.
-                if (dataLines[j].Contains("J-Link>" + memo400220F8hex) || dataLines[j].Contains(memo400220F8hex + " = "))
+                string[] dataLines;
+                if (File.Exists("memo.txt"))
                 {
-                    string subString1 = dataLines[j].Substring(dataLines[j].Length - 9, 8);
-                    fileCrc32Value = ShareParameter.StringToUInt32(subString1, AT32F415_OTP2_LENGTH);
-                    pCrcValue = fileCrc32Value;
-                    return true;
+                    dataLines = File.ReadAllLines("memo.txt");
+                    File.Delete("memo.txt");
                 }
+                else
+                    return false;
+
+                for (int j = 0; j < dataLines.Length; j++)
+                {
+                    // A result is recognised in either output form: echoed after the "J-Link>" prompt,
+                    // or as "400220F8 = value". The last 8 characters before the final one are the hex
+                    // value.
+                    if (dataLines[j].Contains("J-Link>" + memo400220F8hex) || dataLines[j].Contains(memo400220F8hex + " = "))
+                    {
+                        string subString1 = dataLines[j].Substring(dataLines[j].Length - 9, 8);
+                        fileCrc32Value = ShareParameter.StringToUInt32(subString1, AT32F415_OTP2_LENGTH);
+                        pCrcValue = fileCrc32Value;
+                        return true;
+                    }
+                }
+                return false;
             }
-            return false;
         }
 
         /// <summary>
@@ -612,42 +612,42 @@ namespace MivoNia
                 streamWriter.Write(output);
                 streamWriter.Close();
                 p.Close();
-            }
 
-            UInt32 fileCrc32Value = 0;
-            int pfileNumIndex = 0;  //从0开始依次增加
+                UInt32 fileCrc32Value = 0;
+                int pfileNumIndex = 0;  //从0开始依次增加
 
-            string memo400220F8hex = "400220F8";
+                string memo400220F8hex = "400220F8";
 
 
-            string[] dataLines;
-            if (File.Exists("memo.txt"))
-            {
-                dataLines = File.ReadAllLines("memo.txt");
-                File.Delete("memo.txt");
-            }
-            else
-                return false;
-
-            // Results are matched to expected values purely by the order in which result lines
-            // appear. An extra matching line past the end of pFileCrcValue would index out of
-            // range.
-            for (int j = 0; j < dataLines.Length; j++)
-            {
-                if (dataLines[j].Contains("J-Link>" + memo400220F8hex) || dataLines[j].Contains(memo400220F8hex + " = "))
+                string[] dataLines;
+                if (File.Exists("memo.txt"))
                 {
-                    string subString1 = dataLines[j].Substring(dataLines[j].Length - 9, 8);
-                    fileCrc32Value = ShareParameter.StringToUInt32(subString1, AT32F415_OTP2_LENGTH);
-                    if (fileCrc32Value != pFileCrcValue[pfileNumIndex])
-                        return false;
-                    pfileNumIndex += 1; //找到下一个
-
+                    dataLines = File.ReadAllLines("memo.txt");
+                    File.Delete("memo.txt");
                 }
+                else
+                    return false;
+
+                // Results are matched to expected values purely by the order in which result lines
+                // appear. An extra matching line past the end of pFileCrcValue would index out of
+                // range.
+                for (int j = 0; j < dataLines.Length; j++)
+                {
+                    if (dataLines[j].Contains("J-Link>" + memo400220F8hex) || dataLines[j].Contains(memo400220F8hex + " = "))
+                    {
+                        string subString1 = dataLines[j].Substring(dataLines[j].Length - 9, 8);
+                        fileCrc32Value = ShareParameter.StringToUInt32(subString1, AT32F415_OTP2_LENGTH);
+                        if (fileCrc32Value != pFileCrcValue[pfileNumIndex])
+                            return false;
+                        pfileNumIndex += 1; //找到下一个
+
+                    }
+                }
+                // Fewer results than expected, e.g. from a failed read, also fail the check.
+                if ((pfileNumIndex == 0) || (pfileNumIndex != pFileCrcValue.Length))
+                    return false;
+                return true;
             }
-            // Fewer results than expected, e.g. from a failed read, also fail the check.
-            if ((pfileNumIndex == 0) || (pfileNumIndex != pFileCrcValue.Length))
-                return false;
-            return true;
         }
 
         /// <summary>
@@ -771,32 +771,32 @@ namespace MivoNia
                     streamWriter.Write(output);
                     streamWriter.Close();
                     p.Close();
-                }
-                fileCrc32Value = 0;
+                    fileCrc32Value = 0;
 
 
-                string memo400220F8hex = "400220F8";
+                    string memo400220F8hex = "400220F8";
 
 
-                string[] dataLines;
-                if (File.Exists("memo.txt"))
-                {
-                    dataLines = File.ReadAllLines("memo.txt");
-                    File.Delete("memo.txt");
-                }
-                else
-                    return false;
-
-                for (int j = 0; j < dataLines.Length; j++)
-                {
-                    if (dataLines[j].Contains("J-Link>" + memo400220F8hex) || dataLines[j].Contains(memo400220F8hex + " = "))
+                    string[] dataLines;
+                    if (File.Exists("memo.txt"))
                     {
-                        string subString1 = dataLines[j].Substring(dataLines[j].Length - 9, 8);
-                        fileCrc32Value = ShareParameter.StringToUInt32(subString1, AT32F415_OTP2_LENGTH);
-                        if (fileCrc32Value != pFileCrcValue[pfileNumIndex])
-                            return false;
-                        pfileNumIndex += 1; //找到下一个
+                        dataLines = File.ReadAllLines("memo.txt");
+                        File.Delete("memo.txt");
+                    }
+                    else
+                        return false;
 
+                    for (int j = 0; j < dataLines.Length; j++)
+                    {
+                        if (dataLines[j].Contains("J-Link>" + memo400220F8hex) || dataLines[j].Contains(memo400220F8hex + " = "))
+                        {
+                            string subString1 = dataLines[j].Substring(dataLines[j].Length - 9, 8);
+                            fileCrc32Value = ShareParameter.StringToUInt32(subString1, AT32F415_OTP2_LENGTH);
+                            if (fileCrc32Value != pFileCrcValue[pfileNumIndex])
+                                return false;
+                            pfileNumIndex += 1; //找到下一个
+
+                        }
                     }
                 }
             }

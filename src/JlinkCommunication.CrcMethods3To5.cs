@@ -331,8 +331,8 @@ namespace MivoNia
                 // 读取CRC结果寄存器
                 p.StandardInput.WriteLine("mem32 4002208C 1");
                 p.StandardInput.WriteLine("q");                                       // 结束进程(关闭JLink软件)
-                // The process is stopped before parsing. The log is parsed outside the lock, which
-                // relies on no other method writing memo.txt in the meantime.
+                // The process is stopped before parsing. The log is parsed under the lock, so no
+                // other method writes memo.txt in the meantime.
                 string str = p.StandardOutput.ReadToEnd();
                 p.StandardOutput.Close();                                                         // 关闭输出流
 
@@ -344,36 +344,35 @@ namespace MivoNia
                 // 关闭本次JLink进程
                 p.Close();
 
-            }
-
-            // 读取TXT
-            // 读取log文件，找到寄存器地址所在行，获取校验值
-            UInt32 m_chipCrcValue = 0;
-            string strRegAddr = "4002208C";
-            if (File.Exists("memo.txt"))
-            {
-                string[] aLineStr = File.ReadAllLines("memo.txt");
-                File.Delete("memo.txt");
-                for (int j = 0; j < aLineStr.Length; j++)
+                // 读取TXT
+                // 读取log文件，找到寄存器地址所在行，获取校验值
+                UInt32 m_chipCrcValue = 0;
+                string strRegAddr = "4002208C";
+                if (File.Exists("memo.txt"))
                 {
-                    if (aLineStr[j].Contains("J-Link>" + strRegAddr) || aLineStr[j].Contains(strRegAddr + " = "))
+                    string[] aLineStr = File.ReadAllLines("memo.txt");
+                    File.Delete("memo.txt");
+                    for (int j = 0; j < aLineStr.Length; j++)
                     {
-                        // 日志格式示例:
-                        // J-Link>mem32 4002208C 1
-                        // 4002208C = 0007E42E
-                        string AddrValue = aLineStr[j].Substring(aLineStr[j].Length - 9, 8);
-                        m_chipCrcValue = ShareParameter.StringToUInt32(AddrValue, AT32F415_OTP2_LENGTH);
+                        if (aLineStr[j].Contains("J-Link>" + strRegAddr) || aLineStr[j].Contains(strRegAddr + " = "))
+                        {
+                            // 日志格式示例:
+                            // J-Link>mem32 4002208C 1
+                            // 4002208C = 0007E42E
+                            string AddrValue = aLineStr[j].Substring(aLineStr[j].Length - 9, 8);
+                            m_chipCrcValue = ShareParameter.StringToUInt32(AddrValue, AT32F415_OTP2_LENGTH);
 
-                        pCrcValue = m_chipCrcValue;
-                        // Returns on the first matching line. Only one read is issued, so only one
-                        // line can match.
-                        return true;
+                            pCrcValue = m_chipCrcValue;
+                            // Returns on the first matching line. Only one read is issued, so only one
+                            // line can match.
+                            return true;
+                        }
                     }
                 }
-            }
 
-            // 读TXT中校验内容失败，判定读校验失败
-            return false;
+                // 读TXT中校验内容失败，判定读校验失败
+                return false;
+            }
         }
 
         /// <summary>
@@ -519,38 +518,38 @@ namespace MivoNia
 
                     // 关闭本次JLink进程
                     p.Close();
-                } // end of lock
 
-                UInt32 m_chipCrcValue = 0;
-                string strRegAddr = "4002208C";
-                // Each pack's log is parsed right after that pack's session. The first mismatch
-                // stops the whole check without starting the remaining packs.
-                if (File.Exists("memo.txt"))
-                {
-                    string[] aLineStr = File.ReadAllLines("memo.txt");
-                    File.Delete("memo.txt");
-
-                    // 逐行判断log文件，获取校验值
-                    for (int j = 0; j < aLineStr.Length; j++)
+                    UInt32 m_chipCrcValue = 0;
+                    string strRegAddr = "4002208C";
+                    // Each pack's log is parsed right after that pack's session. The first mismatch
+                    // stops the whole check without starting the remaining packs.
+                    if (File.Exists("memo.txt"))
                     {
-                        if (aLineStr[j].Contains("J-Link>" + strRegAddr) || aLineStr[j].Contains(strRegAddr + " = "))
+                        string[] aLineStr = File.ReadAllLines("memo.txt");
+                        File.Delete("memo.txt");
+
+                        // 逐行判断log文件，获取校验值
+                        for (int j = 0; j < aLineStr.Length; j++)
                         {
-                            string AddrValue = aLineStr[j].Substring(aLineStr[j].Length - 9, 8);
-                            m_chipCrcValue = ShareParameter.StringToUInt32(AddrValue, AT32F415_OTP2_LENGTH);
-
-                            if (m_chipCrcValue != pFileCrcValue[index])                         // 判断芯片扇区CRC值与文件扇区CRC值是否匹配
+                            if (aLineStr[j].Contains("J-Link>" + strRegAddr) || aLineStr[j].Contains(strRegAddr + " = "))
                             {
-                                return false;
-                            }
+                                string AddrValue = aLineStr[j].Substring(aLineStr[j].Length - 9, 8);
+                                m_chipCrcValue = ShareParameter.StringToUInt32(AddrValue, AT32F415_OTP2_LENGTH);
 
-                            index++;
+                                if (m_chipCrcValue != pFileCrcValue[index])                         // 判断芯片扇区CRC值与文件扇区CRC值是否匹配
+                                {
+                                    return false;
+                                }
+
+                                index++;
+                            }
                         }
                     }
-                }
-                else
-                {
-                    return false;
-                }
+                    else
+                    {
+                        return false;
+                    }
+                } // end of lock
             } 
 
             // The result counter carries across packs, so this compares the total from all
@@ -601,8 +600,8 @@ namespace MivoNia
                 waitTime = 1000;
             }
 
-            // Unlike methods 3 and 5, the parsing happens inside the lock, and a missing log file
-            // returns false while the lock is still held.
+            // The parsing happens inside the lock, and a missing log file returns false while
+            // the lock is still held.
             lock (lockThis)
             {
                 // 初始化JLink软件进程
@@ -1201,36 +1200,35 @@ namespace MivoNia
                 // 关闭本次JLink进程
                 p.Close();
 
-            }
-
-            // 读取TXT
-            // 读取log文件，找到寄存器地址所在行，获取校验值
-            UInt32 m_chipCrcValue = 0;
-            // Only the result register is searched for. The value comes from the first matching
-            // line.
-            string strRegAddr = "40023C8C";
-            if (File.Exists("memo.txt"))
-            {
-                string[] aLineStr = File.ReadAllLines("memo.txt");
-                File.Delete("memo.txt");
-                for (int j = 0; j < aLineStr.Length; j++)
+                // 读取TXT
+                // 读取log文件，找到寄存器地址所在行，获取校验值
+                UInt32 m_chipCrcValue = 0;
+                // Only the result register is searched for. The value comes from the first matching
+                // line.
+                string strRegAddr = "40023C8C";
+                if (File.Exists("memo.txt"))
                 {
-                    if (aLineStr[j].Contains("J-Link>" + strRegAddr) || aLineStr[j].Contains(strRegAddr + " = "))
+                    string[] aLineStr = File.ReadAllLines("memo.txt");
+                    File.Delete("memo.txt");
+                    for (int j = 0; j < aLineStr.Length; j++)
                     {
-                        // 日志格式示例:
-                        // J-Link>mem32 40023C8C 1
-                        // 40023C8C = 0007E42E
-                        string AddrValue = aLineStr[j].Substring(aLineStr[j].Length - 9, 8);
-                        m_chipCrcValue = ShareParameter.StringToUInt32(AddrValue, AT32F415_OTP2_LENGTH);
+                        if (aLineStr[j].Contains("J-Link>" + strRegAddr) || aLineStr[j].Contains(strRegAddr + " = "))
+                        {
+                            // 日志格式示例:
+                            // J-Link>mem32 40023C8C 1
+                            // 40023C8C = 0007E42E
+                            string AddrValue = aLineStr[j].Substring(aLineStr[j].Length - 9, 8);
+                            m_chipCrcValue = ShareParameter.StringToUInt32(AddrValue, AT32F415_OTP2_LENGTH);
 
-                        pCrcValue = m_chipCrcValue;
-                        return true;
+                            pCrcValue = m_chipCrcValue;
+                            return true;
+                        }
                     }
                 }
-            }
 
-            // 读TXT中校验内容失败，判定读校验失败
-            return false;
+                // 读TXT中校验内容失败，判定读校验失败
+                return false;
+            }
         }
 
         /// <summary>
@@ -1367,36 +1365,36 @@ namespace MivoNia
 
                     // 关闭本次JLink进程
                     p.Close();
-                } // end of lock
 
-                UInt32 m_chipCrcValue = 0;
-                string strRegAddr = "40023C8C";
-                if (File.Exists("memo.txt"))
-                {
-                    string[] aLineStr = File.ReadAllLines("memo.txt");
-                    File.Delete("memo.txt");
-
-                    // 逐行判断log文件，获取校验值
-                    for (int j = 0; j < aLineStr.Length; j++)
+                    UInt32 m_chipCrcValue = 0;
+                    string strRegAddr = "40023C8C";
+                    if (File.Exists("memo.txt"))
                     {
-                        if (aLineStr[j].Contains("J-Link>" + strRegAddr) || aLineStr[j].Contains(strRegAddr + " = "))
+                        string[] aLineStr = File.ReadAllLines("memo.txt");
+                        File.Delete("memo.txt");
+
+                        // 逐行判断log文件，获取校验值
+                        for (int j = 0; j < aLineStr.Length; j++)
                         {
-                            string AddrValue = aLineStr[j].Substring(aLineStr[j].Length - 9, 8);
-                            m_chipCrcValue = ShareParameter.StringToUInt32(AddrValue, AT32F415_OTP2_LENGTH);
-
-                            if (m_chipCrcValue != pFileCrcValue[index])                         // 判断芯片扇区CRC值与文件扇区CRC值是否匹配
+                            if (aLineStr[j].Contains("J-Link>" + strRegAddr) || aLineStr[j].Contains(strRegAddr + " = "))
                             {
-                                return false;
-                            }
+                                string AddrValue = aLineStr[j].Substring(aLineStr[j].Length - 9, 8);
+                                m_chipCrcValue = ShareParameter.StringToUInt32(AddrValue, AT32F415_OTP2_LENGTH);
 
-                            index++;
+                                if (m_chipCrcValue != pFileCrcValue[index])                         // 判断芯片扇区CRC值与文件扇区CRC值是否匹配
+                                {
+                                    return false;
+                                }
+
+                                index++;
+                            }
                         }
                     }
-                }
-                else
-                {
-                    return false;
-                }
+                    else
+                    {
+                        return false;
+                    }
+                } // end of lock
             }
 
             // Fails if any sector gave no result, or if the sector list was empty.

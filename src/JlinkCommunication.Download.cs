@@ -247,42 +247,42 @@ namespace MivoNia
                 sw.Close();
                 p.WaitForExit(5000);
                 p.Close();
-            }
-            int modifyedCode = 1;
-            string[] allLines = null;
-            if (File.Exists("memo.txt"))
-            {
-                allLines = File.ReadAllLines("memo.txt");
-                File.Delete("memo.txt");
-            }
-            else
-                return false;
-            int n = 0;
-            for (n = 0; n < allLines.Length; n++)
-            {
-                // The matching line is either the echoed prompt with the address or an "addr = "
-                // result line. addr must be given in the same text form the probe prints, or no
-                // line matches and the method returns false.
-                if (allLines[n].Contains("J-Link>" + addr) || allLines[n].Contains(addr + " = "))
+                int modifyedCode = 1;
+                string[] allLines = null;
+                if (File.Exists("memo.txt"))
                 {
-                    // Takes 8 characters ending one character before the end of the line, so the
-                    // last character is skipped. For example, in "...= 12345678 " it takes
-                    // "12345678".
-                    string strNo = allLines[n].Substring(allLines[n].Length - 9, JlinkCommunication.AT32F415_OTP2_LENGTH / 2);
-                    modifyedCode = ShareParameter.IntParse(strNo, NumberStyles.HexNumber);
-                    break;
+                    allLines = File.ReadAllLines("memo.txt");
+                    File.Delete("memo.txt");
                 }
+                else
+                    return false;
+                int n = 0;
+                for (n = 0; n < allLines.Length; n++)
+                {
+                    // The matching line is either the echoed prompt with the address or an "addr = "
+                    // result line. addr must be given in the same text form the probe prints, or no
+                    // line matches and the method returns false.
+                    if (allLines[n].Contains("J-Link>" + addr) || allLines[n].Contains(addr + " = "))
+                    {
+                        // Takes 8 characters ending one character before the end of the line, so the
+                        // last character is skipped. For example, in "...= 12345678 " it takes
+                        // "12345678".
+                        string strNo = allLines[n].Substring(allLines[n].Length - 9, JlinkCommunication.AT32F415_OTP2_LENGTH / 2);
+                        modifyedCode = ShareParameter.IntParse(strNo, NumberStyles.HexNumber);
+                        break;
+                    }
+                }
+                // Reaching the end without a match means the word could not be read back, and that
+                // counts as a failed write.
+                if (n >= allLines.Length)
+                    return false;
+                // The check compares whole numbers, so leading zeros in value do not matter. However,
+                // a value longer than 8 hex digits can never match one 32-bit word.
+                if (ShareParameter.IntParse(value, NumberStyles.HexNumber) == modifyedCode)
+                    return true;
+                else
+                    return false;
             }
-            // Reaching the end without a match means the word could not be read back, and that
-            // counts as a failed write.
-            if (n >= allLines.Length)
-                return false;
-            // The check compares whole numbers, so leading zeros in value do not matter. However,
-            // a value longer than 8 hex digits can never match one 32-bit word.
-            if (ShareParameter.IntParse(value, NumberStyles.HexNumber) == modifyedCode)
-                return true;
-            else
-                return false;
         }
 
         /// <summary>

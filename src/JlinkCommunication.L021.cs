@@ -96,43 +96,43 @@ namespace MivoNia
                 p.StandardInput.AutoFlush = true;
                 p.WaitForExit();//等待程序执行完退出进程
                 p.Close();
-            }
-            regValue = 0;
-            value = 0;
-            int i = 0;
-            if (File.Exists(read_memo_file))
-            {
-                string[] str = File.ReadAllLines(read_memo_file);
-                File.Delete(read_memo_file);
-                for (i = 0; i < str.Length; i++)
+                regValue = 0;
+                value = 0;
+                int i = 0;
+                if (File.Exists(read_memo_file))
                 {
-                    // The probe echoes a mem32 read as "<address> = <value>"; matching on address
-                    // plus " =" skips the echoed "mem32 4002201C 1" command itself.
-                    if (str[i].Contains(mem32_line + " ="))
+                    string[] str = File.ReadAllLines(read_memo_file);
+                    File.Delete(read_memo_file);
+                    for (i = 0; i < str.Length; i++)
                     {
-                        // Takes the 8 characters before the last one, so the value is expected to
-                        // be the final 8 hex digits followed by one trailing character; a shorter
-                        // matching line throws ArgumentOutOfRangeException.
-                        string sDataTmp = str[i].Substring(str[i].Length - 9, 8);
-                        regValue = ShareParameter.StringToUInt32(sDataTmp, AT32F415_OTP2_LENGTH);
-                        break;
+                        // The probe echoes a mem32 read as "<address> = <value>"; matching on address
+                        // plus " =" skips the echoed "mem32 4002201C 1" command itself.
+                        if (str[i].Contains(mem32_line + " ="))
+                        {
+                            // Takes the 8 characters before the last one, so the value is expected to
+                            // be the final 8 hex digits followed by one trailing character; a shorter
+                            // matching line throws ArgumentOutOfRangeException.
+                            string sDataTmp = str[i].Substring(str[i].Length - 9, 8);
+                            regValue = ShareParameter.StringToUInt32(sDataTmp, AT32F415_OTP2_LENGTH);
+                            break;
+                        }
+                    }
+                    // The loop breaks on the first match, so i stays below str.Length only when a
+                    // value was parsed; an output with no matching line returns false with value 0.
+                    if (i < str.Length)
+                    {
+                        value = regValue;
+                        return true;
+                    }
+                    else
+                    {
+                        value = 0;
+                        return false;
                     }
                 }
-                // The loop breaks on the first match, so i stays below str.Length only when a
-                // value was parsed; an output with no matching line returns false with value 0.
-                if (i < str.Length)
-                {
-                    value = regValue;
-                    return true;
-                }
                 else
-                {
-                    value = 0;
                     return false;
-                }
             }
-            else
-                return false;
         }
 
 

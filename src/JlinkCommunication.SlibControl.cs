@@ -95,60 +95,60 @@ namespace MivoNia
                 p.StandardInput.AutoFlush = true;
                 p.WaitForExit();
                 p.Close();
-            }
 
-            // Defaults make the result 1 when the log has no line for the protection status
-            // register, because RDP1 stays 0.
-            FLASH_OBR = 1;
-            RDP1 = 0;
-            RDP0 = 0;
-            string[] strList;
-            // The file is deleted right after reading, so a second call never sees stale output
-            // from this run.
-            if (File.Exists("memo.txt"))
-            {
-                strList = File.ReadAllLines("memo.txt");
-                File.Delete("memo.txt");
-            }
-            else
-                return 1;   //0x01
-            for (int index = 0; index < strList.Length; index++)
-            {
-                if (strList[index].Contains("J-Link>40023C0C") || strList[index].Contains("40023C0C" + " = "))
+                // Defaults make the result 1 when the log has no line for the protection status
+                // register, because RDP1 stays 0.
+                FLASH_OBR = 1;
+                RDP1 = 0;
+                RDP0 = 0;
+                string[] strList;
+                // The file is deleted right after reading, so a second call never sees stale output
+                // from this run.
+                if (File.Exists("memo.txt"))
                 {
-                    // The value is the last AT32F415_OTP2_LENGTH/2 characters before the final
-                    // character of the matched line; a shorter line makes Substring throw, and a
-                    // later matching line overwrites an earlier one.
-                    string portstr = strList[index].Substring(strList[index].Length - AT32F415_OTP2_LENGTH / 2 - 1, AT32F415_OTP2_LENGTH / 2);
-                    FLASH_OBR = ShareParameter.IntParse(portstr, System.Globalization.NumberStyles.HexNumber);
-
-                }
-                if (strList[index].Contains("J-Link>40023CD8") || strList[index].Contains("40023CD8" + " = "))
-                {
-                    string portstr = strList[index].Substring(strList[index].Length - AT32F415_OTP2_LENGTH / 2 - 1, AT32F415_OTP2_LENGTH / 2);
-                    int RDPstr = ShareParameter.IntParse(portstr, System.Globalization.NumberStyles.HexNumber);
-                    // Bit 1 and bit 0 of the read word are kept separately; only bit 1 set with
-                    // bit 0 clear counts as success below.
-                    RDP1 = (byte)((RDPstr >> 1) & 0x01);
-                    RDP0 = (byte)(RDPstr & 0x01);
-                }
-            }
-            if (RDP1 == 1 && RDP0 == 0)
-            {
-                // Both branches return 0; the only difference is that any other status value waits
-                // an extra 2 seconds before returning.
-                if ((FLASH_OBR == 32) || (FLASH_OBR == 0))
-                {
-                    return 0;//0x00
+                    strList = File.ReadAllLines("memo.txt");
+                    File.Delete("memo.txt");
                 }
                 else
+                    return 1;   //0x01
+                for (int index = 0; index < strList.Length; index++)
                 {
-                    Thread.Sleep(2000);
-                    return 0;
+                    if (strList[index].Contains("J-Link>40023C0C") || strList[index].Contains("40023C0C" + " = "))
+                    {
+                        // The value is the last AT32F415_OTP2_LENGTH/2 characters before the final
+                        // character of the matched line; a shorter line makes Substring throw, and a
+                        // later matching line overwrites an earlier one.
+                        string portstr = strList[index].Substring(strList[index].Length - AT32F415_OTP2_LENGTH / 2 - 1, AT32F415_OTP2_LENGTH / 2);
+                        FLASH_OBR = ShareParameter.IntParse(portstr, System.Globalization.NumberStyles.HexNumber);
+
+                    }
+                    if (strList[index].Contains("J-Link>40023CD8") || strList[index].Contains("40023CD8" + " = "))
+                    {
+                        string portstr = strList[index].Substring(strList[index].Length - AT32F415_OTP2_LENGTH / 2 - 1, AT32F415_OTP2_LENGTH / 2);
+                        int RDPstr = ShareParameter.IntParse(portstr, System.Globalization.NumberStyles.HexNumber);
+                        // Bit 1 and bit 0 of the read word are kept separately; only bit 1 set with
+                        // bit 0 clear counts as success below.
+                        RDP1 = (byte)((RDPstr >> 1) & 0x01);
+                        RDP0 = (byte)(RDPstr & 0x01);
+                    }
                 }
+                if (RDP1 == 1 && RDP0 == 0)
+                {
+                    // Both branches return 0; the only difference is that any other status value waits
+                    // an extra 2 seconds before returning.
+                    if ((FLASH_OBR == 32) || (FLASH_OBR == 0))
+                    {
+                        return 0;//0x00
+                    }
+                    else
+                    {
+                        Thread.Sleep(2000);
+                        return 0;
+                    }
+                }
+                else
+                    return 1; //0x01
             }
-            else
-                return 1; //0x01
         }
         #endregion
 
@@ -223,51 +223,51 @@ namespace MivoNia
                 p.StandardInput.AutoFlush = true;
                 p.WaitForExit();
                 p.Close();
-            }
 
-            FLASH_OBR = 1;      //返回8/32,指示flash大小16KB或者64KB
-            RDP1 = 0;          //RDP1为1
-            RDP0 = 0;          //RDP0为0
-            string[] strList;
-            if (File.Exists("memo.txt"))
-            {
-                strList = File.ReadAllLines("memo.txt");
-                File.Delete("memo.txt");
-            }
-            else
-                return 1;   //0x01
-            for (int index = 0; index < strList.Length; index++)
-            {
-                if (strList[index].Contains("J-Link>40023C0C") || strList[index].Contains("40023C0C" + " = "))
+                FLASH_OBR = 1;      //返回8/32,指示flash大小16KB或者64KB
+                RDP1 = 0;          //RDP1为1
+                RDP0 = 0;          //RDP0为0
+                string[] strList;
+                if (File.Exists("memo.txt"))
                 {
-                    string portstr = strList[index].Substring(strList[index].Length - AT32F415_OTP2_LENGTH / 2 - 1, AT32F415_OTP2_LENGTH / 2);
-                    FLASH_OBR = ShareParameter.IntParse(portstr, System.Globalization.NumberStyles.HexNumber);
-
-                }
-                if (strList[index].Contains("J-Link>40023C80") || strList[index].Contains("40023C80" + " = "))
-                {
-                    string portstr = strList[index].Substring(strList[index].Length - AT32F415_OTP2_LENGTH / 2 - 1, AT32F415_OTP2_LENGTH / 2);
-                    int RDPstr = ShareParameter.IntParse(portstr, System.Globalization.NumberStyles.HexNumber);
-                    // Only bits 1 and 0 are used; for example a read value of 0x00000002 gives
-                    // RDP1 = 1 and RDP0 = 0, which is success.
-                    RDP1 = (byte)((RDPstr >> 1) & 0x01);
-                    RDP0 = (byte)(RDPstr & 0x01);
-                }
-            }
-            if (RDP1 == 1 && RDP0 == 0)
-            {
-                if ((FLASH_OBR == 32) || (FLASH_OBR == 0))
-                {
-                    return 0;//0x00
+                    strList = File.ReadAllLines("memo.txt");
+                    File.Delete("memo.txt");
                 }
                 else
+                    return 1;   //0x01
+                for (int index = 0; index < strList.Length; index++)
                 {
-                    Thread.Sleep(2000);
-                    return 0;
+                    if (strList[index].Contains("J-Link>40023C0C") || strList[index].Contains("40023C0C" + " = "))
+                    {
+                        string portstr = strList[index].Substring(strList[index].Length - AT32F415_OTP2_LENGTH / 2 - 1, AT32F415_OTP2_LENGTH / 2);
+                        FLASH_OBR = ShareParameter.IntParse(portstr, System.Globalization.NumberStyles.HexNumber);
+
+                    }
+                    if (strList[index].Contains("J-Link>40023C80") || strList[index].Contains("40023C80" + " = "))
+                    {
+                        string portstr = strList[index].Substring(strList[index].Length - AT32F415_OTP2_LENGTH / 2 - 1, AT32F415_OTP2_LENGTH / 2);
+                        int RDPstr = ShareParameter.IntParse(portstr, System.Globalization.NumberStyles.HexNumber);
+                        // Only bits 1 and 0 are used; for example a read value of 0x00000002 gives
+                        // RDP1 = 1 and RDP0 = 0, which is success.
+                        RDP1 = (byte)((RDPstr >> 1) & 0x01);
+                        RDP0 = (byte)(RDPstr & 0x01);
+                    }
                 }
+                if (RDP1 == 1 && RDP0 == 0)
+                {
+                    if ((FLASH_OBR == 32) || (FLASH_OBR == 0))
+                    {
+                        return 0;//0x00
+                    }
+                    else
+                    {
+                        Thread.Sleep(2000);
+                        return 0;
+                    }
+                }
+                else
+                    return 1; //0x01
             }
-            else
-                return 1; //0x01
         }
         #endregion
 
@@ -336,37 +336,36 @@ namespace MivoNia
 
                 p.WaitForExit();
                 p.Close();
-            }
 
-
-            nCurState = 0xFF;
-            string[] strList;
-            if (File.Exists("memo.txt"))
-            {
-                strList = File.ReadAllLines("memo.txt");
-                File.Delete("memo.txt");
-            }
-            else
-                return 1;           //err
-
-            for (int index = 0; index < strList.Length; index++)
-            {
-                if (strList[index].Contains("J-Link>" + unTargetAddr.ToString("X8")) || strList[index].Contains(unTargetAddr.ToString("X8") + " = "))
+                nCurState = 0xFF;
+                string[] strList;
+                if (File.Exists("memo.txt"))
                 {
-                    string strRead = strList[index].Substring(strList[index].Length - AT32F415_OTP2_LENGTH / 2 - 1, AT32F415_OTP2_LENGTH / 2);
-                    int state = ShareParameter.IntParse(strRead, System.Globalization.NumberStyles.HexNumber);
-                    // Masking with 0x01 means nCurState can only be 0 or 1 once a line matches, so
-                    // 0xFF always means no line was found.
-                    nCurState = (byte)(state & 0x01);
+                    strList = File.ReadAllLines("memo.txt");
+                    File.Delete("memo.txt");
                 }
+                else
+                    return 1;           //err
+
+                for (int index = 0; index < strList.Length; index++)
+                {
+                    if (strList[index].Contains("J-Link>" + unTargetAddr.ToString("X8")) || strList[index].Contains(unTargetAddr.ToString("X8") + " = "))
+                    {
+                        string strRead = strList[index].Substring(strList[index].Length - AT32F415_OTP2_LENGTH / 2 - 1, AT32F415_OTP2_LENGTH / 2);
+                        int state = ShareParameter.IntParse(strRead, System.Globalization.NumberStyles.HexNumber);
+                        // Masking with 0x01 means nCurState can only be 0 or 1 once a line matches, so
+                        // 0xFF always means no line was found.
+                        nCurState = (byte)(state & 0x01);
+                    }
+                }
+                if(nCurState != 0xFF)
+                {
+                    pState = nCurState;
+                    return 0;
+                }
+                else
+                    return 1; //0x01
             }
-            if(nCurState != 0xFF)
-            {
-                pState = nCurState;
-                return 0;
-            }
-            else
-                return 1; //0x01
         }
         /// <summary>
         /// Writes setKey to base + 0x170, then zero to base + 0x16C, resets, and reads base + 0x74;
@@ -448,35 +447,34 @@ namespace MivoNia
                 p.WaitForExit();
                 p.Close();
 
-            }
 
-                        
-            nCurState = 0xFF;
-            string[] strList;
-            if (File.Exists("memo.txt"))
-            {
-                strList = File.ReadAllLines("memo.txt");
-                File.Delete("memo.txt");
-            }
-            else
-                return 1;           //err
-
-            for (int index = 0; index < strList.Length; index++)
-            {
-                if (strList[index].Contains("J-Link>" + unTargetAddr.ToString("X8")) || strList[index].Contains(unTargetAddr.ToString("X8") + " = "))
+                nCurState = 0xFF;
+                string[] strList;
+                if (File.Exists("memo.txt"))
                 {
-                    string strRead = strList[index].Substring(strList[index].Length - AT32F415_OTP2_LENGTH / 2 - 1, AT32F415_OTP2_LENGTH / 2);
-                    int state = ShareParameter.IntParse(strRead, System.Globalization.NumberStyles.HexNumber);
-                    nCurState = (byte)(state & 0x01);
+                    strList = File.ReadAllLines("memo.txt");
+                    File.Delete("memo.txt");
                 }
+                else
+                    return 1;           //err
+
+                for (int index = 0; index < strList.Length; index++)
+                {
+                    if (strList[index].Contains("J-Link>" + unTargetAddr.ToString("X8")) || strList[index].Contains(unTargetAddr.ToString("X8") + " = "))
+                    {
+                        string strRead = strList[index].Substring(strList[index].Length - AT32F415_OTP2_LENGTH / 2 - 1, AT32F415_OTP2_LENGTH / 2);
+                        int state = ShareParameter.IntParse(strRead, System.Globalization.NumberStyles.HexNumber);
+                        nCurState = (byte)(state & 0x01);
+                    }
+                }
+                // Unlike the getter, a read value of 0 is a failure here, as is a missing line.
+                if (nCurState == 1)
+                {
+                    return 0;
+                }
+                else
+                    return 1; //0x01
             }
-            // Unlike the getter, a read value of 0 is a failure here, as is a missing line.
-            if (nCurState == 1)
-            {
-                return 0;
-            }
-            else
-                return 1; //0x01
         }
 
 

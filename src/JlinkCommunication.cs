@@ -98,33 +98,33 @@ namespace MivoNia
                 p.WaitForExit();
                 //关闭进程
                 p.Close();
-            }
-            // This loop ends with a break at the first line that reports the probe cannot be
-            // reached over USB. Any other output, including empty output, counts as success.
-            nReturn = 0;
-            if (File.Exists("memo.txt"))
-            {
-                memo = File.ReadAllLines("memo.txt");
-                File.Delete("memo.txt");
-            }
-            else
-                return false;
-            nReturn = 0;
-            for (; nReturn < memo.Length; ++nReturn)
-            {
-                // ToUpper makes the match case-insensitive. Both the "CANNOT" and the "CAN NOT"
-                // spellings are checked.
-                string strN = memo[nReturn].ToUpper();
-                //判断调试器不连接或USB线不支持的时候，返回false，对J-Link紧急恢复定制
-                if (strN.Contains("CANNOT CONNECT TO J-LINK VIA USB") || strN.Contains("CAN NOT CONNECT TO J-LINK VIA USB"))
+                // This loop ends with a break at the first line that reports the probe cannot be
+                // reached over USB. Any other output, including empty output, counts as success.
+                nReturn = 0;
+                if (File.Exists("memo.txt"))
                 {
-                    break;
+                    memo = File.ReadAllLines("memo.txt");
+                    File.Delete("memo.txt");
                 }
-            }
-            if (nReturn < memo.Length)
-                return false;
+                else
+                    return false;
+                nReturn = 0;
+                for (; nReturn < memo.Length; ++nReturn)
+                {
+                    // ToUpper makes the match case-insensitive. Both the "CANNOT" and the "CAN NOT"
+                    // spellings are checked.
+                    string strN = memo[nReturn].ToUpper();
+                    //判断调试器不连接或USB线不支持的时候，返回false，对J-Link紧急恢复定制
+                    if (strN.Contains("CANNOT CONNECT TO J-LINK VIA USB") || strN.Contains("CAN NOT CONNECT TO J-LINK VIA USB"))
+                    {
+                        break;
+                    }
+                }
+                if (nReturn < memo.Length)
+                    return false;
 
-            return true;
+                return true;
+            }
         }
 
         public void SetCancelFlag(bool flag)
@@ -329,39 +329,39 @@ namespace MivoNia
                 p.WaitForExit();
                 //关闭进程
                 p.Close();
-            }
-            nReturn = 0;
-            value = 0;
-            nLineNum = 0;
-            if (File.Exists("memo.txt"))
-            {
-                memo = File.ReadAllLines("memo.txt");
-                File.Delete("memo.txt");
-            }
-            else
-                return false;
-            nLineNum = 0;
-            for (; nLineNum < memo.Length; ++nLineNum)
-            {
-                if (memo[nLineNum].Contains(ProjectIDCMD + " ="))
-                {
-                    string projectIDStr = memo[nLineNum].Substring(memo[nLineNum].Length - 9, 8);
-                    // Characters 4 and 5 of the word are bits 15..8. For example "12345678" gives
-                    // "56", which parses to 0x56 = 86.
-                    projectIDStr = projectIDStr.Substring(4, 2);
-                    nReturn = ShareParameter.IntParse(projectIDStr, NumberStyles.HexNumber);
-                    break;
-                }
-            }
-            if (nLineNum < memo.Length)
-            {
-                value = nReturn;
-                return true;
-            }
-            else
-            {
+                nReturn = 0;
                 value = 0;
-                return false;
+                nLineNum = 0;
+                if (File.Exists("memo.txt"))
+                {
+                    memo = File.ReadAllLines("memo.txt");
+                    File.Delete("memo.txt");
+                }
+                else
+                    return false;
+                nLineNum = 0;
+                for (; nLineNum < memo.Length; ++nLineNum)
+                {
+                    if (memo[nLineNum].Contains(ProjectIDCMD + " ="))
+                    {
+                        string projectIDStr = memo[nLineNum].Substring(memo[nLineNum].Length - 9, 8);
+                        // Characters 4 and 5 of the word are bits 15..8. For example "12345678" gives
+                        // "56", which parses to 0x56 = 86.
+                        projectIDStr = projectIDStr.Substring(4, 2);
+                        nReturn = ShareParameter.IntParse(projectIDStr, NumberStyles.HexNumber);
+                        break;
+                    }
+                }
+                if (nLineNum < memo.Length)
+                {
+                    value = nReturn;
+                    return true;
+                }
+                else
+                {
+                    value = 0;
+                    return false;
+                }
             }
         }
         //接入保护
@@ -436,44 +436,44 @@ namespace MivoNia
                 p.WaitForExit(5000);
                 //关闭进程
                 p.Close();
-            }
-            if (File.Exists("memo.txt"))
-            {
-                memo = File.ReadAllLines("memo.txt");
-                File.Delete("memo.txt");
-            }
-            else
-                return (int)JLINK_ERR.ERROR_OTHER;
-            int FAP = 0;
-            nLineNum = 0;
-            for (; nLineNum < memo.Length; ++nLineNum)
-            {
-                FAP = 0;
-                if (memo[nLineNum].Contains(DirCMD + " ="))
+                if (File.Exists("memo.txt"))
                 {
-                    string strProtect = memo[nLineNum].Substring(memo[nLineNum].Length - 9, 8);
-                    FAP = ShareParameter.IntParse(strProtect, NumberStyles.HexNumber);
-                    // Only two bits decide the state: bit 26 becomes bit 1 of FAP and bit 1
-                    // becomes bit 0. For example 0x04000002 gives 3, 0x00000002 gives 1, and
-                    // 0x04000000 gives 2, which is reported as not protected.
-                    FAP = ((FAP >> 26 & 1) << 1) + (FAP >> 1 & 1);
-                    // Only 1 and 3 count as protected states. Every other combination, including 0
-                    // and 2, falls through to FAP_NOTPROTECTED.
-                    if (FAP == 0x01)//完全保护
-                    {
-                        return (int)FAP_CMD_RET.FAP_PROTECTED;
-                    }
-                    else if (FAP == 0x03)
-                    {
-                        return (int)FAP_CMD_RET.FAP_DDISABLED;
-                    }
-                    return (int)FAP_CMD_RET.FAP_NOTPROTECTED;
+                    memo = File.ReadAllLines("memo.txt");
+                    File.Delete("memo.txt");
                 }
+                else
+                    return (int)JLINK_ERR.ERROR_OTHER;
+                int FAP = 0;
+                nLineNum = 0;
+                for (; nLineNum < memo.Length; ++nLineNum)
+                {
+                    FAP = 0;
+                    if (memo[nLineNum].Contains(DirCMD + " ="))
+                    {
+                        string strProtect = memo[nLineNum].Substring(memo[nLineNum].Length - 9, 8);
+                        FAP = ShareParameter.IntParse(strProtect, NumberStyles.HexNumber);
+                        // Only two bits decide the state: bit 26 becomes bit 1 of FAP and bit 1
+                        // becomes bit 0. For example 0x04000002 gives 3, 0x00000002 gives 1, and
+                        // 0x04000000 gives 2, which is reported as not protected.
+                        FAP = ((FAP >> 26 & 1) << 1) + (FAP >> 1 & 1);
+                        // Only 1 and 3 count as protected states. Every other combination, including 0
+                        // and 2, falls through to FAP_NOTPROTECTED.
+                        if (FAP == 0x01)//完全保护
+                        {
+                            return (int)FAP_CMD_RET.FAP_PROTECTED;
+                        }
+                        else if (FAP == 0x03)
+                        {
+                            return (int)FAP_CMD_RET.FAP_DDISABLED;
+                        }
+                        return (int)FAP_CMD_RET.FAP_NOTPROTECTED;
+                    }
+                }
+                    // This is reached when no line carries the register value, for example when the
+                    // probe failed to connect. It is reported as ERROR_OTHER, not as a protection
+                    // state.
+                    return (int)JLINK_ERR.ERROR_OTHER;
             }
-                // This is reached when no line carries the register value, for example when the
-                // probe failed to connect. It is reported as ERROR_OTHER, not as a protection
-                // state.
-                return (int)JLINK_ERR.ERROR_OTHER;
 
         }
         //读取UID信息
@@ -547,42 +547,42 @@ namespace MivoNia
                 p.WaitForExit();
                 //关闭进程
                 p.Close();
-            }
-            int UID;
-            // The value starts at 1, but it is only returned when a matching line was found;
-            // otherwise value is 0.
-            nReturn = 1;
-            value = 0;
-            nLineNum = 0;
-            if (File.Exists("memo.txt"))
-            {
-                memo = File.ReadAllLines("memo.txt");
-                File.Delete("memo.txt");
-            }
-            else
-                return false;
-            nLineNum = 0;
-            for (; nLineNum < memo.Length; ++nLineNum)
-            {
-                if (memo[nLineNum].Contains(cmdValue + " ="))
-                {
-                    string str1 = memo[nLineNum].Substring(memo[nLineNum].Length - 9, 8);
-                    // The top byte of the word is kept. For example "A1B2C3D4" gives "A1" = 161.
-                    str1 = str1.Substring(0, 2);
-                    nReturn =  ShareParameter.IntParse(str1, NumberStyles.HexNumber);
-                    break;
-                }
-            }
-            UID = nReturn;
-            if (nLineNum < memo.Length)
-            {
-                value = UID;
-                return true;
-            }
-            else
-            {
+                int UID;
+                // The value starts at 1, but it is only returned when a matching line was found;
+                // otherwise value is 0.
+                nReturn = 1;
                 value = 0;
-                return false;
+                nLineNum = 0;
+                if (File.Exists("memo.txt"))
+                {
+                    memo = File.ReadAllLines("memo.txt");
+                    File.Delete("memo.txt");
+                }
+                else
+                    return false;
+                nLineNum = 0;
+                for (; nLineNum < memo.Length; ++nLineNum)
+                {
+                    if (memo[nLineNum].Contains(cmdValue + " ="))
+                    {
+                        string str1 = memo[nLineNum].Substring(memo[nLineNum].Length - 9, 8);
+                        // The top byte of the word is kept. For example "A1B2C3D4" gives "A1" = 161.
+                        str1 = str1.Substring(0, 2);
+                        nReturn =  ShareParameter.IntParse(str1, NumberStyles.HexNumber);
+                        break;
+                    }
+                }
+                UID = nReturn;
+                if (nLineNum < memo.Length)
+                {
+                    value = UID;
+                    return true;
+                }
+                else
+                {
+                    value = 0;
+                    return false;
+                }
             }
 
         }
@@ -656,39 +656,39 @@ namespace MivoNia
                 p.WaitForExit();
                 //关闭进程
                 p.Close();
-            }
-            int code;
-            nReturn = 1;
-            value = 0;
-            nLineNum = 0;
-            if (File.Exists("memo.txt"))
-            {
-                memo = File.ReadAllLines("memo.txt");
-                File.Delete("memo.txt");
-            }
-            else
-                return false;
-            nLineNum = 0;
-            for (; nLineNum < memo.Length; ++nLineNum)
-            {
-                if (memo[nLineNum].Contains(cmdValue + " ="))
-                {
-                    string str1 = memo[nLineNum].Substring(memo[nLineNum].Length - 9, 8);
-                    // The whole 32-bit word is parsed as the product ID, with no masking.
-                    nReturn = ShareParameter.IntParse(str1, NumberStyles.HexNumber);
-                    break;
-                }
-            }
-            code = nReturn;
-            if (nLineNum < memo.Length)
-            {
-                value = code;
-                return true;
-            }
-            else
-            {
+                int code;
+                nReturn = 1;
                 value = 0;
-                return false;
+                nLineNum = 0;
+                if (File.Exists("memo.txt"))
+                {
+                    memo = File.ReadAllLines("memo.txt");
+                    File.Delete("memo.txt");
+                }
+                else
+                    return false;
+                nLineNum = 0;
+                for (; nLineNum < memo.Length; ++nLineNum)
+                {
+                    if (memo[nLineNum].Contains(cmdValue + " ="))
+                    {
+                        string str1 = memo[nLineNum].Substring(memo[nLineNum].Length - 9, 8);
+                        // The whole 32-bit word is parsed as the product ID, with no masking.
+                        nReturn = ShareParameter.IntParse(str1, NumberStyles.HexNumber);
+                        break;
+                    }
+                }
+                code = nReturn;
+                if (nLineNum < memo.Length)
+                {
+                    value = code;
+                    return true;
+                }
+                else
+                {
+                    value = 0;
+                    return false;
+                }
             }
 
         }

@@ -32,10 +32,11 @@ namespace MivoNia
         public void InitCtrlValue()
         {
           
-            textBox_SPIMFLASHDA.Text = ShareParameter.Bank3FLASHDA;
-
             textBox_SPIMType.Text = ShareParameter.Bank3TypeName;
             textBox_Bank3Size.Text = ShareParameter.Bank3Size;
+
+            // The size comes first: the address box's TextChanged checks the address against it.
+            textBox_SPIMFLASHDA.Text = ShareParameter.Bank3FLASHDA;
 
             if (ShareParameter.Bank3Remap == 0)
             {

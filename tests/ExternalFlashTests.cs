@@ -233,6 +233,12 @@ namespace MivoNia.Tests
             WithSpim(() =>
             {
                 EnableSpim("GD25Q80C", "1MB");
+                // A stored FLASH_DA inside the flash stays when the dialog is made, as at the start.
+                ShareParameter.Bank3FLASHDA = "80000";
+                Ui.On(Ui.Main, () => new SPIMConfigForm(Ui.Main, Link).Dispose());
+                Assert.False(Ui.Said("Bank3_FLASHDA_Error_Info"));
+                Assert.Equal("80000", ShareParameter.Bank3FLASHDA);
+
                 SPIMConfigForm spim;
                 SPIMAutoDetect types = OpenSpimTypes(out spim);
                 // Built-in types stay; a type without a size is not taken.

@@ -145,17 +145,17 @@ namespace MivoNia
             string XmlResourceFile = strFullPathStore + "WeldefenDownloadResource.xml";
             string errorInfo = string.Empty;
 
-            this.Cursor = Cursors.WaitCursor;
+            this.Invoke(new Action(() => this.Cursor = Cursors.WaitCursor));
             if (!OnlineResourceXMLDownload(XmlVersionFile, XmlResourceFile, out errorInfo))
             {
                 MessageBox.Show(CInfoStringName.GetInfoString("ICP_Network_Connection_Failed_Info") + errorInfo,
                         CInfoStringName.GetInfoString("Messagebox_Error_Info"),
                         MessageBoxButtons.OK, MessageBoxIcon.Stop,
                         MessageBoxDefaultButton.Button1, MessageBoxOptions.ServiceNotification);
-                this.Cursor = Cursors.Arrow;
+                this.Invoke(new Action(() => this.Cursor = Cursors.Arrow));
                 return;
             }
-            this.Cursor = Cursors.Arrow;
+            this.Invoke(new Action(() => this.Cursor = Cursors.Arrow));
 
             string strICPToolVersion = OperateXML.GetURLDownloadXMLElement(XmlResourceFile, "WeldefenTool", "ICP Tool", "Version");
             int iVersion = VersionString2Int(strICPToolVersion, NumberStyles.HexNumber);
@@ -464,17 +464,17 @@ namespace MivoNia
             string downloadFile = string.Empty;
             string errorInfo = string.Empty;
 
-            this.Cursor = Cursors.WaitCursor;
+            this.Invoke(new Action(() => this.Cursor = Cursors.WaitCursor));
             if (!OnlineResourceXMLDownload(XmlVersionFile, XmlResourceFile, out errorInfo))
             {
                 MessageBox.Show(CInfoStringName.GetInfoString("ICP_Network_Connection_Failed_Info") + errorInfo,
                         CInfoStringName.GetInfoString("Messagebox_Error_Info"),
                         MessageBoxButtons.OK, MessageBoxIcon.Stop,
                         MessageBoxDefaultButton.Button1, MessageBoxOptions.ServiceNotification);
-                this.Cursor = Cursors.Arrow;
+                this.Invoke(new Action(() => this.Cursor = Cursors.Arrow));
                 return downloadFile;
             }
-            this.Cursor = Cursors.Arrow;
+            this.Invoke(new Action(() => this.Cursor = Cursors.Arrow));
 
             String strHWVersion = string.Empty;
             if (HWVersion == ATLinkHWVerison.HW_VERSION_EZ)
